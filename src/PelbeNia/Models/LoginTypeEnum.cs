@@ -1,0 +1,26 @@
+using Utility.Toolbox.Extensions;
+
+namespace PelbeNia.Models
+{
+    /// <summary>
+    /// Code carries the provider code as a string, and Description names an icon resource. Google
+    /// reuses the member-account icon.
+    /// </summary>
+    public enum LoginTypeEnum
+    { 
+        [CodeAttribute("0"), DescriptionAttribute(""), NameAttribute("")]
+        None,
+
+        [CodeAttribute("1"), DescriptionAttribute("icon_s_mem"), NameAttribute("會員帳號")]
+        Account,
+
+        [CodeAttribute("2"), DescriptionAttribute("icon_s_fb"), NameAttribute("Facebook")]
+        FB,
+
+        [CodeAttribute("3"), DescriptionAttribute("icon_s_mem"), NameAttribute("Google+")]
+        Google,
+
+        [CodeAttribute("4"), DescriptionAttribute("icon_s_line"), NameAttribute("LINE")]
+        Line
+    }
+}

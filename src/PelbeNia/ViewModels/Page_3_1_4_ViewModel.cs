@@ -1,0 +1,60 @@
+using PelbeNia.Models;
+using Prism.Commands;
+using Prism.Navigation;
+using Prism.Services;
+using System.Collections.ObjectModel;
+using System.Windows.Input;
+using Utility.Toolbox.Extensions;
+
+namespace PelbeNia.ViewModels
+{
+    /// <summary>
+    /// Stock picker for adding stocks to the watchlist.
+    /// </summary>
+    public class Page_3_1_4_ViewModel : Page_Base_ViewModel
+    {
+        /// <summary>
+        /// This is null until the page first appears.
+        /// </summary>
+        private ObservableCollection<IC_O_26_Stock> _stocks;
+        public ObservableCollection<IC_O_26_Stock> Stocks
+        {
+            get => _stocks;
+            set => SetProperty(ref _stocks, value);
+        }
+
+        private string _SearchStock;
+        public string SearchStock
+        {
+            get => _SearchStock;
+            set => SetProperty(ref _SearchStock, value);
+        }
+        public ICommand SelectedCommand { get; private set; }
+        public ICommand SendCommand { get; private set; }
+
+        public Page_3_1_4_ViewModel(INavigationService navigationService, IPageDialogService pageDialogService, IDependencyService dependencyService)
+        {
+            this.NavigationService = navigationService;
+            this.PageDialogService = pageDialogService;
+            this.DependencyService = dependencyService;
+            this.Title = "自選股";
+
+            this.AppearingCommand = new DelegateCommand(() =>
+            {
+                // A fresh collection is built from DataCentre on every appearance, so the list
+                // reflects the current stock data each time.
+                this.Stocks = PRISALIN.Support.DataCentre.GetInstance().Stocks.ToObservableCollection();
+            });
+
+            this.SelectedCommand = new DelegateCommand(() =>
+            {
+
+            });
+
+            this.SendCommand = new DelegateCommand(() =>
+            {
+
+            });
+        }
+    }
+}

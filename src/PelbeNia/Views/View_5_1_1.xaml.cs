@@ -1,0 +1,48 @@
+using PelbeNia.Models;
+using PelbeNia.ViewModels;
+using System;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace PelbeNia.Views
+{
+	[XamlCompilation(XamlCompilationOptions.Compile)]
+	public partial class View_5_1_1 : ContentView
+    {
+        private IC_O_27RData currentItem { get; set; }
+
+        public View_5_1_1 ()
+		{
+			try
+			{
+                InitializeComponent();
+			}
+			catch (Exception ex)
+			{
+			}
+		}
+
+        public void OnItemTapped(object sender, EventArgs e)
+        {
+            var View_5_1_1 = sender as View;
+            if (View_5_1_1 != null)
+            {
+                // The sender is the transparent Button laid over each row, so its BindingContext
+                // is that row's news item.
+                var clickedItem = View_5_1_1.BindingContext as IC_O_27RData;
+                if (clickedItem != null)
+                {
+                    var slideMenuViewModel = BindingContext as Page_5_1_1_ViewModel;
+                    // Taps are dropped unless this view's BindingContext is the page view model
+                    // and its command accepts the item.
+                    if (slideMenuViewModel != null && slideMenuViewModel.ItemTappedCommand.CanExecute(clickedItem))
+                    {
+                        currentItem = clickedItem;
+                        slideMenuViewModel.ItemTappedCommand.Execute(clickedItem);
+                    }
+                }
+            }
+
+        }
+    }
+}
