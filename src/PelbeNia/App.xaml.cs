@@ -12,7 +12,6 @@ using Syncfusion.Licensing;
 using Toolbox.AppleSignIn;
 using Xamarin.Essentials;
 using Xamarin.Auth;
-using Toolbox.Google;
 using System.Linq;
 using FFImageLoading.Forms;
 using Utility.Toolbox.Extensions;
@@ -181,10 +180,10 @@ namespace PelbeNia
         {
             InitializeComponent();
             SyncfusionLicenseProvider.RegisterLicense("YOUR_SYNCFUSION_LICENSE_KEY");
-            DataCentre.GetInstance().Device = DependencyService.Get<Toolbox.Interface.IDevice>();
-            DataCentre.GetInstance().GoogleManager = DependencyService.Get<Toolbox.Interface.IGoogleManager>();
-            DataCentre.GetInstance().FileHelper = DependencyService.Get<Toolbox.Interface.IFileHelper>();
-            DataCentre.GetInstance().DeviceCalendar = DependencyService.Get<Toolbox.Interface.IDeviceCalendar>();
+            DataCentre.GetInstance().Device = DependencyService.Get<global::Toolbox.Interface.IDevice>();
+            DataCentre.GetInstance().GoogleManager = DependencyService.Get<global::Toolbox.Interface.IGoogleManager>();
+            DataCentre.GetInstance().FileHelper = DependencyService.Get<global::Toolbox.Interface.IFileHelper>();
+            DataCentre.GetInstance().DeviceCalendar = DependencyService.Get<global::Toolbox.Interface.IDeviceCalendar>();
             // Not awaited. SetupSize runs while the stock request is still in flight.
             GetInitializeData();
             SetupSize();
@@ -275,7 +274,7 @@ namespace PelbeNia
         {
             // Width comes from the IDevice service stored in OnInitialized. Base sizes at width
             // 375: large 375/14 ≈ 26.79, medium ≈ 20.83, small ≈ 17.05, micro ≈ 14.42.
-            Toolbox.Interface.IDevice device = PRISALIN.Support.DataCentre.GetInstance().Device;
+            global::Toolbox.Interface.IDevice device = PRISALIN.Support.DataCentre.GetInstance().Device;
             double spaceLarge = device.Width / 14;
             double spaceMedium = device.Width / 18;
             double spaceSmall = device.Width / 22;

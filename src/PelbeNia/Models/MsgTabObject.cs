@@ -9,6 +9,7 @@ namespace PelbeNia.Models
         private string _title;
         private string _itemId;
         private StreamableImageSource _itemImage;
+        private Color _titleColor, _borderColor, _backgroundColor;
 
         public int Index
         {

@@ -10,7 +10,7 @@ namespace PelbeNia.Models
     public class StreamableImageSource : BindableObject
     {
         public static readonly BindableProperty ImageSourceProperty
-            = BindableProperty.Create<StreamableImageSource, ImageSource>(p => p.ImageSource, source: ImageSource.FromFile(""));
+            = BindableProperty.Create<StreamableImageSource, ImageSource>(p => p.ImageSource, defaultValue: ImageSource.FromFile(""));
 
         private byte[] ImageRaw { get; set; }
 

@@ -9,6 +9,7 @@ namespace PelbeNia.Models
         private bool _widthVisible;
         private bool _bottomLineVisible;
         private string _ImageBase64;
+        private Color _titleColor, _fixTitleColor, _chooseTitleColor, _BorderColor;
 
         public string Title
         {

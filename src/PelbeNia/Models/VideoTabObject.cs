@@ -9,6 +9,7 @@ namespace PelbeNia.Models
         private string _id;
         private string _categoryId;
         private string _title;
+        private Color _titleColor, _borderColor, _backgroundColor;
 
         public int Index
         {

@@ -9,7 +9,6 @@ using Prism.Mvvm;
 using Prism.Navigation;
 using Prism.Services;
 using Rg.Plugins.Popup.Extensions;
-using Sample.Base;
 using Syncfusion.DataSource;
 using Syncfusion.DataSource.Extensions;
 using System;

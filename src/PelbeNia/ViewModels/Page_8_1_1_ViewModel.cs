@@ -10,7 +10,6 @@ using System.Collections.ObjectModel;
 using Xamarin.Forms;
 using PelbeNia.Support;
 using PelbeNia.Toolbox.Interface;
-using PelbeNia.Controls;
 using Rg.Plugins.Popup.Extensions;
 using PelbeNia.Views;
 using Utility.Toolbox.Extensions;

@@ -8,7 +8,6 @@ using System.Threading.Tasks;
 using Xamarin.Forms;
 using PelbeNia.Support;
 using PelbeNia.Toolbox.Interface;
-using PelbeNia.Controls;
 using Rg.Plugins.Popup.Extensions;
 using PelbeNia.Views;
 using Utility.Toolbox.Extensions;

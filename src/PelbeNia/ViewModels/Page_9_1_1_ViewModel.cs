@@ -9,7 +9,6 @@ using Prism.Commands;
 using Prism.Mvvm;
 using Prism.Navigation;
 using System.Runtime.CompilerServices;
-using PelbeNia.Interface;
 using Toolbox.Interface;
 using PelbeNia.Models;
 using System.Linq;
@@ -19,8 +18,6 @@ using Prism.DryIoc;
 using DryIoc;
 using Prism.Ioc;
 using Utility.Toolbox.Extensions;
-using Utility.Toolbox.Data;
-using Utility.Model;
 
 
 namespace PelbeNia.ViewModels

@@ -14,7 +14,6 @@ using PRISALIN.Support;
 using Xamarin.Forms;
 using System.Runtime.CompilerServices;
 using Utility.Toolbox.Extensions;
-using Utility.Model;
 
 namespace PelbeNia.ViewModels
 {

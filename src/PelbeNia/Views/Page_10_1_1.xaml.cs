@@ -1,8 +1,6 @@
 using PelbeNia.Models;
 using PelbeNia.ViewModels;
-using PelbeNia.Views.Popup;
 using System;
-using Toolbox.Utils.Enum;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -1,5 +1,4 @@
 using System;
-using Toolbox.Common;
 using Xamarin.Forms.Xaml;
 using PelbeNia.Models;
 using PelbeNia.ViewModels;

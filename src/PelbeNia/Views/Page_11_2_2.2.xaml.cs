@@ -1,4 +1,3 @@
-using PelbeNia.Renderers;
 using PelbeNia.ViewModels;
 using Rg.Plugins.Popup.Extensions;
 using Syncfusion.SfListView.XForms;

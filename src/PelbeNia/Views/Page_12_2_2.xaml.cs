@@ -1,8 +1,6 @@
-using PelbeNia.Services.WebApi.Basic;
 using PelbeNia.ViewModels;
 using Rg.Plugins.Popup.Extensions;
 using Syncfusion.SfDataGrid.XForms;
-using Toolbox.Bases;
 using PelbeNia.Toolbox.Interface;
 using System;
 using Xamarin.Forms;

@@ -1,5 +1,4 @@
 using System;
-using PelbeNia.Model;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -84,7 +84,7 @@ namespace PelbeNia.Views
         {
             try
             {
-                var control = sender as Toolbox.Controls.EnhancedButton;
+                var control = sender as global::Toolbox.Controls.EnhancedButton;
 
                 if (control != null)
                 {
@@ -94,7 +94,7 @@ namespace PelbeNia.Views
 
                     if (parent != null)
                     {
-                        Toolbox.Controls.EnhancedStackLayout stkChildren;
+                        global::Toolbox.Controls.EnhancedStackLayout stkChildren;
                         // This stays false when no Image is found, so the tap is then handled as a
                         // collapse.
                         bool isCollapse = false;
@@ -123,8 +123,8 @@ namespace PelbeNia.Views
 
                         if (parentGrid != null)
                         {
-                            findExpand = parentGrid.Children.FirstOrDefault(f => f is Toolbox.Controls.EnhancedStackLayout);
-                            stkChildren = findExpand as Toolbox.Controls.EnhancedStackLayout;
+                            findExpand = parentGrid.Children.FirstOrDefault(f => f is global::Toolbox.Controls.EnhancedStackLayout);
+                            stkChildren = findExpand as global::Toolbox.Controls.EnhancedStackLayout;
 
                             if (stkChildren != null)
                             {

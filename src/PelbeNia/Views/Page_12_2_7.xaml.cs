@@ -1,6 +1,5 @@
 using System;
 using PelbeNia.Models;
-using PelbeNia.Tools;
 using PelbeNia.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

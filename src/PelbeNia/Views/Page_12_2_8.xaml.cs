@@ -1,8 +1,6 @@
-using PelbeNia.Services;
 using PelbeNia.Views;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static PelbeNia.Services.ServiceProxy;
 
 namespace PelbeNia.Views
 {

@@ -1,6 +1,4 @@
 using PelbeNia.ViewModels;
-using PelbeNia.Views.Base;
-using Utility.UCThems;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

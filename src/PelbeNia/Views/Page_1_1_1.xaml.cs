@@ -8,7 +8,7 @@ using PRISALIN.Support;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using PelbeNia.ViewModels;
-using PelbeNia.Models.IC_O_39R;
+using static PelbeNia.Models.IC_O_39R;
 
 namespace PelbeNia.Views
 {

@@ -3,10 +3,7 @@ using Xamarin.Forms;
 using System.Runtime.CompilerServices;
 using Prism.Navigation;
 using Xamarin.Forms.Xaml;
-using PelbeNia.Utils;
-using PelbeNia.Services;
 using Prism.Services;
-using PelbeNia.Services.PopupManager;
 using Toolbox.Controls;
 
 

@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using PelbeNia.Models;
 using PelbeNia.ViewModels;
-using Toolbox.Mvvm;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

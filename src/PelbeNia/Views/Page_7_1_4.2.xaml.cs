@@ -3,8 +3,6 @@ using Xamarin.Forms.Xaml;
 using PelbeNia.Models;
 using Newtonsoft.Json;
 using PelbeNia.ViewModels;
-using PelbeNia.CustomRenderers;
-using PelbeNia.Utility;
 
 
 namespace PelbeNia.Views

@@ -6,7 +6,6 @@ using Prism.Services;
 using System.Net.Http;
 using PelbeNia.ViewModels;
 using PelbeNia.Models;
-using PelbeNia.CustomizeView;
 using Utility;
 
 namespace PelbeNia.Views

@@ -3,7 +3,6 @@ using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Xamarin.Forms.Internals;
-using Toolbox.Helpers;
 using Toolbox.Controls;
 using Rg.Plugins.Popup.Pages;
 

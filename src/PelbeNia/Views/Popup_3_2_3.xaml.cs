@@ -1,4 +1,3 @@
-using PelbeNia.Views.Classify;
 using Rg.Plugins.Popup.Extensions;
 using Syncfusion.Data.Extensions;
 using Syncfusion.SfDataGrid.XForms;

@@ -19,7 +19,7 @@ namespace Utility.Support.Converters
                 int size = int.Parse((string)value);
                 double defaultSize = double.Parse(Application.Current.Resources["fontSizeLarge"].ToString());
                 double sizeCount = size*0.1*defaultSize;
-                TableSectionPadding t = new TableSectionPadding((double)sizeCount, (double)sizeCount, (double)sizeCount, (double)sizeCount);
+                Thickness t = new Thickness(sizeCount);
                 return t;
             }
             catch

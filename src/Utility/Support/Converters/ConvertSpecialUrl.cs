@@ -1,4 +1,3 @@
-using Plugin.Media.Abstractions;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
