@@ -1,17 +1,13 @@
-using Xamarin.Forms;
+using Syncfusion.SfDataGrid.XForms;
 
 namespace PRISALIN.Support.Styles
 {
     /// <summary>
-    /// Keyed Grid style that removes the default row and column spacing. Unlike customGridStyle01,
-    /// it sets no background.
+    /// Keyed data grid style that draws no grid lines, so rows and columns have no spacing. Unlike
+    /// customGridStyle01, it sets no background.
     /// </summary>
-    public class CustomGridStyle:Style
+    public class CustomGridStyle:DataGridStyle
     {
-        public CustomGridStyle() : base(typeof(Grid))
-        {
-            Setters.Add(new Setter { Property = Grid.ColumnSpacingProperty, Value = 0 });
-            Setters.Add(new Setter { Property = Grid.RowSpacingProperty, Value = 0 });
-        }
+        public override GridLinesVisibility GetGridLinesVisibility() => GridLinesVisibility.None;
     }
 }

@@ -1,19 +1,20 @@
+using Syncfusion.SfDataGrid.XForms;
 using Xamarin.Forms;
 
 namespace PRISALIN.Support.Styles
 {
     /// <summary>
-    /// Grid style with zero row and column spacing over white at alpha 10.
+    /// Data grid style with no grid lines (zero row and column spacing); header and record rows are
+    /// white at alpha 10.
     /// </summary>
-    public class CustomGridStyle01:Style
+    public class CustomGridStyle01:DataGridStyle
     {
-        public CustomGridStyle01() : base(typeof(Grid))
-        {
-            // This FromRgba overload takes components from 0 to 255, so alpha 10 is about 4%
-            // opacity.
-            Setters.Add(new Setter { Property = VisualElement.BackgroundColorProperty, Value = Color.FromRgba(255, 255, 255, 10) });
-            Setters.Add(new Setter { Property = Grid.ColumnSpacingProperty, Value = 0 });
-            Setters.Add(new Setter { Property = Grid.RowSpacingProperty, Value = 0 });
-        }
+        public override GridLinesVisibility GetGridLinesVisibility() => GridLinesVisibility.None;
+
+        // This FromRgba overload takes components from 0 to 255, so alpha 10 is about 4%
+        // opacity.
+        public override Color GetHeaderBackgroundColor() => Color.FromRgba(255, 255, 255, 10);
+
+        public override Color GetRecordBackgroundColor() => Color.FromRgba(255, 255, 255, 10);
     }
 }
