@@ -61,5 +61,7 @@ namespace Prism.Ioc
 {
     public interface IContainerRegistry
     {
+        /// <summary>Makes the page reachable by navigation under its type name.</summary>
+        void RegisterForNavigation<TView>() where TView : Xamarin.Forms.Page;
     }
 }

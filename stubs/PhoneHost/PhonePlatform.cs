@@ -1,0 +1,139 @@
+// Stands in for the phone's platform project: the Xamarin.Forms platform services (one main loop
+// that the host pumps, named sizes, system resources) that Xamarin.Forms needs before `new App`.
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Security.Cryptography;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+
+namespace PhoneHost
+{
+    public static class PhonePlatform
+    {
+        private static readonly ConcurrentQueue<Action> Queue = new ConcurrentQueue<Action>();
+        private static Thread _mainThread;
+
+        /// <summary>Makes the calling thread the main thread and sets up Xamarin.Forms' platform.</summary>
+        public static void Init()
+        {
+            if (_mainThread != null)
+                return;
+            _mainThread = Thread.CurrentThread;
+            Device.PlatformServices = new Services();
+            Device.Info = new Info();
+            DependencyService.Register<ISystemResourcesProvider, SystemResources>();
+        }
+
+        /// <summary>Runs the main-loop work queued so far, and what that work queues in turn.</summary>
+        public static void RunPending()
+        {
+            while (Queue.TryDequeue(out var action))
+                action();
+        }
+
+        private class Services : IPlatformServices
+        {
+            private static readonly HashSet<Timer> Timers = new HashSet<Timer>();
+
+            public bool IsInvokeRequired => Thread.CurrentThread != _mainThread;
+
+            public string RuntimePlatform => "PhoneHost";
+
+            public OSAppTheme RequestedTheme => OSAppTheme.Light;
+
+            public void BeginInvokeOnMainThread(Action action) => Queue.Enqueue(action);
+
+            /// <summary>Posts the callback to the main loop every interval until it returns false.</summary>
+            public void StartTimer(TimeSpan interval, Func<bool> callback)
+            {
+                Timer timer = null;
+                timer = new Timer(_ => Queue.Enqueue(() =>
+                {
+                    if (callback())
+                        timer.Change(interval, Timeout.InfiniteTimeSpan);
+                    else
+                        lock (Timers) { Timers.Remove(timer); timer.Dispose(); }
+                }));
+                lock (Timers) Timers.Add(timer);
+                timer.Change(interval, Timeout.InfiniteTimeSpan);
+            }
+
+            public Ticker CreateTicker() => new LoopTicker();
+
+            public Assembly[] GetAssemblies() => AppDomain.CurrentDomain.GetAssemblies();
+
+            public string GetHash(string input) => GetMD5Hash(input);
+
+            public string GetMD5Hash(string input)
+            {
+                using (var md5 = MD5.Create())
+                    return BitConverter.ToString(md5.ComputeHash(Encoding.UTF8.GetBytes(input))).Replace("-", "");
+            }
+
+            public double GetNamedSize(NamedSize size, Type targetElementType, bool useOldSizes)
+            {
+                switch (size)
+                {
+                    case NamedSize.Micro: return 10;
+                    case NamedSize.Small: case NamedSize.Caption: return 12;
+                    case NamedSize.Medium: case NamedSize.Subtitle: return 16;
+                    case NamedSize.Large: case NamedSize.Header: return 20;
+                    case NamedSize.Title: return 24;
+                    default: return 14;
+                }
+            }
+
+            public Color GetNamedColor(string name) => Color.Default;
+
+            public SizeRequest GetNativeSize(VisualElement view, double widthConstraint, double heightConstraint) => new SizeRequest();
+
+            public Task<Stream> GetStreamAsync(Uri uri, CancellationToken cancellationToken) => throw new NotSupportedException();
+
+            public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException();
+
+            public void OpenUriAction(Uri uri) => Console.WriteLine($"open {uri}");
+
+            public void QuitApplication() => Environment.Exit(0);
+        }
+
+        /// <summary>Animation frames: a 16 ms timer on the main loop while enabled.</summary>
+        private class LoopTicker : Ticker
+        {
+            private bool _enabled;
+
+            protected override void EnableTimer()
+            {
+                _enabled = true;
+                Device.StartTimer(TimeSpan.FromMilliseconds(16), () =>
+                {
+                    if (_enabled)
+                        SendSignals();
+                    return _enabled;
+                });
+            }
+
+            protected override void DisableTimer() => _enabled = false;
+        }
+
+        /// <summary>A 375 x 667 screen at scale 1.</summary>
+        private class Info : DeviceInfo
+        {
+            public override Size PixelScreenSize => new Size(375, 667);
+
+            public override Size ScaledScreenSize => PixelScreenSize;
+
+            public override double ScalingFactor => 1;
+        }
+
+        private class SystemResources : ISystemResourcesProvider
+        {
+            public IResourceDictionary GetSystemResources() => new ResourceDictionary();
+        }
+    }
+}
