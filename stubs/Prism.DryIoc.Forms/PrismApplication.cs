@@ -46,8 +46,8 @@ namespace DryIoc
 
         public void RegisterForNavigation<TView>() where TView : Page => Routes[typeof(TView).Name] = typeof(TView);
 
-        /// <summary>Calls the widest public constructor, handing each parameter its service; the
-        /// navigation service given is the one bound to the page being built.</summary>
+        /// <summary>Calls the widest public constructor that takes only known services, handing each
+        /// parameter its service; the navigation service given is bound to the page being built.</summary>
         internal static object Resolve(Type type, INavigationService navigation)
         {
             var services = new Dictionary<Type, object>
@@ -56,7 +56,9 @@ namespace DryIoc
                 [typeof(IPageDialogService)] = new PageDialogService(),
                 [typeof(IDependencyService)] = new DependencyServiceAdapter(),
             };
-            var constructor = type.GetConstructors().OrderByDescending(c => c.GetParameters().Length).First();
+            var constructor = type.GetConstructors()
+                .Where(c => c.GetParameters().All(p => services.ContainsKey(p.ParameterType)))
+                .OrderByDescending(c => c.GetParameters().Length).First();
             return constructor.Invoke(constructor.GetParameters().Select(p => services[p.ParameterType]).ToArray());
         }
     }
