@@ -22,4 +22,13 @@ namespace PelbeNia.Models
         public string date { get; set; }
         public List<IC_O_53R_Data> dataList { get; set; } = new List<IC_O_53R_Data>();
     }
+
+    /// <summary>
+    /// A stock the message is about.
+    /// </summary>
+    public class IC_O_53R_Data
+    {
+        public string id { get; set; } = "";
+        public string name { get; set; } = "";
+    }
 }

@@ -21,6 +21,10 @@ namespace PelbeNia.Models
         Google,
 
         [CodeAttribute("4"), DescriptionAttribute("icon_s_line"), NameAttribute("LINE")]
-        Line
+        Line,
+
+        // 登入方式尚未得知，由伺服器回覆後改為實際的方式
+        [CodeAttribute("5"), DescriptionAttribute(""), NameAttribute("非會員")]
+        NonMember
     }
 }
