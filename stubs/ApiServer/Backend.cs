@@ -87,8 +87,8 @@ sealed class Backend
                     "IC_O_57" => new { newsList = Strs(Message(P("itemId"), P("id")), "news").Select(RelatedNews) },
                     "IC_O_58" => new { dataList = Events(Message(P("itemId"), P("id"))) },
                     "IC_O_59" => new { detailContent = S(Message(P("itemId"), P("id")), "detail").Replace("{host}", host) },
-                    "IC_O_60" => new { version = S(app, "version") },
-                    "IC_O_62" => new { dataList = A(app, "prizes").Where(p => S(p, "image") != "").Select(p => new { image = S(p, "image"), name = S(p, "name"), count = (me["rewards"][S(p, "id")]?.ToString() ?? "0") }) },
+                    "IC_O_60" => new { iosVersion = S(app, "iosVersion"), androidVersion = S(app, "androidVersion") },
+                    "IC_O_62" => new { dataList = A(app, "prizes").Where(p => S(p, "image") != "").Select(p => new { image = S(p, "image"), name = S(p, "name"), RewardIcon = S(p, "icon"), RewardCount = me["rewards"][S(p, "id")]?.ToString() ?? "0" }) },
                     "IC_O_63" => new { dataList = A(me, "rewardHistory").Select(h => (p: Find(app, "prizes", "id", h[0].ToString()), date: h[1].ToString())).Select(x => new { image = S(x.p, "image"), name = S(x.p, "name"), x.date }) },
                     "IC_O_64" => new { loginType = S(me, "loginType"), bindAccount = S(me, "bindAccount"), bindFb = S(me, "bindFb"), bindLine = S(me, "bindLine") },
                     "IC_O_69" => ExchangeH5(P("h5Token")),
@@ -206,8 +206,8 @@ sealed class Backend
         }).Reverse();
     }
 
-    /// <summary>Revenue by month, quarter or year (whole periods only), newest first, with growth on
-    /// the period before and on the same period a year before.</summary>
+    /// <summary>Revenue (V2) by month, quarter or year (whole periods only), newest first, with growth
+    /// in percent on the period before (V3) and on the same period a year before (V4).</summary>
     IEnumerable<object> Revenue(string code, string period)
     {
         var size = period switch { "M" => 1, "Q" => 3, "Y" => 12, _ => throw Bad() };
@@ -216,8 +216,8 @@ sealed class Backend
         var from = DateTime.ParseExact(S(revenue, "from"), "yyyy/MM", Inv);
         var sums = A(revenue, "values").Select((v, i) => (d: from.AddMonths(i), v: (double)v))
             .GroupBy(x => Period(x.d, period)).Where(g => g.Count() == size).Select(g => (key: g.Key, sum: g.Sum(x => x.v))).ToList();
-        string Growth(int i, int back) => i >= back ? F2((sums[i].sum / sums[i - back].sum - 1) * 100) : "-";
-        return sums.Select((s, i) => new { V1 = s.key, MonthlyRevenue = N(s.sum), MonthlyGrowthRate = Growth(i, 1), AnnualGrowthRate = Growth(i, 12 / size), V5 = Name(code) })
+        string Growth(int i, int back) => i >= back ? F2((sums[i].sum / sums[i - back].sum - 1) * 100) : "";
+        return sums.Select((s, i) => new { V1 = s.key, V2 = N(s.sum), V3 = Growth(i, 1), V4 = Growth(i, 12 / size), V5 = Name(code) })
             .Reverse().Take(12);
     }
 
@@ -309,7 +309,7 @@ sealed class Backend
         return new
         {
             description = S(f, "description"), count = codes.Count.ToString(),
-            fieldNameList = new[] { "stock", "name", "price" },
+            fieldNameList = new[] { "代號", "股名", "收盤價" },
             fieldValueList = codes.Select(c => new[] { c, Name(c), F2(Bars(c)[^1].c) }),
         };
     }
@@ -452,7 +452,7 @@ sealed class Backend
     IEnumerable<object> Events(JsonNode m) =>
         A(msgs, "events").Where(e => Strs(m, "stocks").Contains(S(e, "stock"))).OrderBy(e => S(e, "date")).Select(e => new
         {
-            id = S(e, "id"), name = $"{S(e, "stock")} {Name(S(e, "stock"))}", EventName = S(e, "EventName"), date = S(e, "date"), itemId = S(m, "itemId"),
+            id = S(e, "stock"), name = Name(S(e, "stock")), itemId = S(m, "itemId"), EventName = S(e, "EventName"), date = S(e, "date"),
             dataList = new[] { new { id = S(e, "stock"), name = Name(S(e, "stock")) } },
         });
     #endregion
