@@ -14,8 +14,10 @@ sealed class Backend
 {
     static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
     const string NoSession = "會員憑證已失效，請重新登入";
-    // Requests answered without a signed-in member: login, stock list, version, H5 token exchange.
-    static readonly HashSet<string> Open = ["IC_O_02", "IC_O_26", "IC_O_60", "IC_O_69"];
+    // Requests answered without a signed-in member: those the app also sends before sign-in (its
+    // IC_O_00_LOGIN ones: login, marquee, research reports, stock view, version), the stock list and
+    // the H5 token exchange.
+    static readonly HashSet<string> Open = ["IC_O_02", "IC_O_26", "IC_O_39", "IC_O_40", "IC_O_41", "IC_O_49", "IC_O_60", "IC_O_69"];
 
     readonly JsonArray members, days;
     readonly JsonObject details, picking, news, videos, msgs, app;
