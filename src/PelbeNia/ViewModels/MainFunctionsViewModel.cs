@@ -83,7 +83,8 @@ namespace PelbeNia.ViewModels
             None,
             Goodi,
             FinanceCap,
-            Capitalmobiwizard
+            Capitalmobiwizard,
+            Miberen
         }
 
 

@@ -211,11 +211,7 @@ namespace PelbeNia.ViewModels
                     case "L03": //Limit alert average price 限價警報
                     case "L04": // Limit cash 現金紅利不足
 
-                        NavigationParameters param = new NavigationParameters();
-                        param.Add("type", obj.itemId);
-                        param.Add("date", obj.date);
-                        param.Add("title", obj.content);
-                        await NavigationService.NavigateAsync("Page_12_2_5", param);
+                        await NavigationService.NavigateAsync("Page_12_2_5", Data_param);
 
                         break;
 

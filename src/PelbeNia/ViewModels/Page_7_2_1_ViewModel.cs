@@ -39,7 +39,8 @@ namespace PelbeNia.ViewModels
         private bool _editMode;
         private ObservableCollection<IC_O_22R_Data> _strategyList;
 
-        public bool EditMode { get => _editMode; set => SetProperty(ref _editMode, value); }
+        public bool EditMode { get => _editMode; set { SetProperty(ref _editMode, value); OnPropertyChanged(nameof(InverseEditMode)); } }
+        public bool InverseEditMode => !EditMode;
         public ObservableCollection<IC_O_22R_Data> StrategyList { get => this._strategyList; set => this.SetProperty(ref this._strategyList, value); }
         
         public ICommand AddStrategyCommand { get; private set; }

@@ -108,6 +108,9 @@ namespace PelbeNia.ViewModels
 
         public ICommand InfoCommand { get; private set; }  
         public ICommand GridTappedCommand { get; private set; }
+        // 已儲存策略的條件僅供檢視，勾選與條件值不可在此修改
+        public ICommand CheckBoxBasicCommand { get; } = new DelegateCommand<object>(obj => { });
+        public ICommand ConditionBasicCommand { get; } = new DelegateCommand<object>(obj => { });
 
         private double _strategyHeight;
         /// <summary>

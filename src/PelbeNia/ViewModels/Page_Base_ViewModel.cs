@@ -449,16 +449,16 @@ namespace PelbeNia.ViewModels
         /// 驗證回傳狀態
         /// </summary>
         /// <param name="response">回應</param>
-        /// <param name="showMessage">是否顯示訊息</param>
+        /// <param name="toast">是否顯示訊息</param>
         /// <returns></returns>
-        protected async Task<bool> VerifyResponse(ResponseBase response, bool showMessage = true)
+        protected async Task<bool> VerifyResponse<T>(T response, bool toast = true) where T : ResponseBase
         {
             if ("0" == response.result)
                 return true;
 
             await HideLoading();
 
-            if (showMessage)
+            if (toast)
             {
                 switch (response.result)
                 {
