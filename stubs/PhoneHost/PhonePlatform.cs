@@ -19,12 +19,14 @@ namespace PhoneHost
         private static readonly ConcurrentQueue<Action> Queue = new ConcurrentQueue<Action>();
         private static Thread _mainThread;
 
-        /// <summary>Makes the calling thread the main thread and sets up Xamarin.Forms' platform.</summary>
+        /// <summary>Makes the calling thread the main thread (its awaits resume on the main loop) and sets
+        /// up Xamarin.Forms' platform once.</summary>
         public static void Init()
         {
-            if (_mainThread != null)
-                return;
             _mainThread = Thread.CurrentThread;
+            SynchronizationContext.SetSynchronizationContext(new LoopContext());
+            if (Device.PlatformServices is Services)
+                return;
             Device.PlatformServices = new Services();
             Device.Info = new Info();
             DependencyService.Register<ISystemResourcesProvider, SystemResources>();
@@ -35,6 +37,34 @@ namespace PhoneHost
         {
             while (Queue.TryDequeue(out var action))
                 action();
+        }
+
+        /// <summary>Runs main-loop work until none has come for quietMs (network replies included), or
+        /// limitMs has passed.</summary>
+        public static void Settle(int quietMs = 500, int limitMs = 20000)
+        {
+            var start = DateTime.UtcNow;
+            var lastWork = start;
+            while ((DateTime.UtcNow - lastWork).TotalMilliseconds < quietMs && (DateTime.UtcNow - start).TotalMilliseconds < limitMs)
+            {
+                if (Queue.IsEmpty)
+                {
+                    Thread.Sleep(10);
+                    continue;
+                }
+                RunPending();
+                lastWork = DateTime.UtcNow;
+            }
+        }
+
+        /// <summary>Sends await continuations back to the main loop, as a phone's UI thread does.</summary>
+        private class LoopContext : SynchronizationContext
+        {
+            public override void Post(SendOrPostCallback d, object state) => Queue.Enqueue(() => d(state));
+
+            public override void Send(SendOrPostCallback d, object state) => d(state);
+
+            public override SynchronizationContext CreateCopy() => this;
         }
 
         private class Services : IPlatformServices
