@@ -20,5 +20,7 @@ namespace PelbeNia.Models
         public string code { get; set; } = "";
         public string name { get; set; } = "";
         public string FullCode { get; set; } = "";
+        //是否為ETF
+        public bool etf { get; set; }
     }
 }
