@@ -136,6 +136,7 @@ namespace PRISALIN.Support
 
         #region 訊息中心
         public Task<IC_O_50R> Request50() => Post<IC_O_50R>(new IC_O_50());
+        public Task<IC_O_51R> Request51(string id, string flag) => Post<IC_O_51R>(new IC_O_51 { id = id, flag = flag });
         public Task<IC_O_52R> Request52(string categoryId, string itemId) => Post<IC_O_52R>(new IC_O_52 { categoryId = categoryId, itemId = itemId });
         public Task<IC_O_53R> Request53(string itemId, string id) => Post<IC_O_53R>(new IC_O_53 { itemId = itemId, id = id });
         public Task<IC_O_57R> Request57(string itemId, string id) => Post<IC_O_57R>(new IC_O_57 { itemId = itemId, id = id });
