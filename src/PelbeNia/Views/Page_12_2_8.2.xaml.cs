@@ -1,9 +1,5 @@
 using System;
 using Xamarin.Forms;
-using UtilityLocal;
-using CyriVia;
-using Utility.Extension;
-using static CyriVia.Models.StrategyModel;
 using Prism.Navigation;
 using Newtonsoft.Json.Linq;
 using Toolbox.Controls;
@@ -12,10 +8,7 @@ namespace PelbeNia.Views
 {
     public partial class Page_12_2_8 : BasePage
     {
-        public Page_12_2_8()
-        {
-            InitializeComponent();
-        }
+        private Page_12_2_8 root;
 
         /// <summary>
         /// Both tabs bind the same ViewTypeCommand, and each shade and underline shows only when
@@ -132,8 +125,7 @@ namespace PelbeNia.Views
             strategyStack.SetBinding(EnhancedStackLayout.ItemsSourceProperty, new Binding("StrategyList"));
             strategyStack.Spacing = (double)FindResource("spaceSizeSmall");
             strategyStack.Padding = (double)FindResource("spaceSizeSmall");
-            var itemTemplateLoader = new hy { root = this };
-            strategyStack.SetValue(EnhancedStackLayout.ItemTemplateProperty, new DataTemplate(itemTemplateLoader.LoadDataTemplate));
+            strategyStack.SetValue(EnhancedStackLayout.ItemTemplateProperty, CreateDetailCellTemplate());
 
             scrollView.Content = strategyStack;
             mainGrid.Children.Add(scrollView);
@@ -153,13 +145,13 @@ namespace PelbeNia.Views
         private async void TapGestureRecognizer_Tapped(object sender, EventArgs e)
         {
                       
-            ModalStack.PushAsync(new Page_12_2_7());
+            Navigation.PushModalAsync(new Page_12_2_7());
 
         }
 
         private async void TapGestureRecognizer4_Tapped(object sender, EventArgs e)
         {
-            ModalStack.PushAsync(new Page_12_2_7());
+            Navigation.PushModalAsync(new Page_12_2_7());
         }
     }
 }

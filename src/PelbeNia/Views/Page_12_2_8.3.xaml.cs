@@ -1,170 +1,16 @@
 using System;
 using System.Collections.Generic;
-using System.Drawing;
 using System.Linq;
-using PelbeNia.Helpers;
 using PelbeNia.Models;
-using PelbeNia.Resx;
-using PelbeNia.Services;
-using PelbeNia.Services.User;
-using PelbeNia.Validations;
-using Plugin.Settings.Abstractions;
 using Prism.Navigation;
 using Rg.Plugins.Popup.Extensions;
-using Syncfusion;
 using Toolbox.Controls;
-using Utility;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using LayoutJsonHelper = Utility.LayoutJsonHelper;
-using MessageModel = PelbeNia.Models.MessageModel;
 
 namespace PelbeNia.Views
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class Page_12_2_8 : BasePage {
-		public Page_12_2_8 ()
-		{
-			InitializeComponent ();
-		}
-
-		public Page_12_2_8 (MessageModel message) {
-			InitializeComponent ();
-			DetailModel      model;
-			// Attachments with SORTKEY 999 are collected as notes. They get their own section
-			// below, which is added only if at least one exists.
-			var              notes = message.AttachList.Where (x => x.SORTKEY == 999).ToList();
-			Functions.CLog.PagePath().SendLogEvent();
-
-			if (!string.IsNullOrEmpty (message.COMPLETEFILE)) {
-				var attachList = Functions.AttachFormMessageModel (message.AttachList,
-			                                                       new List<string> {
-				                                                       AttachType.BasicBrief,
-				                                                       AttachType.LEDOverdue,
-				                                                       AttachType.LEDExtend,
-				                                                       AttachType.LEDDelay
-			                                                       },
-			                                                       Functions.AttachDisplayOrder());
-
-				// Section titles are looked up under the current language prefix and are null when
-				// that key is missing.
-				model = new DetailModel {
-					title = Preferences.Get (Preferences.NowLanguage + "_prompt_completefile", null),
-					attachList = attachList
-				};
-
-				DetailStackLayout.Children.Add (new DetailView (model));
-			}
-
-			if (!string.IsNullOrEmpty (message.EXAMDOC)) {
-				var attachList = Functions.AttachFormMessageModel (message.AttachList,
-			                                                       AttachType.BasicIDAttach,
-			                                                       Functions.AttachDisplayOrder());
-
-				model = new DetailModel {
-					title = Preferences.Get (Preferences.NowLanguage + "_prompt_examdoc", null),
-					attachList = attachList
-				};
-
-				DetailStackLayout.Children.Add (new DetailView (model));
-			}
-			// When attachments were sent out, only BasicCompleteAttach items are listed. Otherwise
-			// that type is merged with three others. Either way, the attachment section is always
-			// added, even with no items.
-			if (message.SendOutAttach) {
-				var attachList = Functions.AttachFormMessageModel (message.AttachList,
-			                                                       AttachType.BasicCompleteAttach,
-			                                                       Functions.AttachDisplayOrder());
-				model = new DetailModel {
-					title = Preferences.Get (Preferences.NowLanguage + "_prompt_attach", null),
-					attachList = attachList
-				};
-
-				DetailStackLayout.Children.Add (new DetailView (model));
-			}
-			else {
-				var attachList = Functions.AttachFormMessageModel (message.AttachList,
-			                                                       new List<string> {
-				                                                       AttachType.BasicAttach,
-				                                                       AttachType.CheckAttach,
-				                                                       AttachType.IdeaAttach,
-				                                                       AttachType.BasicCompleteAttach
-			                                                       }, Functions.AttachDisplayOrder());
-				model = new DetailModel {
-					title = Preferences.Get (Preferences.NowLanguage + "_prompt_attach", null),
-					attachList = attachList
-				};
-
-				DetailStackLayout.Children.Add (new DetailView (model));
-			}
-			
-			if (notes.Any()) {
-				model = new DetailModel {
-					title = Preferences.Get (Preferences.NowLanguage + "_Prompt_Note", null),
-					attachList = notes
-				};
-
-				DetailStackLayout.Children.Add (new DetailView (model));
-			}
-
-			if (message.WarOfStart) {
-				model = new DetailModel {
-					title = Preferences.Get (Preferences.NowLanguage + "_prompt_warning", null),
-					detail = message.WarMemo
-				};
-
-				DetailStackLayout.Children.Add (new DetailView (model));
-			}
-			
-			// The report section is skipped when REPORTINFO is empty or contains the literal
-			// marker string checked here. Otherwise ParseSql's result supplies the text, shown at
-			// size 18.
-			if (string.IsNullOrEmpty (message.REPORTINFO) || message.REPORTINFO.IndexOf("計 0 筆資料") != -1  ) { } else {
-				LayoutJsonHelper layoutJson = new LayoutJsonHelper ();
-				layoutJson = Functions.ParseSql (message.REPORTINFO, message);
-				model      = new DetailModel {
-					title      = Preferences.Get (Preferences.NowLanguage + "_prompt_bugreport", null),
-					detail     = layoutJson.value,
-					detailSize = 18
-				};
-				DetailStackLayout.Children.Add (new DetailView (model));
-			}
-
-			// This hide lasts only for "IsLocal" users, who return early below. For other users,
-			// REPLYEDOMSG sets the copy button's visibility again, overriding IsSign.
-			if (!message.IsSign)
-				copyReplyButton.IsVisible = false;
-
-			if (DEVICEPOINT.status==true ) {
-				// Device points are listed only when status is true, the status code is none of
-				// 10, 60, 65, 70 or 75, and a user ID is stored. Otherwise the whole section is
-				// hidden.
-				if (!message.STATUSCODE.Equals ("10") && !message.STATUSCODE.Equals ("60") &&
-				    !message.STATUSCODE.Equals ("65") && !message.STATUSCODE.Equals ("70") &&
-				    !message.STATUSCODE.Equals ("75") && Preferences.Get (Preferences.UserID, null) != null)
-					DEVICEPOINT.ItemsSource = Functions.CreateDevicePointList (message.DEVICEPOINT);
-				else
-					DevicePointStackLayout.IsVisible = false;
-			}
-			else {
-				DevicePointStackLayout.IsVisible = false;
-			}
-
-			// An unset UserKind defaults to "IsOuter", so users without a stored kind still go
-			// through the reply-button rules.
-			if (Preferences.Get (Preferences.UserKind, "IsOuter") == "IsLocal") return;
-			
-			// This is a string comparison. Only the exact text "False" hides both buttons; null or
-			// any other value shows them.
-			if (message.REPLYEDOMSG == "False") {
-				copyReplyButton.IsVisible = false;
-				OtherReplyButton.IsVisible = false;
-			} else {
-				copyReplyButton.IsVisible = true;
-				OtherReplyButton.IsVisible = true;
-			}
-		}
-
 		/// <summary>
 		/// Font size, padding and margin bind to the page's BindingContext through source: this,
 		/// not to the row item. The title badge hides through stringToVisible when Title is empty.
@@ -205,7 +51,7 @@ namespace PelbeNia.Views
 					Padding = new Thickness (0d)
 				};
 				detailLayout.SetBinding (EnhancedStackLayout.ItemsSourceProperty, "DetailList");
-				detailLayout.SetValue (EnhancedStackLayout.ItemTemplateProperty, CreateDetailItemTemplate ());
+				detailLayout.SetValue (EnhancedStackLayout.ItemTemplateProperty, CreateStockItemTemplate ());
 
 				var cellLayout = new StackLayout ();
 				cellLayout.Children.Add (titleFrame);

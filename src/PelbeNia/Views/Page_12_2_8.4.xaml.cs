@@ -8,11 +8,6 @@ namespace PelbeNia.Views
     {
         private static readonly Color ActionTextColor = Color.FromHex("#4DD7F5");
 
-        public Page_12_2_8() : base()
-        {
-            InitializeComponent();
-        }
-
         private DataTemplate CreateStockItemTemplate()
         {
             // The factory runs once per realized cell, so everything built here must be per-row;
@@ -24,7 +19,7 @@ namespace PelbeNia.Views
                 var grid = new Grid { BackgroundColor = Color.Black };
                 grid.SetBinding(View.MarginProperty, CreateSpaceBinding("convertSize", "5"));
                 grid.SetBinding(Layout.PaddingProperty, CreateSpaceBinding("convertPadding", "5 5 5 5"));
-                grid.ColumnDefinitions.Add(new ColumnDefinition { Width = (GridLength)GetResource("spaceSizeMicro") });
+                grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength((double)GetResource("spaceSizeMicro")) });
                 grid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
                 // Three fixed-height rows: name, price and the action strip; the bar spans the
                 // first two.
@@ -90,11 +85,11 @@ namespace PelbeNia.Views
                 // at columns 0-1, 2-3 and 4-5 share one command, so both halves of a pair respond
                 // alike.
                 actionGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
-                actionGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = (GridLength)GetResource("spaceSizeLarge") });
+                actionGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength((double)GetResource("spaceSizeLarge")) });
                 actionGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
-                actionGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = (GridLength)GetResource("spaceSizeLarge") });
+                actionGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength((double)GetResource("spaceSizeLarge")) });
                 actionGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
-                actionGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = (GridLength)GetResource("spaceSizeLarge") });
+                actionGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength((double)GetResource("spaceSizeLarge")) });
 
                 actionGrid.Children.Add(CreateActionLabel("查看資訊", 0, "BindingContext.StockInfoCommand"));
                 actionGrid.Children.Add(CreateActionImage("icon_stock_info", 1, "BindingContext.StockInfoCommand"));

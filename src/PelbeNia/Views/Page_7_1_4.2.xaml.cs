@@ -7,7 +7,6 @@ using PelbeNia.ViewModels;
 
 namespace PelbeNia.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Page_7_1_4 : BasePage
     {
         public Page_7_1_4()

@@ -9,18 +9,6 @@ namespace PelbeNia.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Page_7_1_4 : BasePage
     {
-        public Page_7_1_4()
-        {
-            try
-            {
-                InitializeComponent();
-            }
-            catch (Exception e)
-            {
-
-            }
-        }
-
         public void OnPreTapped(object sender, EventArgs e)
         {
             // A tap does nothing when the button has no bound command or its command refuses to

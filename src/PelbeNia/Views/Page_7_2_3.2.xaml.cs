@@ -12,11 +12,6 @@ namespace PelbeNia.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Page_7_2_3 : BasePage
     {
-        public Page_7_2_3()
-        {
-            InitializeComponent();
-        }
-
         /// <summary>
         /// Each read of these properties builds a new DataTemplate, and its factory runs once per
         /// cell, so no label is shared between rows.
@@ -36,6 +31,20 @@ namespace PelbeNia.Views
         internal DataTemplate ChangeHeaderTemplate => new DataTemplate(() => CreateHeaderLabel("漲跌"));
 
         internal DataTemplate ChangeCellTemplate => new DataTemplate(() => CreateStateCell("漲跌"));
+
+        internal DataTemplate VolumeHeaderTemplate => new DataTemplate(() => CreateHeaderLabel("總量"));
+
+        /// <summary>
+        /// Unlike 成交 and 漲跌, the volume stays white whatever the row's state.
+        /// </summary>
+        internal DataTemplate VolumeCellTemplate => new DataTemplate(() =>
+        {
+            var label = CreateHeaderLabel(null);
+            label.SetBinding(Label.TextProperty, new Binding("總量"));
+            label.HorizontalTextAlignment = TextAlignment.Center;
+            label.VerticalTextAlignment = TextAlignment.Center;
+            return label;
+        });
 
         private double SmallFontSize()
         {

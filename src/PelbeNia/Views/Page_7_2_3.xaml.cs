@@ -11,6 +11,8 @@ namespace PelbeNia.Views
 {
     public partial class Page_7_2_3 : BasePage
     {
+        private EnhancedButton gridBtn;
+
         public Page_7_2_3()
         {
             InitializeComponent();
@@ -24,12 +26,12 @@ namespace PelbeNia.Views
         private void InitializeComponent()
         {
             var rootGrid = new Grid { RowSpacing = 0d, ColumnSpacing = 0d };
-            rootGrid.RowDefinitions.Add(new RowDefinition { Height = GetResource<GridLength>("spaceSizeLargeX2") });
-            rootGrid.RowDefinitions.Add(new RowDefinition { Height = GetResource<GridLength>("spaceSizeLargeX2") });
+            rootGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(GetResource<double>("spaceSizeLargeX2")) });
+            rootGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(GetResource<double>("spaceSizeLargeX2")) });
             var strategyRow = new RowDefinition();
             strategyRow.SetBinding(RowDefinition.HeightProperty, "StrategyHeight");
             rootGrid.RowDefinitions.Add(strategyRow);
-            rootGrid.RowDefinitions.Add(new RowDefinition { Height = GetResource<GridLength>("spaceSizeLargeX2") });
+            rootGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(GetResource<double>("spaceSizeLargeX2")) });
             rootGrid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Star });
 
             gridBtn = new EnhancedButton { BackgroundColor = Color.Transparent, IsVisible = false };
@@ -63,7 +65,7 @@ namespace PelbeNia.Views
             var titleGrid = new Grid { HorizontalOptions = LayoutOptions.FillAndExpand };
             Grid.SetRow(titleGrid, 1);
             titleGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
-            titleGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = GetResource<GridLength>("spaceSizeLargeX2") });
+            titleGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(GetResource<double>("spaceSizeLargeX2")) });
             titleGrid.Padding = new Thickness(GetResource<double>("spaceSizeMicro"), 0, 0, 0);
 
             var strategyName = new MarqueeLabel
@@ -85,7 +87,7 @@ namespace PelbeNia.Views
             {
                 Aspect = Aspect.AspectFit,
                 InputTransparent = true,
-                Margin = GetResource<Thickness>("fontSizeMicroX0Point7"),
+                Margin = new Thickness(GetResource<double>("fontSizeMicroX0Point7")),
                 Source = "icon_tit_info"
             };
             Grid.SetColumn(infoIcon, 1);
@@ -164,44 +166,37 @@ namespace PelbeNia.Views
             stockGrid.SetValue(Layout.PaddingProperty, new Thickness(spaceMicroHalf, 0, spaceMicroHalf, 0));
 
             var nameColumn = new DataGrid.GridTemplateColumn { CellTextSize = GetResource<double>("fontSizeSmall"), MappingName = "股名" };
-            var nameHeaderLoader = new px { root = this };
-            nameColumn.HeaderTemplate = new DataTemplate(nameHeaderLoader.LoadDataTemplate);
-            nameHeaderLoader.parentValues = new object[] { nameColumn.HeaderTemplate, nameColumn, stockGrid, rootGrid, this };
-            var nameCellLoader = new py { root = this };
-            nameColumn.CellTemplate = new DataTemplate(nameCellLoader.LoadDataTemplate);
-            nameCellLoader.parentValues = new object[] { nameColumn.CellTemplate, nameColumn, stockGrid, rootGrid, this };
+            nameColumn.HeaderTemplate = StockNameHeaderTemplate;
+            nameColumn.CellTemplate = StockNameCellTemplate;
             stockGrid.Columns.Add(nameColumn);
 
             var tradeColumn = new DataGrid.GridTemplateColumn { CellTextSize = GetResource<double>("fontSizeSmall"), MappingName = "成交" };
-            var tradeHeaderLoader = new pz { root = this };
-            tradeColumn.HeaderTemplate = new DataTemplate(tradeHeaderLoader.LoadDataTemplate);
-            tradeHeaderLoader.parentValues = new object[] { tradeColumn.HeaderTemplate, tradeColumn, stockGrid, rootGrid, this };
-            var tradeCellLoader = new qa { root = this };
-            tradeColumn.CellTemplate = new DataTemplate(tradeCellLoader.LoadDataTemplate);
-            tradeCellLoader.parentValues = new object[] { tradeColumn.CellTemplate, tradeColumn, stockGrid, rootGrid, this };
+            tradeColumn.HeaderTemplate = DealHeaderTemplate;
+            tradeColumn.CellTemplate = DealCellTemplate;
             stockGrid.Columns.Add(tradeColumn);
 
             var changeColumn = new DataGrid.GridTemplateColumn { CellTextSize = GetResource<double>("fontSizeSmall"), MappingName = "漲跌" };
-            var changeHeaderLoader = new qb { root = this };
-            changeColumn.HeaderTemplate = new DataTemplate(changeHeaderLoader.LoadDataTemplate);
-            changeHeaderLoader.parentValues = new object[] { changeColumn.HeaderTemplate, changeColumn, stockGrid, rootGrid, this };
-            var changeCellLoader = new qc { root = this };
-            changeColumn.CellTemplate = new DataTemplate(changeCellLoader.LoadDataTemplate);
-            changeCellLoader.parentValues = new object[] { changeColumn.CellTemplate, changeColumn, stockGrid, rootGrid, this };
+            changeColumn.HeaderTemplate = ChangeHeaderTemplate;
+            changeColumn.CellTemplate = ChangeCellTemplate;
             stockGrid.Columns.Add(changeColumn);
 
             var volumeColumn = new DataGrid.GridTemplateColumn { CellTextSize = GetResource<double>("fontSizeSmall"), MappingName = "總量" };
-            var volumeHeaderLoader = new qd { root = this };
-            volumeColumn.HeaderTemplate = new DataTemplate(volumeHeaderLoader.LoadDataTemplate);
-            volumeHeaderLoader.parentValues = new object[] { volumeColumn.HeaderTemplate, volumeColumn, stockGrid, rootGrid, this };
-            var volumeCellLoader = new qe { root = this };
-            volumeColumn.CellTemplate = new DataTemplate(volumeCellLoader.LoadDataTemplate);
-            volumeCellLoader.parentValues = new object[] { volumeColumn.CellTemplate, volumeColumn, stockGrid, rootGrid, this };
+            volumeColumn.HeaderTemplate = VolumeHeaderTemplate;
+            volumeColumn.CellTemplate = VolumeCellTemplate;
             stockGrid.Columns.Add(volumeColumn);
 
             rootGrid.Children.Add(stockGrid);
 
             Content = rootGrid;
+        }
+
+        /// <summary>
+        /// The header row carries no data, so only a stock row runs the grid command.
+        /// </summary>
+        private void OnGridTapped(object sender, DataGrid.GridTappedEventArgs e)
+        {
+            if (e.RowData != null && gridBtn.Command != null && gridBtn.Command.CanExecute(e.RowData))
+                gridBtn.Command.Execute(e.RowData);
         }
 
         private Label CreateSectionLabel(string text, string visiblePath)

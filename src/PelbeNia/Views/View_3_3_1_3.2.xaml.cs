@@ -7,13 +7,9 @@ using Xamarin.Forms.Xaml;
 
 namespace PelbeNia.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class View_3_3_1_3 : ContentView
     {
-        public View_3_3_1_3()
-        {
-            InitializeComponent();
-        }
+        private View_3_3_1_3 root;
 
         private void InitializeComponent()
         {
@@ -29,7 +25,7 @@ namespace PelbeNia.Views
             SetBinding(BindingContextProperty, new Binding("ViewModel_3_3_1_3"));
 
             var layoutGrid = new Grid { RowSpacing = 0 };
-            layoutGrid.RowDefinitions.Add(new RowDefinition { Height = (GridLength)FindResource("spaceSizeLargeX2") });
+            layoutGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength((double)FindResource("spaceSizeLargeX2")) });
             layoutGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Star) });
 
             var tabs = new SegmentedControl();
@@ -51,38 +47,38 @@ namespace PelbeNia.Views
             Grid.SetRow(dataGrid, 1);
 
             AddColumn(dataGrid, layoutGrid, "日期", "V1",
-                values => new ml { parentValues = values, root = this }.LoadDataTemplate(),
-                values => new mm { parentValues = values, root = this }.LoadDataTemplate());
+                values => CreateDateHeaderTemplate().CreateContent(),
+                values => CreateDateCellTemplate().CreateContent());
             AddColumn(dataGrid, layoutGrid, "融資買入", "V4",
-                values => new mn { parentValues = values, root = this }.LoadDataTemplate(),
-                values => new mo { parentValues = values, root = this }.LoadDataTemplate());
+                values => CreateMarginBuyHeaderTemplate().CreateContent(),
+                values => CreateMarginBuyCellTemplate().CreateContent());
             AddColumn(dataGrid, layoutGrid, "融資賣出", "V5",
-                values => new mp { parentValues = values, root = this }.LoadDataTemplate(),
-                values => new mq { parentValues = values, root = this }.LoadDataTemplate());
+                values => CreateMarginSellHeaderTemplate().CreateContent(),
+                values => CreateMarginSellCellTemplate().CreateContent());
             AddColumn(dataGrid, layoutGrid, "現金償還", "V6",
-                values => new mr { parentValues = values, root = this }.LoadDataTemplate(),
-                values => new ms { parentValues = values, root = this }.LoadDataTemplate());
+                values => Header3_stock.CreateContent(),
+                values => Cell3_stock.CreateContent());
             AddColumn(dataGrid, layoutGrid, "融資餘額", "V7",
-                values => new mt { parentValues = values, root = this }.LoadDataTemplate(),
-                values => new mu { parentValues = values, root = this }.LoadDataTemplate());
+                values => Header4_stock.CreateContent(),
+                values => Cell4_stock.CreateContent());
             AddColumn(dataGrid, layoutGrid, "融資上限", "V8",
-                values => new mv { parentValues = values, root = this }.LoadDataTemplate(),
-                values => new mw { parentValues = values, root = this }.LoadDataTemplate());
+                values => Header5_stock.CreateContent(),
+                values => Cell5_stock.CreateContent());
             AddColumn(dataGrid, layoutGrid, "融券賣出", "V9",
-                values => new mx { parentValues = values, root = this }.LoadDataTemplate(),
-                values => new my { parentValues = values, root = this }.LoadDataTemplate());
+                values => ShortSellHeaderTemplate.CreateContent(),
+                values => ShortSellCellTemplate.CreateContent());
             AddColumn(dataGrid, layoutGrid, "融券買回", "V10",
-                values => new mz { parentValues = values, root = this }.LoadDataTemplate(),
-                values => new na { parentValues = values, root = this }.LoadDataTemplate());
+                values => ShortCoverHeaderTemplate.CreateContent(),
+                values => ShortCoverCellTemplate.CreateContent());
             AddColumn(dataGrid, layoutGrid, "現券償還", "V11",
-                values => new nb { parentValues = values, root = this }.LoadDataTemplate(),
-                values => new nc { parentValues = values, root = this }.LoadDataTemplate());
+                values => ShareReturnHeaderTemplate.CreateContent(),
+                values => ShareReturnCellTemplate.CreateContent());
             AddColumn(dataGrid, layoutGrid, "融券餘額", "V12",
-                values => new nd { parentValues = values, root = this }.LoadDataTemplate(),
-                values => new ne { parentValues = values, root = this }.LoadDataTemplate());
+                values => ShortBalanceHeaderTemplate.CreateContent(),
+                values => ShortBalanceCellTemplate.CreateContent());
             AddColumn(dataGrid, layoutGrid, "資券相抵", "V13",
-                values => new nf { parentValues = values, root = this }.LoadDataTemplate(),
-                values => new ng { parentValues = values, root = this }.LoadDataTemplate());
+                values => OffsetHeaderTemplate.CreateContent(),
+                values => OffsetCellTemplate.CreateContent());
 
             layoutGrid.Children.Add(dataGrid);
 

@@ -3,15 +3,8 @@ using Xamarin.Forms.Xaml;
 
 namespace PelbeNia.Views
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class View_3_3_1_3 : ContentView
 	{
-		public View_3_3_1_3 ()
-		{
-			InitializeComponent ();
-			 
-		}
-
 		private DataTemplate ShortBalanceHeaderTemplate
 		{
 			// The factory runs for every header or cell created, so each one gets its own Label.

@@ -3,6 +3,8 @@ namespace PelbeNia.Views {
     using Syncfusion.SfDataGrid.XForms;
 
     public partial class View_3_3_1_8 : ContentView {
+        private View_3_3_1_8 root;
+
         /// <summary>
         /// Builds the view in code: tab bar above, ratio grid below, loading overlay over both.
         /// </summary>
@@ -12,7 +14,7 @@ namespace PelbeNia.Views {
 
             var layout = new Grid();
             layout.RowDefinitions.Add(new RowDefinition {
-                Height = (GridLength)Application.Current.Resources["spaceSizeLargeX2"],
+                Height = new GridLength((double)Application.Current.Resources["spaceSizeLargeX2"]),
             });
             layout.RowDefinitions.Add(new RowDefinition {
                 Height = GridLength.Star,
@@ -35,31 +37,32 @@ namespace PelbeNia.Views {
             dataGrid.SetBinding(VisualElement.IsVisibleProperty, "Visible");
             Grid.SetRow(dataGrid, 1);
 
-            void AddColumn(string headerText, string mappingName) {
+            // A column with no template of its own in the pieces gets a plain header and cell.
+            void AddColumn(string headerText, string mappingName, DataTemplate headerTemplate = null, DataTemplate cellTemplate = null) {
                 var column = new GridTemplateColumn {
                     FontAttribute = FontAttributes.Bold,
                     HeaderText = headerText,
                     MappingName = mappingName,
                     Width = (double)Application.Current.Resources["spaceSizeSmallX6"],
                 };
-                column.HeaderTemplate = new DataTemplate(() => new global::PelbeNia.TemplateView.CustomGridHeader(this, column, dataGrid, this.Resources, this.root).View);
-                column.CellTemplate = new DataTemplate(() => new global::PelbeNia.TemplateView.CustomGridData(this, column, dataGrid, this.Resources, this.root).View);
+                column.HeaderTemplate = headerTemplate ?? CreateHeaderTemplate(headerText);
+                column.CellTemplate = cellTemplate ?? CreateCellTemplate(mappingName);
                 dataGrid.Columns.Add(column);
             }
 
-            AddColumn("日期", "V1");
-            AddColumn("營業毛利率", "V2");
-            AddColumn("營業利益率", "V3");
-            AddColumn("稅後淨利率", "V4");
-            AddColumn("股東權益報酬率", "V5");
-            AddColumn("比率", "V6");
-            AddColumn("利息保障倍數", "V7");
-            AddColumn("流動比率", "V8");
-            AddColumn("速動比率", "V9");
+            AddColumn("日期", "V1", DateHeaderTemplate, V1CellTemplate);
+            AddColumn("營業毛利率", "V2", GrossMarginHeaderTemplate, V2CellTemplate);
+            AddColumn("營業利益率", "V3", OperatingMarginHeaderTemplate, V3CellTemplate);
+            AddColumn("稅後淨利率", "V4", CreateNetProfitMarginHeaderTemplate(), CreateNetProfitMarginCellTemplate());
+            AddColumn("股東權益報酬率", "V5", CreateReturnOnEquityHeaderTemplate(), CreateReturnOnEquityCellTemplate());
+            AddColumn("比率", "V6", CreateRatioHeaderTemplate(), CreateRatioCellTemplate());
+            AddColumn("利息保障倍數", "V7", InterestCoverageHeaderTemplate, InterestCoverageCellTemplate);
+            AddColumn("流動比率", "V8", CurrentRatioHeaderTemplate, CurrentRatioCellTemplate);
+            AddColumn("速動比率", "V9", QuickRatioHeaderTemplate, QuickRatioCellTemplate);
             AddColumn("應收帳款週轉率(次)", "V10");
             AddColumn("存貨週轉率(次)", "V11");
             AddColumn("每股稅後淨利", "V12");
-            AddColumn("每股淨值", "V13");
+            AddColumn("每股淨值", "V13", new DataTemplate(new ot { root = this }.LoadDataTemplate), new DataTemplate(new ou { root = this }.LoadDataTemplate));
 
             layout.Children.Add(dataGrid);
 

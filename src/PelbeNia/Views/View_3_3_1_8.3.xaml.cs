@@ -13,11 +13,6 @@ namespace PelbeNia.Views
 {
 	public partial class View_3_3_1_8 : ContentView
 	{
-		public View_3_3_1_8()
-		{
-			InitializeComponent();
-		}
-
 		/// <summary>
 		/// Each get returns a new template.
 		/// </summary>

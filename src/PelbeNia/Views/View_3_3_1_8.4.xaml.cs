@@ -44,44 +44,6 @@ namespace PelbeNia.Views
             return CreateCellTemplate("V6");
         }
 
-        private DataTemplate CreateHeaderTemplate(string text)
-        {
-            return new DataTemplate(() =>
-            {
-                var label = new Label
-                {
-                    Text = text,
-                    TextColor = Color.White,
-                    HorizontalTextAlignment = TextAlignment.Center,
-                    HorizontalOptions = LayoutOptions.Center,
-                    VerticalOptions = LayoutOptions.Center
-                };
-                ApplySmallFontSize(label);
-                return label;
-            });
-        }
-
-        private DataTemplate CreateCellTemplate(string path)
-        {
-            return new DataTemplate(() =>
-            {
-                var label = new Label
-                {
-                    TextColor = Color.White,
-                    HorizontalOptions = LayoutOptions.Center,
-                    VerticalOptions = LayoutOptions.Center
-                };
-                ApplySmallFontSize(label);
-                // The path is resolved against each row's BindingContext, so "V4", "V5" and "V6"
-                // must name properties on the row object.
-                label.SetBinding(Label.TextProperty, path);
-
-                var grid = new Grid();
-                grid.Children.Add(label);
-                return grid;
-            });
-        }
-
         /// <summary>
         /// Checks the view's own resources before the application's, so a view-level
         /// "fontSizeSmall" wins over the app-wide one. With neither, the label keeps its default

@@ -7,6 +7,9 @@ namespace PelbeNia.Views
     {
         private sealed partial class ot
         {
+            internal object[] parentValues;
+            internal View_3_3_1_8 root;
+
             internal object LoadDataTemplate()
             {
                 Label label = new Label();

@@ -2,7 +2,6 @@ using System;
 using Prism.Navigation;
 using Xamarin.Forms;
 using Prism.Services;
-using PelbeNia.Services;
 
 namespace PelbeNia.Views
 {
