@@ -7,17 +7,8 @@ using Xamarin.Forms.Xaml;
 
 namespace PelbeNia.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
-
     public partial class Page_11_2_2 : BasePage
     {
-        public Page_11_2_2()
-        {
-            // Creates listView and ListViewPage from the XAML, which the Showpeople methods rely
-            // on.
-            InitializeComponent();
-        }
-
         #region DataTemplate
         public class PeopleData
         {

@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 
 namespace PelbeNia.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Page_11_2_2 : BasePage
     {
         /// <summary>
