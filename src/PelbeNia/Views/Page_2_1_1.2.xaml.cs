@@ -12,6 +12,31 @@ namespace PelbeNia.Views
     public partial class Page_2_1_1 : BasePage
     {
         /// <summary>
+        /// One title per index tab; a tap runs the view model's TabCommand with that tab.
+        /// </summary>
+        private object LoadTabItemTemplate()
+        {
+            var titleLabel = new Label
+            {
+                FontSize = (double)GetStaticResource("fontSizeMedium"),
+                HorizontalTextAlignment = TextAlignment.Center,
+                VerticalTextAlignment = TextAlignment.Center
+            };
+            titleLabel.SetBinding(Label.TextProperty, "Title");
+            titleLabel.SetBinding(Label.TextColorProperty, "TitleColor");
+            var tapGesture = new TapGestureRecognizer();
+            tapGesture.SetBinding(TapGestureRecognizer.CommandProperty, new Binding("BindingContext.TabCommand", source: this));
+            tapGesture.SetBinding(TapGestureRecognizer.CommandParameterProperty, ".");
+            titleLabel.GestureRecognizers.Add(tapGesture);
+            return titleLabel;
+        }
+
+        private object LoadQuoteItemTemplate()
+        {
+            return CreateQuoteItemTemplate().CreateContent();
+        }
+
+        /// <summary>
         /// Builds the tile for one index: a two-row black grid, title label on top and quote label
         /// below, with a hidden highlight layer spanning both rows.
         /// </summary>
@@ -40,7 +65,7 @@ namespace PelbeNia.Views
                 var highlightView = new ContentView();
                 // Spans both rows so the highlight covers the entire tile.
                 Grid.SetRowSpan(highlightView, 2);
-                highlightView.Padding = (Thickness)GetStaticResource("spaceSizeMicroX0Point5");
+                highlightView.Padding = new Thickness((double)GetStaticResource("spaceSizeMicroX0Point5"));
                 highlightView.IsVisible = false;
                 highlightView.Content = new EnhancedButton
                 {

@@ -1,17 +1,12 @@
 using AiForms.Effects;
 using AiForms.Layouts;
-using PelbeNia.ApiService.Model.GlobalIndex;
-using PelbeNia.Common;
-using PelbeNia.Entities;
-using PelbeNia.Models.StockPick;
+using PelbeNia.ViewModels;
 using System;
 using System.Linq;
 using FFImageLoading.Forms;
 using Syncfusion.SfChart.XForms;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using PelbeNia.Views.PopModal;
-using PelbeNia.Common.Helper;
 
 namespace PelbeNia.Views
 {
@@ -55,10 +50,10 @@ namespace PelbeNia.Views
             root = this;
 
             var mainGrid = new Grid { RowSpacing = 0 };
-            mainGrid.RowDefinitions.Add(new RowDefinition { Height = FindResource<GridLength>("spaceSizeLargeX2") });
-            mainGrid.RowDefinitions.Add(new RowDefinition { Height = FindResource<GridLength>("spaceSizeMicroX5") });
-            mainGrid.RowDefinitions.Add(new RowDefinition { Height = FindResource<GridLength>("spaceSizeLargeX6") });
-            mainGrid.RowDefinitions.Add(new RowDefinition { Height = FindResource<GridLength>("spaceSizeMediumX3") });
+            mainGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(FindResource<double>("spaceSizeLargeX2")) });
+            mainGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(FindResource<double>("spaceSizeMicroX5")) });
+            mainGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(FindResource<double>("spaceSizeLargeX6")) });
+            mainGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(FindResource<double>("spaceSizeMediumX3")) });
             mainGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Star) });
 
             // Navigation bar
@@ -472,7 +467,7 @@ namespace PelbeNia.Views
             };
             Grid.SetRowSpan(gridChartTrackBallInfo, 2);
             gridChartTrackBallInfo.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
-            gridChartTrackBallInfo.RowDefinitions.Add(new RowDefinition { Height = FindResource<GridLength>("spaceSizeLargeX1Point5") });
+            gridChartTrackBallInfo.RowDefinitions.Add(new RowDefinition { Height = new GridLength(FindResource<double>("spaceSizeLargeX1Point5")) });
             gridChartTrackBallInfo.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
 
             var backgroundBox = new BoxView
@@ -523,6 +518,18 @@ namespace PelbeNia.Views
         }
 
         /// <summary>
+        /// A tile's BindingContext is its StockIndexView; choosing it redraws the charts for its
+        /// period.
+        /// </summary>
+        private void StockQuote_Clicked(object sender, EventArgs e)
+        {
+            var data = BindingContext as ViewModels.Page_2_1_1_ViewModel;
+            var quote = (sender as BindableObject)?.BindingContext as StockIndexView;
+            if (data != null && quote != null)
+                data.QuoteOrgin = data.Tab.QuoteList.IndexOf(quote);
+        }
+
+        /// <summary>
         /// Fills the floating note for the touched point. Nothing happens for a missing argument or
         /// a negative index, or when the index is past the end of the selected quote's ChartList.
         /// </summary>
@@ -535,7 +542,7 @@ namespace PelbeNia.Views
 
                 if (selectIndex < 0) return;
 
-                var data = (ViewModels.Page_2_1_1ViewModel)this.BindingContext;
+                var data = (ViewModels.Page_2_1_1_ViewModel)this.BindingContext;
 
                 // Takes the quote chosen by TabIndex and QuoteOrgin; an index out of range throws
                 // and lands in the catch.
@@ -551,7 +558,7 @@ namespace PelbeNia.Views
             }
             catch(Exception)
             {
-                // Any failure, including a BindingContext that is not a Page_2_1_1ViewModel, hides
+                // Any failure, including a BindingContext that is not a Page_2_1_1_ViewModel, hides
                 // the note rather than leaving stale text.
                 gridChartTrackBallInfo.IsVisible = false;
                 return;
