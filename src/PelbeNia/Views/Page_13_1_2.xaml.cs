@@ -1,4 +1,3 @@
-using PelbeNia.Views.StrategyCategory.ViewCells;
 using Toolbox.Controls;
 using Xamarin.Forms;
 
@@ -6,6 +5,13 @@ namespace PelbeNia.Views
 {
     public partial class Page_13_1_2 : BasePage
     {
+        private Page_13_1_2 root;
+
+        public Page_13_1_2()
+        {
+            InitializeComponent();
+        }
+
         /// <summary>
         /// Long-tab shade and marker show when ViewType is false; short-tab ones when true; both
         /// tabs fire the same ViewTypeCommand.
@@ -18,8 +24,8 @@ namespace PelbeNia.Views
 
             var layout = new Grid();
             layout.SetValue(Grid.RowSpacingProperty, 0.0);
-            layout.RowDefinitions.Add(new RowDefinition { Height = (GridLength)GetStaticResource("spaceSizeLargeX2") });
-            layout.RowDefinitions.Add(new RowDefinition { Height = (GridLength)GetStaticResource("spaceSizeLargeX2") });
+            layout.RowDefinitions.Add(new RowDefinition { Height = new GridLength((double)GetStaticResource("spaceSizeLargeX2")) });
+            layout.RowDefinitions.Add(new RowDefinition { Height = new GridLength((double)GetStaticResource("spaceSizeLargeX2")) });
             layout.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Star) });
 
             var navigationBar = new NavigationBar();

@@ -18,6 +18,13 @@ namespace PelbeNia.Views
 {
     public partial class Page_13_2_1 : global::PelbeNia.Views.BasePage
     {
+        private Page_13_2_1 root;
+
+        public Page_13_2_1()
+        {
+            InitializeComponent();
+        }
+
         /// <summary>
         /// Builds the view tree in code; both tabs share ViewTypeCommand, so the view model decides
         /// which tab a tap selects.
@@ -100,10 +107,7 @@ namespace PelbeNia.Views
             strategyLayout.Spacing = (double)FindResource("spaceSizeSmall");
             strategyLayout.Padding = ToThickness(FindResource("spaceSizeSmall"));
             var strategyTemplate = new DataTemplate();
-            var templateLoader = new pm();
-            templateLoader.parentValues = new object[] { strategyTemplate, strategyLayout, strategyScroll, baseContent, this };
-            templateLoader.root = this;
-            ((IDataTemplate)strategyTemplate).LoadTemplate = new Func<object>(templateLoader.LoadDataTemplate);
+            ((IDataTemplate)strategyTemplate).LoadTemplate = new Func<object>(LoadStrategyItem);
             strategyLayout.SetValue(global::Toolbox.Controls.EnhancedStackLayout.ItemTemplateProperty, strategyTemplate);
             strategyScroll.Content = strategyLayout;
             baseContent.Children.Add(strategyScroll);
@@ -115,6 +119,36 @@ namespace PelbeNia.Views
             baseContent.Children.Add(emptyLabel);
 
             SetValue(ContentPage.ContentProperty, baseContent);
+        }
+
+        /// <summary>
+        /// A strategy's name over how many stocks it picks; a tap runs StrategyCommand with the
+        /// strategy.
+        /// </summary>
+        private object LoadStrategyItem()
+        {
+            var itemGrid = new Grid { RowSpacing = 0 };
+            itemGrid.RowDefinitions.Add(new RowDefinition());
+            itemGrid.RowDefinitions.Add(new RowDefinition());
+
+            var nameLabel = new Label { FontSize = (double)FindResource("fontSizeMedium"), TextColor = Color.White };
+            nameLabel.SetBinding(Label.TextProperty, new Binding("Name"));
+            itemGrid.Children.Add(nameLabel);
+
+            var matchLabel = new Label { FontSize = (double)FindResource("fontSizeMicro"), TextColor = Color.Silver };
+            matchLabel.SetValue(Grid.RowProperty, 1);
+            matchLabel.SetBinding(Label.TextProperty, new Binding("Match"));
+            itemGrid.Children.Add(matchLabel);
+
+            var separator = new BoxView { BackgroundColor = new Color(1, 1, 1, 0.2), HeightRequest = (double)FindResource("spaceSizeMicroX0Point5"), VerticalOptions = LayoutOptions.End };
+            separator.SetValue(Grid.RowProperty, 1);
+            itemGrid.Children.Add(separator);
+
+            var tap = new TapGestureRecognizer();
+            tap.SetBinding(TapGestureRecognizer.CommandProperty, new Binding("BindingContext.StrategyCommand", source: root));
+            tap.SetBinding(TapGestureRecognizer.CommandParameterProperty, new Binding("."));
+            itemGrid.GestureRecognizers.Add(tap);
+            return itemGrid;
         }
 
         /// <summary>
