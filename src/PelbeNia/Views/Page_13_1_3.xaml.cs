@@ -10,6 +10,7 @@ namespace PelbeNia.Views
 		public Page_13_1_3()
 		{
 			InitializeComponent();
+			periodList.ItemTemplate = new DataTemplate(CreatePeriodCell);
 		}
 
 		private ViewCell CreatePeriodCell()
