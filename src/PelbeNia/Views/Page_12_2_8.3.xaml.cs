@@ -32,7 +32,7 @@ namespace PelbeNia.Views
 					Content           = titleLabel
 				};
 				titleFrame.SetBinding (VisualElement.BackgroundColorProperty, "TitleColor");
-				titleFrame.SetBinding (Layout.PaddingProperty,
+				titleFrame.SetBinding (Xamarin.Forms.Layout.PaddingProperty,
 				                       new Binding ("BindingContext.BasicSpace",
 				                                    converter: (IValueConverter) FindStaticResource ("convertPadding"),
 				                                    converterParameter: "10 5 10 5",

@@ -18,7 +18,7 @@ namespace PelbeNia.Views
 
                 var grid = new Grid { BackgroundColor = Color.Black };
                 grid.SetBinding(View.MarginProperty, CreateSpaceBinding("convertSize", "5"));
-                grid.SetBinding(Layout.PaddingProperty, CreateSpaceBinding("convertPadding", "5 5 5 5"));
+                grid.SetBinding(Xamarin.Forms.Layout.PaddingProperty, CreateSpaceBinding("convertPadding", "5 5 5 5"));
                 grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength((double)GetResource("spaceSizeMicro")) });
                 grid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
                 // Three fixed-height rows: name, price and the action strip; the bar spans the

@@ -163,7 +163,7 @@ namespace PelbeNia.Views
             stockGrid.GridStyle = GetResource<DataGrid.DataGridStyle>("customGridStyle01");
             stockGrid.VerticalOverScrollMode = DataGrid.VerticalOverScrollMode.None;
             Grid.SetRow(stockGrid, 4);
-            stockGrid.SetValue(Layout.PaddingProperty, new Thickness(spaceMicroHalf, 0, spaceMicroHalf, 0));
+            stockGrid.SetValue(Xamarin.Forms.Layout.PaddingProperty, new Thickness(spaceMicroHalf, 0, spaceMicroHalf, 0));
 
             var nameColumn = new DataGrid.GridTemplateColumn { CellTextSize = GetResource<double>("fontSizeSmall"), MappingName = "股名" };
             nameColumn.HeaderTemplate = StockNameHeaderTemplate;

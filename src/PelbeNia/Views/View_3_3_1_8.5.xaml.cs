@@ -1,8 +1,5 @@
-using PelbeNia.Common;
 using PelbeNia.Models;
 using PelbeNia.ViewModels;
-using PelbeNia.Services.Helpers;
-using Toolbox.Extentions;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
