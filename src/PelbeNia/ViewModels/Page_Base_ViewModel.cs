@@ -15,7 +15,6 @@ using Prism.Navigation;
 using Prism.Services;
 using Rg.Plugins.Popup.Extensions;
 using Rg.Plugins.Popup.Pages;
-using Utility.Models;
 using Utility.Support;
 using Xamarin.Essentials;
 using Xamarin.Forms;
