@@ -23,6 +23,7 @@ namespace PelbeNia.ViewModels
         // Title and number of daily bars of each quote tile, in the order of DataFridgeEnum.
         static readonly (string title, int days)[] Periods = { ("當日", 1), ("一個月", 20), ("三個月", 60), ("六個月", 120), ("一年", 240) };
 
+        // Null until the quote arrives; StockInfo needs "" rather than null meanwhile.
         IC_O_33R.IC_O_33RData _index;
         int _quoteOrgin;
         bool _isChartLoading;
@@ -55,15 +56,15 @@ namespace PelbeNia.ViewModels
 
         public StockIndexView Quote => Tab.QuoteList.ElementAtOrDefault(QuoteOrgin);
 
-        public string IndexTitle => _index?.Title;
-        public string IndexValue => _index?.PIndex;
-        public string IndexQuote => _index?.PriceDiffFormate;
-        public string Volume => _index?.TVFormate;
-        public string Highest => _index?.HFormate;
-        public string Lowest => _index?.LFormate;
-        public string StartPrice => _index?.OFormate;
-        public string ETV => _index?.ETVFormat;
-        public string UpdateTime => _index?.TFormated;
+        public string IndexTitle => _index?.Title ?? "";
+        public string IndexValue => _index?.PIndex ?? "";
+        public string IndexQuote => _index?.PriceDiffFormate ?? "";
+        public string Volume => _index?.TVFormate ?? "";
+        public string Highest => _index?.HFormate ?? "";
+        public string Lowest => _index?.LFormate ?? "";
+        public string StartPrice => _index?.OFormate ?? "";
+        public string ETV => _index?.ETVFormat ?? "";
+        public string UpdateTime => _index?.TFormated ?? "";
         public double IndexDiff => _index?.PriceDiff ?? 0;
 
         public List<StockIndexView.ChartPoint> ChartList => Quote?.ChartList;
