@@ -23,9 +23,10 @@ namespace PhoneHost
         /// up Xamarin.Forms' platform once.</summary>
         public static void Init()
         {
+            var first = _mainThread == null;
             _mainThread = Thread.CurrentThread;
             SynchronizationContext.SetSynchronizationContext(new LoopContext());
-            if (Device.PlatformServices is Services)
+            if (!first)
                 return;
             Device.PlatformServices = new Services();
             Device.Info = new Info();

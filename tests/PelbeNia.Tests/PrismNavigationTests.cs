@@ -12,6 +12,7 @@ using Xunit;
 namespace PelbeNia.Tests
 {
     /// <summary>Navigation of the Prism stand-in, as App drives it: routes, view models, parameters.</summary>
+    [Collection("Forms")]
     public class PrismNavigationTests
     {
         public class PageA : ContentPage { }
