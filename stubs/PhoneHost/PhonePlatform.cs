@@ -18,6 +18,7 @@ namespace PhoneHost
     {
         private static readonly ConcurrentQueue<Action> Queue = new ConcurrentQueue<Action>();
         private static Thread _mainThread;
+        private static bool _ready;
 
         /// <summary>Makes the calling thread the main thread (its awaits resume on the main loop) and sets
         /// up Xamarin.Forms' platform once.</summary>
@@ -25,8 +26,9 @@ namespace PhoneHost
         {
             _mainThread = Thread.CurrentThread;
             SynchronizationContext.SetSynchronizationContext(new LoopContext());
-            if (Device.PlatformServices is Services)
+            if (_ready)
                 return;
+            _ready = true;
             Device.PlatformServices = new Services();
             Device.Info = new Info();
             DependencyService.Register<ISystemResourcesProvider, SystemResources>();
