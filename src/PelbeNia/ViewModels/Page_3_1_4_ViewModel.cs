@@ -1,8 +1,11 @@
 using PelbeNia.Models;
+using PelbeNia.Support;
+using PelbeNia.Toolbox.Interface;
 using Prism.Commands;
 using Prism.Navigation;
 using Prism.Services;
 using System.Collections.ObjectModel;
+using System.Linq;
 using System.Windows.Input;
 using Utility.Toolbox.Extensions;
 
@@ -51,9 +54,13 @@ namespace PelbeNia.ViewModels
 
             });
 
+            // Keeps the stocks whose code or name holds the typed text; an empty text lists them
+            // all again.
             this.SendCommand = new DelegateCommand(() =>
             {
-
+                var keyword = this.SearchStock ?? "";
+                this.Stocks = PRISALIN.Support.DataCentre.GetInstance().Stocks.Where(s => s.code.Contains(keyword) || s.name.Contains(keyword)).ToObservableCollection();
+                this.DependencyService.Get<IDataFridgeCentre>().HttpDataFridge(DataFridgeEnum.searchStockID, keyword);
             });
         }
     }

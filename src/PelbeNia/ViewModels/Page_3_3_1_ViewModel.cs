@@ -93,6 +93,10 @@ namespace PelbeNia.ViewModels
 
         private bool _IsCustomStock;
 
+        private Xamarin.Forms.Color _CustomFillColor;
+
+        private Xamarin.Forms.Color _CustomBorderColor;
+
         private IC_O_33R.IC_O_33RData _stockData;
 
         private ObservableCollection<TabObject> _tabs;
@@ -146,6 +150,48 @@ namespace PelbeNia.ViewModels
         public ICommand PositionCommand { private set; get; }
 
         #endregion
+
+        public Page_3_3_1_ViewModel(INavigationService navigationService, IPageDialogService pageDialogService, IDependencyService dependencyService)
+        {
+            NavigationService = navigationService;
+            PageDialogService = pageDialogService;
+            DependencyService = dependencyService;
+
+            // The tab views share this page's navigation, dialog and dependency services.
+            ViewModel_3_3_1_1 = new View_3_3_1_1_ViewModel(NavigationService, PageDialogService, DependencyService);
+            ViewModel_3_3_1_2 = new View_3_3_1_2_ViewModel(NavigationService, PageDialogService, DependencyService);
+            ViewModel_3_3_1_3 = new View_3_3_1_3_ViewModel(NavigationService, PageDialogService, DependencyService);
+            ViewModel_3_3_1_4 = new View_3_3_1_4_ViewModel(NavigationService, PageDialogService, DependencyService);
+            ViewModel_3_3_1_5 = new View_3_3_1_5_ViewModel(NavigationService, PageDialogService, DependencyService);
+            ViewModel_3_3_1_6 = new View_3_3_1_6_ViewModel(NavigationService, PageDialogService, DependencyService);
+            ViewModel_3_3_1_7 = new View_3_3_1_7_ViewModel(NavigationService, PageDialogService, DependencyService);
+            ViewModel_3_3_1_8 = new View_3_3_1_8_ViewModel(NavigationService, PageDialogService, DependencyService);
+
+            // Tab position to view model: Ｋ線, 績效, 資券, 法人, 季報/年報, 基本.
+            _subPages = new Dictionary<int, View_3_3_1_0_Base_ViewModel>
+            {
+                { 0, ViewModel_3_3_1_1 },
+                { 1, ViewModel_3_3_1_4 },
+                { 2, ViewModel_3_3_1_3 },
+                { 3, ViewModel_3_3_1_2 },
+                { 4, ViewModel_3_3_1_8 },
+                { 5, ViewModel_3_3_1_6 },
+            };
+
+            PositionCommand = new DelegateCommand<object>(commandPosition);
+
+            // The first appearance loads the tabs; every appearance then polls the quote every 10
+            // seconds until the page is no longer current.
+            AppearingCommand = new DelegateCommand(() =>
+            {
+                if (!Loaded)
+                {
+                    Loaded = true;
+                    commandOnInit();
+                }
+                Device.StartTimer(TimeSpan.FromSeconds(10), commandOnAppearing);
+            });
+        }
 
         #region INavigationAware
 
@@ -227,6 +273,11 @@ namespace PelbeNia.ViewModels
 
         public virtual void OnNavigatedTo(NavigationParameters parameters)
         {
+            // Every caller passes the stock's code and name as the title.
+            if (parameters.ContainsKey("title"))
+            {
+                Title = parameters["title"]?.ToString();
+            }
         }
         #endregion
 

@@ -1,0 +1,70 @@
+using PelbeNia.Models;
+using PelbeNia.Views;
+using PRISALIN.Support;
+using Prism.Commands;
+using Prism.Navigation;
+using Prism.Services;
+using System.Windows.Input;
+
+namespace PelbeNia.ViewModels
+{
+    /// <summary> 登入首頁: 會員帳號登入 or LINE登入 </summary>
+    public class Page_0_1_1_ViewModel : Page_Base_ViewModel, INavigatedAware
+    {
+        /// <summary> App 啟動時開啟 (登出、憑證失效時開啟則為 false) </summary>
+        public bool DeepLink { get; set; }
+
+        /// <summary> 會員帳號登入 </summary>
+        public ICommand AccountLoginCommand { get; private set; }
+        /// <summary> LINE登入 </summary>
+        public ICommand LineLoginCommand { get; private set; }
+
+        public Page_0_1_1_ViewModel(INavigationService navigationService, IPageDialogService pageDialogService, IDependencyService dependencyService)
+        {
+            NavigationService = navigationService;
+            PageDialogService = pageDialogService;
+            DependencyService = dependencyService;
+
+            AccountLoginCommand = new DelegateCommand(async () =>
+            {
+                await NavigationService.NavigateAsync("Page_0_1_2");
+            });
+
+            // Page_OAuth goes back here with the LINE user under "Line".
+            LineLoginCommand = new DelegateCommand(async () =>
+            {
+                var parameters = new NavigationParameters();
+                parameters.Add("LoginType", Page_OAuth_ViewModel.AuthorizationType.Line);
+                await NavigationService.NavigateAsync("Page_OAuth", parameters);
+            });
+        }
+
+        /// <summary> [ 外.離頁時會呼叫 ] </summary>
+        public void OnNavigatedFrom(NavigationParameters parameters)
+        {
+        }
+
+        /// <summary> [ 外.每次到當前頁面都會呼叫 ] </summary>
+        public async void OnNavigatedTo(NavigationParameters parameters)
+        {
+            // Only a bool changes DeepLink, as Page_0_1_2 reads IsBinding.
+            if (parameters.ContainsKey("DeepLink") && parameters["DeepLink"] is bool deepLink)
+            {
+                DeepLink = deepLink;
+            }
+
+            // The LINE user becomes the signed-in profile, and the app goes on as after an account
+            // login: the disclaimer until it is accepted, then the home page.
+            if (parameters.ContainsKey("Line") && parameters["Line"] is User user)
+            {
+                var loginInfo = DataCentre.GetInstance().LoginInfo;
+                loginInfo.LoginType = LoginTypeEnum.Line;
+                loginInfo.Name = user.Name ?? "";
+                loginInfo.Image = user.PictureUrl ?? "";
+                loginInfo.ImageDataType = "0";
+
+                await NavigationService.NavigateAsync(Settings.ShowDisclaimerState ? "Page_0_1_5" : "/NavigationPage/Page_1_1_1");
+            }
+        }
+    }
+}

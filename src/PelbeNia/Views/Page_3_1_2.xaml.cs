@@ -1,0 +1,54 @@
+using System;
+using System.Linq;
+using PelbeNia.Models;
+using PelbeNia.ViewModels;
+using Utility.Toolbox.Extensions;
+using Xamarin.Forms.Xaml;
+
+namespace PelbeNia.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class Page_3_1_2 : BasePage
+    {
+        private bool _loaded;
+
+        public Page_3_1_2()
+        {
+            InitializeComponent();
+        }
+
+        /// <summary>
+        /// Loads the watch list on the first appearance only, so the renames and deletions made
+        /// here survive a visit to the sort or add page.
+        /// </summary>
+        protected override async void OnAppearing()
+        {
+            base.OnAppearing();
+            try
+            {
+                if (!_loaded && BindingContext is Page_3_1_2_ViewModel viewModel)
+                {
+                    _loaded = true;
+                    viewModel.SetListViewSource((await viewModel.Request04()).ToObservableCollection());
+                }
+            }
+            catch (Exception)
+            {
+            }
+        }
+
+        /// <summary>
+        /// Hands the groups, in their order in the list, to the sort page.
+        /// </summary>
+        private void GroupSort_Clicked(object sender, EventArgs e)
+        {
+            if (BindingContext is Page_3_1_2_ViewModel viewModel)
+            {
+                var groups = viewModel.StockList.Where(s => s.index != "").GroupBy(s => s.group)
+                    .Select(g => new IC_O_06Group { name = g.Key, stockList = g.Select(s => new IC_O_06Group.IC_O_06Stock { stock = s.stock }).ToList() })
+                    .ToList();
+                viewModel.GroupSortCommand.Execute(groups);
+            }
+        }
+    }
+}
