@@ -41,13 +41,13 @@ namespace PhoneHost
                 action();
         }
 
-        /// <summary>Runs main-loop work until none has come for quietMs (network replies included), or
-        /// limitMs has passed.</summary>
-        public static void Settle(int quietMs = 500, int limitMs = 20000)
+        /// <summary>Runs main-loop work until none has come for quietMs (network replies included) and
+        /// the condition, if any, holds; or until limitMs has passed.</summary>
+        public static void Settle(Func<bool> until = null, int quietMs = 500, int limitMs = 20000)
         {
             var start = DateTime.UtcNow;
             var lastWork = start;
-            while ((DateTime.UtcNow - lastWork).TotalMilliseconds < quietMs && (DateTime.UtcNow - start).TotalMilliseconds < limitMs)
+            while (((DateTime.UtcNow - lastWork).TotalMilliseconds < quietMs || until?.Invoke() == false) && (DateTime.UtcNow - start).TotalMilliseconds < limitMs)
             {
                 if (Queue.IsEmpty)
                 {

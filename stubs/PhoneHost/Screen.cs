@@ -22,6 +22,35 @@ namespace PhoneHost
             MessagingCenter.Subscribe<Page, ActionSheetArguments>(this, Page.ActionSheetSignalName, (page, args) => _sheet = args);
         }
 
+        /// <summary>Shows the app's main page as a phone does: the page shown appears, the page left
+        /// disappears, on a new main page and on each push and pop.</summary>
+        public void Attach(Application app)
+        {
+            app.PropertyChanging += (s, e) => { if (e.PropertyName == nameof(Application.MainPage)) app.MainPage?.SendDisappearing(); };
+            app.PropertyChanged += (s, e) => { if (e.PropertyName == nameof(Application.MainPage)) Appear(app.MainPage); };
+            Appear(app.MainPage);
+        }
+
+        private static void Appear(Page page)
+        {
+            if (page is NavigationPage navigation)
+            {
+                navigation.Pushed += (s, e) =>
+                {
+                    var stack = navigation.Navigation.NavigationStack;
+                    if (stack.Count > 1)
+                        stack[stack.Count - 2].SendDisappearing();
+                    e.Page.SendAppearing();
+                };
+                navigation.Popped += (s, e) =>
+                {
+                    e.Page.SendDisappearing();
+                    navigation.CurrentPage?.SendAppearing();
+                };
+            }
+            page?.SendAppearing();
+        }
+
         /// <summary>The page on top: the top popup, else the current page of the main page.</summary>
         public static Page Current
         {

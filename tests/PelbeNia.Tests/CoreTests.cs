@@ -25,9 +25,15 @@ namespace PelbeNia.Tests
         /// <summary>Signs in as the app does: the token goes into DataCentre.</summary>
         public async Task SignIn()
         {
+            DataCentre.GetInstance().MemberToken = await MemberToken();
+        }
+
+        /// <summary>A token the server issued for a member's login.</summary>
+        public async Task<string> MemberToken()
+        {
             var response = await ApiCentre.GetInstance().Request02("A123456789", "abc12345");
             Assert.Equal("0", response.result);
-            DataCentre.GetInstance().MemberToken = response.memberToken;
+            return response.memberToken;
         }
 
         public void Dispose()
