@@ -38,6 +38,8 @@ namespace PelbeNia.Views
         public NavigationBar()
         {
             InitializeComponent();
+            // By default the back button runs the page's own BackCommand; a page binding BackCommand replaces this.
+            SetBinding(BackCommandProperty, new Binding(nameof(BackCommand)));
             LayoutChanged += (sender, e) =>
             {
             };
