@@ -135,8 +135,9 @@ namespace PhoneHost
                     return true;
                 }
             }
-            // A text-less button laid over the label in its grid cell takes the tap, as on a phone.
-            var cover = Visible(Current).OfType<Label>().Where(l => Text(l) == text).Select(Cover).FirstOrDefault(b => b != null);
+            // A text-less button laid over the label or image in its grid cell takes the tap, as on a phone.
+            var cover = Visible(Current).Where(v => v is Label l && Text(l) == text || v is Image i && SourceName(i) == text)
+                .Select(Cover).FirstOrDefault(b => b != null);
             if (cover != null)
             {
                 cover.SendClicked();
@@ -180,6 +181,7 @@ namespace PhoneHost
         public static IEnumerable<View> Visible(Element root)
         {
             var children = root is ContentPage page ? new Element[] { page.Content }
+                : root is ListView list ? ((ITemplatedItemsView<Cell>)list).TemplatedItems.OfType<ViewCell>().Select(c => c.View).ToArray<Element>()
                 : root is IElementController controller ? controller.LogicalChildren.ToArray() : new Element[0];
             foreach (var child in children)
             {
@@ -192,10 +194,19 @@ namespace PhoneHost
             }
         }
 
-        private static Button Cover(Label label) => label.Parent is Grid grid
-            ? grid.Children.SkipWhile(c => c != label).OfType<Button>().FirstOrDefault(b => string.IsNullOrEmpty(b.Text) && b.IsVisible
-                && Spans(Grid.GetRow(b), Grid.GetRowSpan(b), Grid.GetRow(label)) && Spans(Grid.GetColumn(b), Grid.GetColumnSpan(b), Grid.GetColumn(label)))
-            : null;
+        private static Button Cover(View view)
+        {
+            // Up through the grids: a button after the view, or under it where the view lets taps through.
+            for (View element = view; element.Parent is Grid grid; element = grid)
+            {
+                var button = grid.Children.OfType<Button>().FirstOrDefault(b => string.IsNullOrEmpty(b.Text) && b.IsVisible
+                    && (element.InputTransparent || grid.Children.IndexOf(b) > grid.Children.IndexOf(element))
+                    && Spans(Grid.GetRow(b), Grid.GetRowSpan(b), Grid.GetRow(element)) && Spans(Grid.GetColumn(b), Grid.GetColumnSpan(b), Grid.GetColumn(element)));
+                if (button != null)
+                    return button;
+            }
+            return null;
+        }
 
         private static bool Spans(int start, int span, int at) => start <= at && at < start + span;
 
