@@ -174,6 +174,12 @@ namespace PhoneHost
                     popup.Navigation.PopPopupAsync();
                 return true;
             }
+            // On the home page the phone's back key does not leave it: it tells the app ("BackPress"), which asks to log out.
+            if (Current?.GetType().Name == "Page_1_1_1")
+            {
+                MessagingCenter.Send<object>(this, "BackPress");
+                return true;
+            }
             return Application.Current?.MainPage?.SendBackButtonPressed() ?? false;
         }
 

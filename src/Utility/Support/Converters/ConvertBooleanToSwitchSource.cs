@@ -8,24 +8,25 @@ namespace Utility.Support.Converters
     public class ConvertBooleanToSwitchSource : IValueConverter
     {
         /// <summary>
-        /// Only the parameter "OnOff" produces text: "ON" for true and "OFF" for false. Any other
-        /// parameter, or none at all, gives an empty string whatever the value is.
+        /// The value is a bool or a flag string ("1" is on). The parameter "OnOff" gives "ON" or
+        /// "OFF"; without it the switch image "toggle_on" or "toggle_off".
         /// </summary>
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
             try
             {
                 string word = (string)parameter;
+                bool on = value is bool flag ? flag : (string)value == "1";
                 if (word == "OnOff")
                 {
-                    if ((bool)value)
+                    if (on)
                         return "ON";
                     else
                         return "OFF";
                 }
                 else
 
-                    return "";
+                    return on ? "toggle_on" : "toggle_off";
             }
             catch
             {

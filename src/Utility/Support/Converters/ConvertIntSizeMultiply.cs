@@ -8,16 +8,14 @@ namespace Utility.Support.Converters
     public class ConvertIntSizeMultiply : IValueConverter
     {
         /// <summary>
-        /// The value counts units of ten fontSizeSmall: "2" with fontSizeSmall 17 gives 2 × 10 × 17
-        /// = 340. ConvertPaddingSize, by contrast, uses tenths of fontSizeLarge.
+        /// The parameter is a size in points for a 375-wide screen, the value the screen's extent
+        /// (BasicSpace or BasicFont): "28" with extent 1 gives 28.
         /// </summary>
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
             try
             {
-                int sizeCount = int.Parse((string)value) * 10;
-                double defaultSize = double.Parse(Application.Current.Resources["fontSizeSmall"].ToString());
-                return defaultSize*sizeCount;
+                return int.Parse(parameter.ToString()) * System.Convert.ToDouble(value);
             }
             catch
             {

@@ -8,17 +8,14 @@ namespace Utility.Support.Converters
     public class ConvertIntToInvisible : IValueConverter
     {
         /// <summary>
-        /// True only when the value is an int of 0 or less; any positive int gives false. The
-        /// unboxing cast needs an int, so a long or a string goes to the catch.
+        /// Registered as convertIntToVisible for unread-count badges: true only when the count (an int
+        /// or a numeric string) is above 0.
         /// </summary>
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
             try
             {
-                if ((int)value > 0)
-                    return false;
-                else
-                    return true;
+                return System.Convert.ToInt32(value) > 0;
             }
             catch
             {

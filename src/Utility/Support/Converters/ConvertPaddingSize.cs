@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 
@@ -8,19 +9,15 @@ namespace Utility.Support.Converters
     public class ConvertPaddingSize : IValueConverter
     {
         /// <summary>
-        /// The value is a count of tenths of fontSizeLarge, applied equally to all four sides. For
-        /// example, "5" with fontSizeLarge 27 gives 0.5 × 27 = 13.5. The resource must be set by
-        /// SetupSize before this runs.
+        /// The parameter holds one size for all sides or four (left top right bottom), in points for a
+        /// 375-wide screen; the value is the screen's extent: "10 5 10 5" with extent 2 gives 20 10 20 10.
         /// </summary>
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
             try
             {
-                int size = int.Parse((string)value);
-                double defaultSize = double.Parse(Application.Current.Resources["fontSizeLarge"].ToString());
-                double sizeCount = size*0.1*defaultSize;
-                Thickness t = new Thickness(sizeCount);
-                return t;
+                var sizes = parameter.ToString().Split(' ').Select(s => int.Parse(s) * System.Convert.ToDouble(value)).ToArray();
+                return sizes.Length == 4 ? new Thickness(sizes[0], sizes[1], sizes[2], sizes[3]) : new Thickness(sizes[0]);
             }
             catch
             {
