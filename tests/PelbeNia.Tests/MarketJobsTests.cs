@@ -63,5 +63,65 @@ namespace PelbeNia.Tests
             phone.Do("tap backButton");
             Assert.Equal(new[] { "Page_0_1_1", "Page_1_1_1" }, phone.Stack);
         }
+
+        /// <summary>The watch list with its quotes in.</summary>
+        private async Task<Phone> WatchList() =>
+            (await Home()).Do("tap 自選股", () => Shown<Page_3_1_1_ViewModel>()?.StockList.All(r => r.price != "") == true && Shown<Page_3_1_1_ViewModel>().StockList.Any());
+
+        [Fact]
+        public async Task WatchListShowsTheMembersStocksWithQuotesAndARowOpensItsDetail()
+        {
+            var phone = await WatchList();
+            var rows = phone.ViewModel<Page_3_1_1_ViewModel>().StockList;
+            var saved = (await ApiCentre.GetInstance().Request04()).IC_O_04R_SetupDatum.Select(s => s.stock).ToList();
+            Assert.Equal(saved, rows.Select(r => r.stock));
+
+
+            phone.Do("tap " + rows[0].stockName, () => Shown<Page_3_3_1_ViewModel>() != null);
+            Assert.Equal("Page_3_3_1", phone.Page.GetType().Name);
+        }
+
+        [Fact]
+        public async Task QuoteColourFollowsTheChangeRedUpGreenDown()
+        {
+            var rows = (await WatchList()).ViewModel<Page_3_1_1_ViewModel>().StockList;
+            Color Of(string key) => (Color)Application.Current.Resources[key];
+            Assert.Contains(rows, r => r.quote.StartsWith("▲"));
+            Assert.Contains(rows, r => r.quote.StartsWith("▼"));
+            Assert.All(rows, r => Assert.Equal(r.quote.StartsWith("▲") ? Of("colorStockRed") : r.quote.StartsWith("▼") ? Of("colorStockGreen") : Color.White, r.priceColor));
+        }
+
+        [Fact]
+        public async Task EditWatchListRefusesAnEmptyOrLongGroupNameAndRenames()
+        {
+            var phone = (await WatchList()).Do("tap 編輯").Do("tap 我的自選");
+            Assert.Equal("Popup_3_1_4_3", phone.Page.GetType().Name);
+            phone.Do("type txtInput ").Do("tap 確認");
+            Assert.Equal("[toast] 群組名稱至少要有一個字", PhoneServices.Shown.Last());
+            phone.Do("type txtInput 一二三四五六七八九十一").Do("tap 確認");
+            Assert.Equal("[toast] 群組名稱不可以超過11個字", PhoneServices.Shown.Last());
+            Assert.Equal("Popup_3_1_4_3", phone.Page.GetType().Name);
+
+            phone.Do("type txtInput 長線").Do("tap 確認");
+            var edit = phone.ViewModel<Page_3_1_2_ViewModel>();
+            Assert.Contains(edit.StockList, r => r.group == "長線");
+            Assert.DoesNotContain(edit.StockList, r => r.group == "我的自選");
+
+            var first = edit.StockList.First(r => r.index != "").stock;
+            phone.Do("tap 刪除");
+            Assert.DoesNotContain(edit.StockList, r => r.stock == first);
+        }
+
+        [Fact]
+        public async Task AddStockSearchesTheStockListByCodeOrName()
+        {
+            var phone = (await WatchList()).Do("tap 新增");
+            var add = phone.ViewModel<Page_3_1_4_ViewModel>();
+            Assert.Equal(DataCentre.GetInstance().Stocks.Count(), add.Stocks.Count);
+            phone.Do("type 請輸入股票代號或名稱 玉山").Do("tap 查詢");
+            Assert.Equal(new[] { "2103" }, add.Stocks.Select(s => s.code));
+            phone.Do("type 請輸入股票代號或名稱 510").Do("tap 查詢");
+            Assert.Equal(new[] { "5101", "5102", "5103" }, add.Stocks.Select(s => s.code));
+        }
     }
 }
