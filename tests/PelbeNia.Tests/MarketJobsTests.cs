@@ -3,6 +3,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using PelbeNia.Models;
 using PelbeNia.ViewModels;
+using PelbeNia.Views;
 using PhoneHost;
 using PRISALIN.Support;
 using Xamarin.Forms;
@@ -32,6 +33,15 @@ namespace PelbeNia.Tests
         {
             DataCentre.GetInstance().IndexData = null;
             return Phone.Start(token ?? await _server.MemberToken(), until: () => Shown<Page_1_1_1_ViewModel>()?.TSEData != null);
+        }
+
+        /// <summary>Home after an account login on the login pages (the disclaimer agreed if shown).</summary>
+        private static Phone AccountHome()
+        {
+            DataCentre.GetInstance().IndexData = null;
+            var phone = Phone.Start("").Do("tap 會員帳號登入").Do("type 請輸入身份證字號 A123456789").Do("type 請輸入密碼 abc12345")
+                .Do("tap 登入", () => Screen.Current is Page_0_1_5 || Shown<Page_1_1_1_ViewModel>()?.TSEData != null);
+            return phone.Page is Page_0_1_5 ? phone.Do("tap 同意", () => Shown<Page_1_1_1_ViewModel>()?.TSEData != null) : phone;
         }
 
         [Fact]
@@ -65,8 +75,8 @@ namespace PelbeNia.Tests
         }
 
         /// <summary>The watch list with its quotes in.</summary>
-        private async Task<Phone> WatchList() =>
-            (await Home()).Do("tap 自選股", () => Shown<Page_3_1_1_ViewModel>()?.StockList.All(r => r.price != "") == true && Shown<Page_3_1_1_ViewModel>().StockList.Any());
+        private async Task<Phone> WatchList(bool account = false) =>
+            (account ? AccountHome() : await Home()).Do("tap 自選股", () => Shown<Page_3_1_1_ViewModel>()?.StockList.All(r => r.price != "") == true && Shown<Page_3_1_1_ViewModel>().StockList.Any());
 
         [Fact]
         public async Task WatchListShowsTheMembersStocksWithQuotesAndARowOpensItsDetail()
@@ -122,6 +132,20 @@ namespace PelbeNia.Tests
             Assert.Equal(new[] { "2103" }, add.Stocks.Select(s => s.code));
             phone.Do("type 請輸入股票代號或名稱 510").Do("tap 查詢");
             Assert.Equal(new[] { "5101", "5102", "5103" }, add.Stocks.Select(s => s.code));
+        }
+
+        [Fact]
+        public async Task StockDetailShowsTheQuoteUnderItsTitleEachTabItsTableAndOrdersOnTheH5Page()
+        {
+            var phone = (await WatchList(account: true)).Do("tap 2102 寶島晶圓", () => Shown<Page_3_3_1_ViewModel>()?.StockData != null);
+            var detail = phone.ViewModel<Page_3_3_1_ViewModel>();
+            Assert.Equal("2102 寶島晶圓", detail.Title);
+            Assert.Equal((await ApiCentre.GetInstance().Request33("2102,1")).dataList.Single().P, detail.StockData.P);
+            foreach (var (tab, heading) in new[] { ("績效", "月營收"), ("資券", "融資買入"), ("法人", "外資買進"), ("季報/年報", "營業毛利率"), ("基本", "董事長") })
+                Assert.Contains("  " + heading + "\n", phone.Do("tap " + tab).Screen.Show().Replace("\r", ""));
+
+            phone.Do("tap 下單", () => phone.Page.GetType().Name == "Page_WebView");
+            Assert.Contains("StockID=2102", ((UrlWebViewSource)Screen.Visible(phone.Page).OfType<WebView>().Single().Source).Url);
         }
     }
 }
