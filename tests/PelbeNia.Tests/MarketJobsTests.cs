@@ -147,5 +147,27 @@ namespace PelbeNia.Tests
             phone.Do("tap 下單", () => phone.Page.GetType().Name == "Page_WebView");
             Assert.Contains("StockID=2102", ((UrlWebViewSource)Screen.Visible(phone.Page).OfType<WebView>().Single().Source).Url);
         }
+
+        [Fact]
+        public async Task ModulePickingFavouritesAModuleAndItsFilterListsTheMatchingStocksWithQuotes()
+        {
+            var phone = (await Home()).Do("tap 模組選股", () => Shown<Page_4_1_1_ViewModel>()?.StockModuleList.Any() == true);
+            var modules = phone.ViewModel<Page_4_1_1_ViewModel>();
+            Assert.Equal((await ApiCentre.GetInstance().Request_12()).dataList.Select(m => m.moduleId), modules.StockModuleList.Select(m => m.moduleId));
+            phone.Do("tap ♡ 加入最愛");
+            Assert.Contains("M02", (await ApiCentre.GetInstance().Request_12()).favoriteList.Select(m => m.moduleId));
+
+            var filterId = phone.Do("tap 模組 M02", () => Shown<Page_4_1_2_ViewModel>()?.ModuelStrategyList.Any() == true).ViewModel<Page_4_1_2_ViewModel>().ModuelStrategyList.Single(f => f.filterName == "營收創新高").filterId;
+            phone.Do("tap 營收創新高", () => Shown<Page_4_1_3_ViewModel>()?.DataList.Any(d => d.prickTick != "") == true);
+            var filter = phone.ViewModel<Page_4_1_3_ViewModel>();
+            var stocks = await ApiCentre.GetInstance().Request_14(filterId);
+            stocks.SetData(stocks.fieldNameList, stocks.fieldValueList);
+            Assert.Equal(stocks.DataList.Select(d => d.stock), filter.DataList.Select(d => d.stock));
+            Assert.All(filter.DataList, d => Assert.NotEqual("", d.prickTick));
+
+            phone.Do("tap 我的最愛").Do("tap 模組");
+            Assert.Contains("M02", phone.ViewModel<Page_4_2_1_ViewModel>().FavoriteModuleList.Select(m => m.moduleId));
+            await ApiCentre.GetInstance().Request17(ApiCentre.FavoriteModifyActionEnum.Remove, "M02");
+        }
     }
 }
