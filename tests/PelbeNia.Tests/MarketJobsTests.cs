@@ -169,5 +169,54 @@ namespace PelbeNia.Tests
             Assert.Contains("M02", phone.ViewModel<Page_4_2_1_ViewModel>().FavoriteModuleList.Select(m => m.moduleId));
             await ApiCentre.GetInstance().Request17(ApiCentre.FavoriteModifyActionEnum.Remove, "M02");
         }
+
+        private async Task<Phone> News() =>
+            (await Home()).Do("tap 即時新聞", () => Shown<Page_5_1_1_ViewModel>()?.NewsList.Any() == true);
+
+        [Fact]
+        public async Task NewsListsTheFirstCategoryMarksWhatWasReadAndSearchesByKeyword()
+        {
+            Settings.NewsReadRecord = "";
+            var phone = await News();
+            var news = phone.ViewModel<Page_5_1_1_ViewModel>();
+            var first = (await ApiCentre.GetInstance().Request43()).dataList.First(c => c.name == "新聞總覽");
+            var listed = (await ApiCentre.GetInstance().Request27("", first.id)).dataList;
+            Assert.Equal(listed.Select(n => n.title), news.NewsList.Select(n => n.title));
+
+            var read = news.NewsList[1];
+            phone.Do("tap " + read.title);
+            Assert.Equal("Page_5_1_2", phone.Page.GetType().Name);
+            Assert.Equal(read.keyidTrim, Settings.NewsReadRecord.Split(';')[0]);
+            phone.Do("back", () => Shown<Page_5_1_1_ViewModel>()?.NewsList.Any() == true);
+            Assert.Equal(new[] { read.title }, phone.ViewModel<Page_5_1_1_ViewModel>().NewsList.Where(n => n.image == "icon_eye").Select(n => n.title));
+
+            phone.Do("tap icon_tit_search").Do("type 請輸入搜尋關鍵字 玉山");
+            Assert.Equal(listed.Where(n => n.title.Contains("玉山")).Select(n => n.title), phone.ViewModel<Page_5_1_3_ViewModel>().NewsList.Select(n => n.title));
+            phone.Do("type 請輸入搜尋關鍵字 ");
+            Assert.Equal($"[toast] 顯示 {listed.Count} 筆符合的搜尋結果", PhoneServices.Shown.Last());
+        }
+
+        [Fact]
+        public async Task NewsReadMarksKeepTheNewest1000()
+        {
+            Settings.NewsReadRecord = string.Join(";", Enumerable.Range(0, 1000).Select(i => "old" + i));
+            var phone = await News();
+            var read = phone.ViewModel<Page_5_1_1_ViewModel>().NewsList[0];
+            phone.Do("tap " + read.title);
+            var marks = Settings.NewsReadRecord.Split(';');
+            Assert.Equal(1000, marks.Length);
+            Assert.Equal(new[] { read.keyidTrim, "old0" }, marks.Take(2));
+            Assert.Equal("old998", marks.Last());
+        }
+
+        [Fact]
+        public void AnUnknownTokenEndsTheSessionAtHomeWith912()
+        {
+            DataCentre.GetInstance().IndexData = null;
+            var phone = Phone.Start("no-such-token", until: () => Screen.Current is Page_0_1_1 && PhoneServices.Shown.LastOrDefault() == "[toast] 會員憑證已失效，請重新登入");
+            Assert.Equal(new[] { "Page_0_1_1" }, phone.Stack);
+            Assert.Equal("", Settings.MemberToken);
+            Assert.Equal(DateTime.MinValue, Settings.OpenIDExpiryDate);
+        }
     }
 }
