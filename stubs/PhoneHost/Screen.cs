@@ -40,6 +40,7 @@ namespace PhoneHost
                     var stack = navigation.Navigation.NavigationStack;
                     if (stack.Count > 1)
                         stack[stack.Count - 2].SendDisappearing();
+                    e.Page.IsPlatformEnabled = true;
                     e.Page.SendAppearing();
                 };
                 navigation.Popped += (s, e) =>
@@ -48,6 +49,9 @@ namespace PhoneHost
                     navigation.CurrentPage?.SendAppearing();
                 };
             }
+            // A page shown on the phone has its platform: its alerts and action sheets are shown.
+            foreach (var shown in page?.Navigation.NavigationStack.Append(page) ?? Enumerable.Empty<Page>())
+                shown.IsPlatformEnabled = true;
             page?.SendAppearing();
         }
 
@@ -126,7 +130,7 @@ namespace PhoneHost
             {
                 if (view is Button button && button.Text == text && button.IsEnabled)
                 {
-                    button.SendClicked();
+                    (Cover(button) ?? button).SendClicked();
                     return true;
                 }
                 if (view is Switch toggle && (toggle.StyleId == text || Label(toggle) == text))
@@ -134,6 +138,14 @@ namespace PhoneHost
                     toggle.IsToggled = !toggle.IsToggled;
                     return true;
                 }
+            }
+            // A text-less button laid over the label (or button) in its grid cell, or under an image that lets
+            // taps through, takes the tap, as on a phone.
+            var cover = Visible(Current).Where(v => v is Label l && Text(l) == text || v is Image i && i.InputTransparent && SourceName(i) == text).Select(Cover).FirstOrDefault(b => b != null);
+            if (cover != null)
+            {
+                cover.SendClicked();
+                return true;
             }
             // The innermost tappable view that shows the text (or is named by it).
             var target = Visible(Current).Where(v => v is Label label && Text(label) == text || v is Image image && SourceName(image) == text || v.StyleId == text)
@@ -162,8 +174,8 @@ namespace PhoneHost
             var popup = PopupNavigation.Instance.PopupStack.LastOrDefault();
             if (popup != null)
             {
-                if (!popup.SendBackButtonPressed())
-                    popup.Navigation.PopPopupAsync();
+                // The app's popups leave the back key to the phone, which closes the popup.
+                popup.Navigation.PopPopupAsync();
                 return true;
             }
             return Application.Current?.MainPage?.SendBackButtonPressed() ?? false;
@@ -184,6 +196,13 @@ namespace PhoneHost
                     yield return inner;
             }
         }
+
+        private static Button Cover(View label) => label.Parent is Grid grid
+            ? grid.Children.SkipWhile(c => c != label && !label.InputTransparent).OfType<Button>().FirstOrDefault(b => string.IsNullOrEmpty(b.Text) && b.IsVisible
+                && Spans(Grid.GetRow(b), Grid.GetRowSpan(b), Grid.GetRow(label)) && Spans(Grid.GetColumn(b), Grid.GetColumnSpan(b), Grid.GetColumn(label)))
+            : null;
+
+        private static bool Spans(int start, int span, int at) => start <= at && at < start + span;
 
         private static View Tappable(View view)
         {

@@ -1,0 +1,82 @@
+using System.Linq;
+using System.Threading.Tasks;
+using PelbeNia.ViewModels;
+using PhoneHost;
+using PRISALIN.Support;
+using Xunit;
+
+namespace PelbeNia.Tests
+{
+    /// <summary>
+    /// Jobs 15-23 (strategies, research, videos, rewards, member) as a user runs them on stubs/PhoneHost.
+    /// </summary>
+    [Collection("Core")]
+    public class StrategyMemberJobsTests
+    {
+        private readonly ApiServerFixture _server;
+
+        public StrategyMemberJobsTests(ApiServerFixture server) => _server = server;
+
+        /// <summary>Home, its guides seen, signed in as the member with this id number.</summary>
+        private async Task<Phone> Home(string idno = "A123456789", string pwd = "abc12345")
+        {
+            Settings.Guide_MainPage_1 = Settings.Guide_Strategy_7 = Settings.Guide_StrategyAdd_7_1 = true;
+            var phone = Phone.Start((await ApiCentre.GetInstance().Request02(idno, pwd)).memberToken);
+            return phone.Page.GetType().Name == "Popup_PersonalInfo" ? phone.Do("tap 取消") : phone;
+        }
+
+        private static bool Toasted(string message) => PhoneServices.Shown.Contains("[toast] " + message);
+
+        [Fact]
+        public async Task Job15_ANewStrategyIsPickedByTypeConfirmedAndPreviewed()
+        {
+            var phone = (await Home("B287654321", "xyz98765")).Do("tap 策略選股").Do("tap 打造專屬我的選股策略");
+            PhoneServices.Shown.Clear();
+            phone.Do("tap 儲存策略");
+            Assert.True(Toasted("請選擇一個條件"));
+            phone.Do("tap 空").Do("tap 股價淨值比高於").Do("tap 3").Do("tap 5").Do("tap 儲存策略");
+            Assert.Equal("Page_7_1_2", phone.Page.GetType().Name);
+            Assert.Equal("5", phone.ViewModel<Page_7_1_2_ViewModel>().Basics.Single().defaultValues[0]);
+            phone.Do("tap 跑結果");
+            Assert.Equal(new[] { "Page_1_1_1", "Page_7_1_1", "Page_7_1_4", "Page_7_1_2", "Page_7_1_3" }, phone.Stack.Skip(1));
+            Assert.Equal("B02", phone.ViewModel<Page_7_1_3_ViewModel>().Basics.Single().conditionId);
+        }
+
+        [Fact]
+        public async Task ConditionsLeftCountEveryTypeUpToFive()
+        {
+            var phone = (await Home()).Do("tap 策略選股");
+            phone.ViewModel<Page_7_2_1_ViewModel>().AddStrategyCommand.Execute(null);
+            phone.Do("show");
+            var vm = phone.ViewModel<Page_7_1_4_ViewModel>();
+            string Left() => string.Concat(vm.Condition.Spans.Select(s => s.Text));
+            phone.Do("tap 現金殖利率高於").Do("tap 多").Do("tap 本益比低於").Do("tap 空").Do("tap 股價淨值比高於");
+            Assert.Equal("剩餘2個條件", Left());
+            phone.Do("tap icon_next_g", () => vm.ChipVisible).Do("tap 多").Do("tap 外資連續買超").Do("tap 投信買超大於");
+            Assert.Equal("剩餘0個條件", Left());
+            PhoneServices.Shown.Clear();
+            phone.Do("tap 空").Do("tap 融資增加超過");
+            Assert.True(Toasted("最多選擇5個條件"));
+            phone.Do("tap 多").Do("tap 外資連續買超");
+            Assert.Equal("剩餘1個條件", Left());
+            Assert.Equal(new[] { 3, 1 }, new[] { "0", "1" }.Select(DataCentre.GetInstance().StrategyStockConditions.CountValue));
+        }
+
+        [Fact]
+        public async Task Job16_MyStrategiesSendTheDraggedOrderAndOpenTheirResult()
+        {
+            var phone = (await Home()).Do("tap 策略選股");
+            var drop = new Syncfusion.ListView.XForms.ItemDraggingEventArgs();
+            foreach (var (name, value) in new (string, object)[] { ("Action", Syncfusion.ListView.XForms.DragAction.Drop), ("OldIndex", 0), ("NewIndex", 1) })
+                drop.GetType().GetProperty(name).SetValue(drop, value);
+            phone.ViewModel<Page_7_2_1_ViewModel>().ItemDraggingCommand.Execute(drop);
+            phone.Do("back");
+            Assert.Equal(new[] { "法人進場", "低檔轉強" }, (await ApiCentre.GetInstance().Request22()).dataList.OrderBy(x => x.sort).Select(x => x.name));
+            phone.Do("tap 策略選股").Do("tap 低檔轉強");
+            var result = phone.ViewModel<Page_7_2_3_ViewModel>();
+            Assert.Equal(new[] { "B01", "C01", "T01" }, result.Basics.Concat(result.Chips).Concat(result.Techs).Select(c => c.conditionId));
+            Assert.Equal("2則符合", result.Match);
+            Assert.Equal(new[] { "2101", "2102" }, result.StockList.Select(x => x.stockId));
+        }
+    }
+}
