@@ -128,7 +128,7 @@ namespace PhoneHost
             }
             foreach (var view in Visible(Current))
             {
-                if (view is Button button && button.Text == text && button.IsEnabled)
+                if (view is Button button && Shown(button) == text && button.IsEnabled)
                 {
                     (Cover(button) ?? button).SendClicked();
                     return true;
@@ -212,12 +212,16 @@ namespace PhoneHost
             return null;
         }
 
+        /// <summary>A button's text, or the name of the image it shows instead.</summary>
+        private static string Shown(Button button) =>
+            string.IsNullOrEmpty(button.Text) ? (button.ImageSource as FileImageSource)?.File : button.Text;
+
         private static string Describe(View view)
         {
             switch (view)
             {
                 case Label label: return Text(label);
-                case Button button: return string.IsNullOrEmpty(button.Text) ? null : $"[{button.Text}]";
+                case Button button: return Shown(button) is string shown ? $"[{shown}]" : null;
                 case Entry entry: return $"<{entry.Placeholder ?? entry.StyleId}: {(entry.IsPassword ? new string('*', entry.Text?.Length ?? 0) : entry.Text)}>";
                 case Editor editor: return $"<{editor.Placeholder ?? editor.StyleId}: {editor.Text}>";
                 case Switch toggle: return $"({(toggle.IsToggled ? "on" : "off")})";
