@@ -78,5 +78,19 @@ namespace PelbeNia.Tests
             Assert.Equal("2則符合", result.Match);
             Assert.Equal(new[] { "2101", "2102" }, result.StockList.Select(x => x.stockId));
         }
+
+        [Fact]
+        public async Task Job17_ResearchReportsOpenByTheirStyle()
+        {
+            var phone = await Home();
+            // Nothing in the app's menus opens the report list; the home page's route command does.
+            phone.ViewModel<Page_1_1_1_ViewModel>().NavigateCommand.Execute("Page_8_1_1");
+            phone.Do("show");
+            PhoneServices.Shown.Clear();
+            phone.Do("tap 航運市場週報").Do("tap 金融股殖利率一覽");
+            Assert.Equal(new[] { "[open] https://example.com/reports/shipping-weekly", "[open] https://example.com/reports/yield-table.png" }, PhoneServices.Shown);
+            phone.Do("tap 半導體產業六月展望");
+            Assert.StartsWith("先進製程需求維持強勁", phone.ViewModel<Page_8_1_2_ViewModel>().Content);
+        }
     }
 }
