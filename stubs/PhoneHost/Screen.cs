@@ -40,6 +40,7 @@ namespace PhoneHost
                     var stack = navigation.Navigation.NavigationStack;
                     if (stack.Count > 1)
                         stack[stack.Count - 2].SendDisappearing();
+                    e.Page.IsPlatformEnabled = true;
                     e.Page.SendAppearing();
                 };
                 navigation.Popped += (s, e) =>
@@ -48,6 +49,9 @@ namespace PhoneHost
                     navigation.CurrentPage?.SendAppearing();
                 };
             }
+            // A page shown on the phone has its platform: its alerts and action sheets are shown.
+            foreach (var shown in page?.Navigation.NavigationStack.Append(page) ?? Enumerable.Empty<Page>())
+                shown.IsPlatformEnabled = true;
             page?.SendAppearing();
         }
 
@@ -124,9 +128,9 @@ namespace PhoneHost
             }
             foreach (var view in Visible(Current))
             {
-                if (view is Button button && (button.Text == text || button.StyleId == text) && button.IsEnabled)
+                if (view is Button button && (Shown(button) == text || button.StyleId == text) && button.IsEnabled)
                 {
-                    button.SendClicked();
+                    (Cover(button) ?? button).SendClicked();
                     return true;
                 }
                 if (view is Switch toggle && (toggle.StyleId == text || Label(toggle) == text))
@@ -170,8 +174,8 @@ namespace PhoneHost
             var popup = PopupNavigation.Instance.PopupStack.LastOrDefault();
             if (popup != null)
             {
-                if (!popup.SendBackButtonPressed())
-                    popup.Navigation.PopPopupAsync();
+                // The app's popups leave the back key to the phone, which closes the popup.
+                popup.Navigation.PopPopupAsync();
                 return true;
             }
             // On the home page the phone's back key does not leave it: it tells the app ("BackPress"), which asks to log out.
@@ -224,12 +228,16 @@ namespace PhoneHost
             return null;
         }
 
+        /// <summary>A button's text, or the name of the image it shows instead.</summary>
+        private static string Shown(Button button) =>
+            string.IsNullOrEmpty(button.Text) ? (button.ImageSource as FileImageSource)?.File : button.Text;
+
         private static string Describe(View view)
         {
             switch (view)
             {
                 case Label label: return Text(label);
-                case Button button: return string.IsNullOrEmpty(button.Text) ? null : $"[{button.Text}]";
+                case Button button: return Shown(button) is string shown ? $"[{shown}]" : null;
                 case Entry entry: return $"<{entry.Placeholder ?? entry.StyleId}: {(entry.IsPassword ? new string('*', entry.Text?.Length ?? 0) : entry.Text)}>";
                 case Editor editor: return $"<{editor.Placeholder ?? editor.StyleId}: {editor.Text}>";
                 case Switch toggle: return $"({(toggle.IsToggled ? "on" : "off")})";
