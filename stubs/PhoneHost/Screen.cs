@@ -40,6 +40,7 @@ namespace PhoneHost
                     var stack = navigation.Navigation.NavigationStack;
                     if (stack.Count > 1)
                         stack[stack.Count - 2].SendDisappearing();
+                    Render(e.Page);
                     e.Page.SendAppearing();
                 };
                 navigation.Popped += (s, e) =>
@@ -47,9 +48,16 @@ namespace PhoneHost
                     e.Page.SendDisappearing();
                     navigation.CurrentPage?.SendAppearing();
                 };
+                foreach (var shown in navigation.Navigation.NavigationStack)
+                    Render(shown);
             }
+            if (page != null)
+                Render(page);
             page?.SendAppearing();
         }
+
+        /// <summary>The phone has drawn the page: what the page held back until then (its alerts) goes ahead.</summary>
+        private static void Render(Page page) => page.IsPlatformEnabled = true;
 
         /// <summary>The page on top: the top popup, else the current page of the main page.</summary>
         public static Page Current
