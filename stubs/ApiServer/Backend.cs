@@ -251,6 +251,9 @@ sealed class Backend
     public JsonObject CheckLogin(string idno, string pwd) =>
         members.FirstOrDefault(m => string.Equals(S(m, "idno"), idno, StringComparison.OrdinalIgnoreCase) && S(m, "pwd") == pwd)?.AsObject();
 
+    /// <summary>The LINE account signed in on the phone: the first member's "line" entry.</summary>
+    public JsonObject LineUser => members.Select(m => m["line"]).First(l => l != null).AsObject();
+
     public string NewH5Token(JsonObject member)
     {
         var token = Guid.NewGuid().ToString("N");

@@ -1,6 +1,7 @@
 // Stand-in for the app's backend (not reachable here): the server program. It listens on 127.0.0.1,
 // port 5080 or the one given by --port, answers ApiCentre's IC_O_NN requests (Backend.cs) and serves
-// the web pages the app opens (Pages.cs). Tests start it in-process with ApiServerHost.Start.
+// the web pages the app opens (Pages.cs) and
+// stands in for LINE's sign-in (Line.cs). Tests start it in-process with ApiServerHost.Start.
 using System.Text.Encodings.Web;
 using System.Text.Json;
 using System.Text.Json.Nodes;
@@ -40,6 +41,7 @@ public sealed class ApiServerHost : IDisposable
             return reply == null ? Results.NotFound() : Results.Text(reply.ToJsonString(Json), "application/json; charset=utf-8");
         });
         Pages.Map(app, backend);
+        Line.Map(app, backend);
         app.StartAsync().GetAwaiter().GetResult();
         return new ApiServerHost(app);
     }

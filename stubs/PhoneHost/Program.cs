@@ -22,6 +22,9 @@ namespace PhoneHost
             PhonePlatform.Init();
             PhoneServices.Register();
             PRISALIN.Support.Settings.SourceAPIDomain = api;
+            // LINE's sign-in addresses cannot be reached from here: the API server stands in for them.
+            PRISALIN.Support.Settings.LineAuthorizeUri = api + "oauth2/v2.1/authorize";
+            PRISALIN.Support.Settings.LineTokenUri = api + "oauth2/v2.1/token";
             var screen = new Screen();
             // The launch action (a message id, or none) goes to the constructor that restores a saved
             // login; App(initializer) alone always opens the login page.

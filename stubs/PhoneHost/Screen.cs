@@ -56,8 +56,14 @@ namespace PhoneHost
             page?.SendAppearing();
         }
 
-        /// <summary>The phone has drawn the page: what the page held back until then (its alerts) goes ahead.</summary>
-        private static void Render(Page page) => page.IsPlatformEnabled = true;
+        /// <summary>The phone has drawn the page: what the page held back until then (its alerts) goes
+        /// ahead, and its web views load.</summary>
+        private static void Render(Page page)
+        {
+            page.IsPlatformEnabled = true;
+            foreach (var web in Visible(page).OfType<WebView>())
+                Browser.Attach(web);
+        }
 
         /// <summary>The page on top: the top popup, else the current page of the main page.</summary>
         public static Page Current

@@ -51,6 +51,12 @@ namespace PRISALIN.Support
         /// </summary>
         public static string SourceAPIDomain { get => Get("http://127.0.0.1:5080/"); set => Set(value); }
 
+        /// <summary>
+        /// LINE登入的認證及取得TOKEN位址 (預設為LINE的位址)
+        /// </summary>
+        public static string LineAuthorizeUri { get => Get("https://access.line.me/oauth2/v2.1/authorize"); set => Set(value); }
+        public static string LineTokenUri { get => Get("https://api.line.me/oauth2/v2.1/token"); set => Set(value); }
+
         private static string Get(string defaultValue, [CallerMemberName] string key = null) => CrossSettings.Current.GetValueOrDefault(key, defaultValue);
         private static bool Get(bool defaultValue, [CallerMemberName] string key = null) => CrossSettings.Current.GetValueOrDefault(key, defaultValue);
         private static DateTime Get(DateTime defaultValue, [CallerMemberName] string key = null) => CrossSettings.Current.GetValueOrDefault(key, defaultValue);

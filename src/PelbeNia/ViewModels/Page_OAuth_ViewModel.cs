@@ -113,8 +113,8 @@ namespace PelbeNia.ViewModels
                 RandKey = System.Guid.NewGuid().ToString().Replace("-", string.Empty).GetLeft(10);  //Unique string.
                 ClientId = "YOUR_LINE_CHANNEL_ID";
                 ClientSecret = "YOUR_LINE_CHANNEL_SECRET";
-                AuthorizationUri = "https://access.line.me/oauth2/v2.1/authorize";  //認證網址
-                RequestTokenUri = "https://api.line.me/oauth2/v2.1/token";//回應網址
+                AuthorizationUri = PRISALIN.Support.Settings.LineAuthorizeUri;  //認證網址
+                RequestTokenUri = PRISALIN.Support.Settings.LineTokenUri;//回應網址
                 RedirectUri = "https://oauth.example/api/lineOauthCallback.do";//轉導網址，需和登入的轉導網址一致
 
                 var revokeUri = new Uri("https://api.line.me/v2/profile");
