@@ -1,6 +1,6 @@
 // Stands in for the phone's platform services that the app takes from DependencyService: the
 // device (a 375 x 667 screen), app links, the usage-event recorder, the calendar, files, Google and
-// push notifications. What a phone would show or open is printed.
+// Apple sign-in and push notifications. What a phone would show or open is printed.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -9,6 +9,7 @@ using System.Threading.Tasks;
 using PelbeNia.Models;
 using PelbeNia.Support;
 using PelbeNia.Toolbox.Interface;
+using Toolbox.AppleSignIn;
 using Toolbox.Interface;
 using Utility.Toolbox.Extensions;
 using Xamarin.Forms;
@@ -33,6 +34,7 @@ namespace PhoneHost
             DependencyService.RegisterSingleton<IDeviceCalendar>(new DeviceCalendar());
             DependencyService.RegisterSingleton<IFileHelper>(new FileHelper());
             DependencyService.RegisterSingleton<IGoogleManager>(new GoogleManager());
+            DependencyService.RegisterSingleton<IAppleSignInService>(new AppleSignInService());
             DependencyService.RegisterSingleton<IPushNotificationService>(new PushNotificationService());
         }
 
@@ -134,6 +136,17 @@ namespace PhoneHost
             public void Login(Action<GoogleUser, string> OnLoginComplete) => OnLoginComplete?.Invoke(null, "Google sign-in is not available on this host");
 
             public void Logout() { }
+        }
+
+        /// <summary>Sign in with Apple is a sign-in service: no Apple ID is signed in on this phone, so
+        /// every stored Apple user is unknown to it and signing in gives no account.</summary>
+        private class AppleSignInService : IAppleSignInService
+        {
+            public bool IsAvailable => true;
+
+            public Task<AppleSignInCredentialState> GetCredentialStateAsync(string userId) => Task.FromResult(AppleSignInCredentialState.NotFound);
+
+            public Task<AppleAccount> SignInAsync() => Task.FromResult<AppleAccount>(null);
         }
 
         private class PushNotificationService : IPushNotificationService

@@ -138,7 +138,7 @@ namespace PhoneHost
             }
             foreach (var view in Visible(Current))
             {
-                if (view is Button button && button.Text == text && button.IsEnabled)
+                if (view is Button button && (button.Text == text || button.StyleId == text) && button.IsEnabled)
                 {
                     button.SendClicked();
                     return true;
@@ -148,6 +148,13 @@ namespace PhoneHost
                     toggle.IsToggled = !toggle.IsToggled;
                     return true;
                 }
+            }
+            // A text-less button laid over the label in its grid cell takes the tap, as on a phone.
+            var cover = Visible(Current).OfType<Label>().Where(l => Text(l) == text).Select(Cover).FirstOrDefault(b => b != null);
+            if (cover != null)
+            {
+                cover.SendClicked();
+                return true;
             }
             // The innermost tappable view that shows the text (or is named by it).
             var target = Visible(Current).Where(v => v is Label label && Text(label) == text || v is Image image && SourceName(image) == text || v.StyleId == text)
@@ -198,6 +205,13 @@ namespace PhoneHost
                     yield return inner;
             }
         }
+
+        private static Button Cover(Label label) => label.Parent is Grid grid
+            ? grid.Children.SkipWhile(c => c != label).OfType<Button>().FirstOrDefault(b => string.IsNullOrEmpty(b.Text) && b.IsVisible
+                && Spans(Grid.GetRow(b), Grid.GetRowSpan(b), Grid.GetRow(label)) && Spans(Grid.GetColumn(b), Grid.GetColumnSpan(b), Grid.GetColumn(label)))
+            : null;
+
+        private static bool Spans(int start, int span, int at) => start <= at && at < start + span;
 
         private static View Tappable(View view)
         {
