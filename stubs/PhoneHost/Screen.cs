@@ -40,7 +40,7 @@ namespace PhoneHost
                     var stack = navigation.Navigation.NavigationStack;
                     if (stack.Count > 1)
                         stack[stack.Count - 2].SendDisappearing();
-                    e.Page.IsPlatformEnabled = true;
+                    Render(e.Page);
                     e.Page.SendAppearing();
                 };
                 navigation.Popped += (s, e) =>
@@ -48,11 +48,21 @@ namespace PhoneHost
                     e.Page.SendDisappearing();
                     navigation.CurrentPage?.SendAppearing();
                 };
+                foreach (var shown in navigation.Navigation.NavigationStack)
+                    Render(shown);
             }
-            // A page shown on the phone has its platform: its alerts and action sheets are shown.
-            foreach (var shown in page?.Navigation.NavigationStack.Append(page) ?? Enumerable.Empty<Page>())
-                shown.IsPlatformEnabled = true;
+            if (page != null)
+                Render(page);
             page?.SendAppearing();
+        }
+
+        /// <summary>The phone has drawn the page: what the page held back until then (its alerts) goes
+        /// ahead, and its web views load.</summary>
+        private static void Render(Page page)
+        {
+            page.IsPlatformEnabled = true;
+            foreach (var web in Visible(page).OfType<WebView>())
+                Browser.Attach(web);
         }
 
         /// <summary>The page on top: the top popup, else the current page of the main page.</summary>
