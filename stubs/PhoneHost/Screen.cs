@@ -40,6 +40,7 @@ namespace PhoneHost
                     var stack = navigation.Navigation.NavigationStack;
                     if (stack.Count > 1)
                         stack[stack.Count - 2].SendDisappearing();
+                    Render(e.Page);
                     e.Page.SendAppearing();
                 };
                 navigation.Popped += (s, e) =>
@@ -47,8 +48,21 @@ namespace PhoneHost
                     e.Page.SendDisappearing();
                     navigation.CurrentPage?.SendAppearing();
                 };
+                foreach (var shown in navigation.Navigation.NavigationStack)
+                    Render(shown);
             }
+            if (page != null)
+                Render(page);
             page?.SendAppearing();
+        }
+
+        /// <summary>The phone has drawn the page: what the page held back until then (its alerts) goes
+        /// ahead, and its web views load.</summary>
+        private static void Render(Page page)
+        {
+            page.IsPlatformEnabled = true;
+            foreach (var web in Visible(page).OfType<WebView>())
+                Browser.Attach(web);
         }
 
         /// <summary>The page on top: the top popup, else the current page of the main page.</summary>
@@ -124,9 +138,9 @@ namespace PhoneHost
             }
             foreach (var view in Visible(Current))
             {
-                if (view is Button button && (button.Text == text || button.StyleId == text) && button.IsEnabled)
+                if (view is Button button && (Shown(button) == text || button.StyleId == text) && button.IsEnabled)
                 {
-                    button.SendClicked();
+                    (Cover(button) ?? button).SendClicked();
                     return true;
                 }
                 if (view is Switch toggle && (toggle.StyleId == text || Label(toggle) == text))
@@ -170,8 +184,8 @@ namespace PhoneHost
             var popup = PopupNavigation.Instance.PopupStack.LastOrDefault();
             if (popup != null)
             {
-                if (!popup.SendBackButtonPressed())
-                    popup.Navigation.PopPopupAsync();
+                // The app's popups leave the back key to the phone, which closes the popup.
+                popup.Navigation.PopPopupAsync();
                 return true;
             }
             // On the home page the phone's back key does not leave it: it tells the app ("BackPress"), which asks to log out.
@@ -224,12 +238,16 @@ namespace PhoneHost
             return null;
         }
 
+        /// <summary>A button's text, or the name of the image it shows instead.</summary>
+        private static string Shown(Button button) =>
+            string.IsNullOrEmpty(button.Text) ? (button.ImageSource as FileImageSource)?.File : button.Text;
+
         private static string Describe(View view)
         {
             switch (view)
             {
                 case Label label: return Text(label);
-                case Button button: return string.IsNullOrEmpty(button.Text) ? null : $"[{button.Text}]";
+                case Button button: return Shown(button) is string shown ? $"[{shown}]" : null;
                 case Entry entry: return $"<{entry.Placeholder ?? entry.StyleId}: {(entry.IsPassword ? new string('*', entry.Text?.Length ?? 0) : entry.Text)}>";
                 case Editor editor: return $"<{editor.Placeholder ?? editor.StyleId}: {editor.Text}>";
                 case Switch toggle: return $"({(toggle.IsToggled ? "on" : "off")})";
