@@ -28,6 +28,9 @@ namespace PelbeNia.Tests
 
         private static T Shown<T>() where T : class => Screen.Current?.BindingContext as T;
 
+        /// <summary>True once the screen shows the text (bindings reach the views after the reply).</summary>
+        private static bool Showing(string text) => Screen.Visible(Screen.Current).Any(v => (v as Label)?.Text == text || (v as Button)?.Text == text);
+
         /// <summary>Home with its index quotes in, as a saved login starts it.</summary>
         private async Task<Phone> Home(string token = null)
         {
@@ -76,7 +79,7 @@ namespace PelbeNia.Tests
 
         /// <summary>The watch list with its quotes in.</summary>
         private async Task<Phone> WatchList(bool account = false) =>
-            (account ? AccountHome() : await Home()).Do("tap 自選股", () => Shown<Page_3_1_1_ViewModel>()?.StockList.All(r => r.price != "") == true && Shown<Page_3_1_1_ViewModel>().StockList.Any());
+            (account ? AccountHome() : await Home()).Do("tap 自選股", () => Shown<Page_3_1_1_ViewModel>()?.StockList is var rows && rows?.Any() == true && rows.All(r => r.price != "") && Showing(rows.Last().quote));
 
         [Fact]
         public async Task WatchListShowsTheMembersStocksWithQuotesAndARowOpensItsDetail()
@@ -104,7 +107,7 @@ namespace PelbeNia.Tests
         [Fact]
         public async Task EditWatchListRefusesAnEmptyOrLongGroupNameAndRenames()
         {
-            var phone = (await WatchList()).Do("tap 編輯").Do("tap 我的自選");
+            var phone = (await WatchList()).Do("tap 編輯", () => Showing("我的自選")).Do("tap 我的自選");
             Assert.Equal("Popup_3_1_4_3", phone.Page.GetType().Name);
             phone.Do("type txtInput ").Do("tap 確認");
             Assert.Equal("[toast] 群組名稱至少要有一個字", PhoneServices.Shown.Last());
@@ -112,7 +115,7 @@ namespace PelbeNia.Tests
             Assert.Equal("[toast] 群組名稱不可以超過11個字", PhoneServices.Shown.Last());
             Assert.Equal("Popup_3_1_4_3", phone.Page.GetType().Name);
 
-            phone.Do("type txtInput 長線").Do("tap 確認");
+            phone.Do("type txtInput 長線").Do("tap 確認", () => Shown<Page_3_1_2_ViewModel>()?.StockList.All(r => r.group != "我的自選") == true);
             var edit = phone.ViewModel<Page_3_1_2_ViewModel>();
             Assert.Contains(edit.StockList, r => r.group == "長線");
             Assert.DoesNotContain(edit.StockList, r => r.group == "我的自選");
@@ -142,7 +145,7 @@ namespace PelbeNia.Tests
             Assert.Equal("2102 寶島晶圓", detail.Title);
             Assert.Equal((await ApiCentre.GetInstance().Request33("2102,1")).dataList.Single().P, detail.StockData.P);
             foreach (var (tab, heading) in new[] { ("績效", "月營收"), ("資券", "融資買入"), ("法人", "外資買進"), ("季報/年報", "營業毛利率"), ("基本", "董事長") })
-                Assert.Contains("  " + heading + "\n", phone.Do("tap " + tab).Screen.Show().Replace("\r", ""));
+                Assert.Contains("  " + heading + "\n", phone.Do("tap " + tab, () => Showing(heading)).Screen.Show().Replace("\r", ""));
 
             phone.Do("tap 下單", () => phone.Page.GetType().Name == "Page_WebView");
             Assert.Contains("StockID=2102", ((UrlWebViewSource)Screen.Visible(phone.Page).OfType<WebView>().Single().Source).Url);
@@ -157,7 +160,7 @@ namespace PelbeNia.Tests
             phone.Do("tap ♡ 加入最愛");
             Assert.Contains("M02", (await ApiCentre.GetInstance().Request_12()).favoriteList.Select(m => m.moduleId));
 
-            var filterId = phone.Do("tap 模組 M02", () => Shown<Page_4_1_2_ViewModel>()?.ModuelStrategyList.Any() == true).ViewModel<Page_4_1_2_ViewModel>().ModuelStrategyList.Single(f => f.filterName == "營收創新高").filterId;
+            var filterId = phone.Do("tap 模組 M02", () => Showing("營收創新高")).ViewModel<Page_4_1_2_ViewModel>().ModuelStrategyList.Single(f => f.filterName == "營收創新高").filterId;
             phone.Do("tap 營收創新高", () => Shown<Page_4_1_3_ViewModel>()?.DataList.Any(d => d.prickTick != "") == true);
             var filter = phone.ViewModel<Page_4_1_3_ViewModel>();
             var stocks = await ApiCentre.GetInstance().Request_14(filterId);
@@ -171,7 +174,7 @@ namespace PelbeNia.Tests
         }
 
         private async Task<Phone> News() =>
-            (await Home()).Do("tap 即時新聞", () => Shown<Page_5_1_1_ViewModel>()?.NewsList.Any() == true);
+            (await Home()).Do("tap 即時新聞", () => Shown<Page_5_1_1_ViewModel>()?.NewsList.LastOrDefault() is var last && last != null && Showing(last.title));
 
         [Fact]
         public async Task NewsListsTheFirstCategoryMarksWhatWasReadAndSearchesByKeyword()
@@ -187,7 +190,7 @@ namespace PelbeNia.Tests
             phone.Do("tap " + read.title);
             Assert.Equal("Page_5_1_2", phone.Page.GetType().Name);
             Assert.Equal(read.keyidTrim, Settings.NewsReadRecord.Split(';')[0]);
-            phone.Do("back", () => Shown<Page_5_1_1_ViewModel>()?.NewsList.Any() == true);
+            phone.Do("back", () => Shown<Page_5_1_1_ViewModel>()?.NewsList.Any(n => n.image == "icon_eye") == true);
             Assert.Equal(new[] { read.title }, phone.ViewModel<Page_5_1_1_ViewModel>().NewsList.Where(n => n.image == "icon_eye").Select(n => n.title));
 
             var found = listed.Where(n => n.title.Contains("玉山")).Select(n => n.title).ToList();
