@@ -110,7 +110,7 @@ namespace PhoneHost
         /// <summary>Files in a folder of the user's application data.</summary>
         private class FileHelper : IFileHelper
         {
-            private static readonly string Folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "PelbeNia", "files");
+            private static readonly string Folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.Create), "PelbeNia", "files");
 
             private static string PathOf(string filename) => Path.Combine(Folder, filename);
 

@@ -38,7 +38,7 @@ namespace Plugin.Settings
     internal sealed class FileSettings : ISettings
     {
         private readonly string _path = Path.Combine(
-            Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "PelbeNia", "settings.txt");
+            Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.Create), "PelbeNia", "settings.txt");
         private readonly Dictionary<string, string> _values;
 
         internal FileSettings()
