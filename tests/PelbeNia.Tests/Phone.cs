@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using PhoneHost;
 using PRISALIN.Support;
+using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using Xunit;
 
@@ -27,6 +28,7 @@ namespace PelbeNia.Tests
             Settings.OpenIDExpiryDate = DateTime.Now.AddDays(1);
             PhonePlatform.Init();
             PhoneServices.Register();
+            PopupNavigation.Instance.PopAllPopupAsync(); // a new start shows no popup
             var phone = new Phone();
             phone.App = new App(null, action);
             phone.Screen.Attach(phone.App);

@@ -1,5 +1,9 @@
+using System.Linq;
 using System.Threading.Tasks;
+using PelbeNia.Models;
+using PhoneHost;
 using PRISALIN.Support;
+using Utility.Toolbox.Extensions;
 using Xunit;
 
 namespace PelbeNia.Tests
@@ -33,6 +37,85 @@ namespace PelbeNia.Tests
         public async Task AMessageIdOpensItsListOverTheMessageCentre()
         {
             Assert.Equal(new[] { "Page_0_1_1", "Page_1_1_1", "Page_12_1_0", "Page_12_1_1" }, Phone.Start(await _server.MemberToken(), "M01").Stack);
+        }
+
+        [Fact]
+        public void AccountLoginChecksItsFieldsThenShowsTheDisclaimerOnceAndRecordsTheEvent()
+        {
+            Settings.ShowDisclaimerState = true;
+            Settings.Account = "";
+            PhoneServices.Events.Clear();
+            var phone = Phone.Start("").Do("tap 會員帳號登入").Do("tap 登入");
+            Assert.Contains("請輸入您的身分證字號及密碼", phone.Screen.Show());
+            phone.Do("tap 確認").Do("type 請輸入身份證字號 A123456789").Do("type 請輸入密碼 wrong").Do("tap 登入");
+            Assert.Contains("身分證字號或密碼錯誤，請重新輸入", phone.Screen.Show());
+            phone.Do("tap 確認").Do("type 請輸入密碼 abc12345").Do("tap 登入");
+            Assert.Equal("Page_0_1_5", phone.Page.GetType().Name);
+            Assert.Equal("A123456789", Settings.Account.GetLocalDataDecode());
+            Assert.Contains("page|群益客戶帳號登入成功|accountLogin|", PhoneServices.Events);
+            Assert.Equal(new[] { "Page_1_1_1" }, phone.Do("tap 同意").Stack);
+            Assert.False(Settings.ShowDisclaimerState);
+        }
+
+        [Fact]
+        public void LineSignInGoesThroughLinesAddressesAndComesBackWithTheUser()
+        {
+            var (authorize, token) = (Settings.LineAuthorizeUri, Settings.LineTokenUri);
+            Settings.LineAuthorizeUri = _server.Server.Url + "/oauth2/v2.1/authorize";
+            Settings.LineTokenUri = _server.Server.Url + "/oauth2/v2.1/token";
+            Settings.ShowDisclaimerState = true;
+            try
+            {
+                var phone = Phone.Start("").Do("tap LINE登入", () => !(Xamarin.Forms.Application.Current.MainPage.Navigation.NavigationStack.Last() is Views.Page_OAuth));
+                Assert.Equal(new[] { "Page_0_1_1", "Page_0_1_5" }, phone.Stack);
+                Assert.Equal(LoginTypeEnum.Line, DataCentre.GetInstance().LoginInfo.LoginType);
+                Assert.Equal("陳大文", DataCentre.GetInstance().LoginInfo.Name);
+            }
+            finally
+            {
+                (Settings.LineAuthorizeUri, Settings.LineTokenUri) = (authorize, token);
+            }
+        }
+
+        [Theory]
+        [InlineData("L01", "Page_12_1_2")]
+        [InlineData("G02", "Page_12_1_2")]
+        [InlineData("C01", "Page_12_1_1")]
+        [InlineData("X01", "Page_1_1_1")]
+        public async Task OnResumeOpensTheMessageListByTheItemIdsFirstLetter(string itemId, string page)
+        {
+            var phone = Phone.Start(await _server.MemberToken());
+            App.itemID = itemId;
+            try
+            {
+                phone.App.SendResume();
+                PhonePlatform.Settle();
+            }
+            finally
+            {
+                App.itemID = "";
+            }
+            Assert.Equal(page, phone.Stack.Last());
+        }
+
+        [Fact]
+        public void AnOlderAppVersionGetsTheUpdateAlertAndTheStoreLink()
+        {
+            PhoneServices.Shown.Clear();
+            try
+            {
+                PhoneServices.Phone.Version = "0.9.0";
+                var phone = Phone.Start("");
+                Assert.Contains("!! 版本過期", phone.Screen.Show());
+                phone.Do("tap 確認");
+                Assert.Contains("[store] YOUR_PLAY_STORE_PACKAGE", PhoneServices.Shown);
+                PhoneServices.Phone.Version = "1.0.0";
+                Assert.DoesNotContain("版本過期", Phone.Start("").Screen.Show());
+            }
+            finally
+            {
+                PhoneServices.Phone.Version = "1.0.0";
+            }
         }
     }
 }

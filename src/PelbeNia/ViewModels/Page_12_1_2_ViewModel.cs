@@ -206,7 +206,7 @@ namespace PelbeNia.ViewModels
                 // The read record is one comma-separated string in settings. The tapped id is put
                 // in front and the list is cut to 1000 entries, so the oldest ids drop off once it
                 // is full.
-                if (!PRISALIN.Support.Settings.MessageReadRecord.Contains(obj.id))
+                if (!PRISALIN.Support.Settings.MessageReadRecord.Split(',').Contains(obj.id))
                 {
                     var temp = new List<string>() { obj.id };
                     temp.AddRange(PRISALIN.Support.Settings.MessageReadRecord.Split(','));

@@ -1,0 +1,117 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using PelbeNia.Models;
+using PelbeNia.ViewModels;
+using PhoneHost;
+using PRISALIN.Support;
+using Xamarin.Forms;
+using Xunit;
+
+namespace PelbeNia.Tests
+{
+    /// <summary>
+    /// The message centre, its lists and detail pages, cloud strategies and stock order, as a member
+    /// runs them in stubs/PhoneHost against stubs/ApiServer.
+    /// </summary>
+    [Collection("Core")]
+    public class MessageJobsTests
+    {
+        private readonly ApiServerFixture _server;
+
+        public MessageJobsTests(ApiServerFixture server) => _server = server;
+
+        /// <summary>Signs in with the member's account from the login landing, to the home page.</summary>
+        private static Phone SignedIn()
+        {
+            Settings.ShowDisclaimerState = false;
+            return Phone.Start("").Do("tap 會員帳號登入").Do("type 請輸入身份證字號 A123456789").Do("type 請輸入密碼 abc12345").Do("tap 登入", Shows("雲端策略"));
+        }
+
+        /// <summary>The app started with the member's saved login, settled once the screen shows the text.</summary>
+        private async Task<Phone> Start(string action, string shows) =>
+            Phone.Start(await _server.MemberToken(), action, Shows(shows));
+
+        private static Func<bool> Shows(string text) => () => Screen.Visible(Screen.Current).OfType<Label>().Any(l => l.Text == text);
+
+        private static async Task<string> Flag(string itemId) =>
+            (await ApiCentre.GetInstance().Request50()).tabList.SelectMany(t => t.categoryList).SelectMany(c => c.itemList).Single(i => i.id == itemId).flag;
+
+        [Fact]
+        public async Task TheMessageCentreListsItemsWithCountsAndItsSwitchIsKeptByTheServer()
+        {
+            var phone = SignedIn().Do("tap 訊息中心");
+            var centre = phone.ViewModel<Page_12_1_0_ViewModel>();
+            Assert.Equal(new[] { "市場訊息", "口袋通知" }, centre.CategoryLeft.Select(c => c.name));
+            Assert.Equal("1", centre.CategoryLeft[0].itemList.Single(i => i.id == "M01").count);
+
+            var toggle = Screen.Visible(phone.Page).OfType<FFImageLoading.Forms.CachedImage>()
+                .Single(i => (i.BindingContext as IC_O_50R_Item)?.id == "M04" && i.GestureRecognizers.Any());
+            foreach (var expected in new[] { "1", "0" })
+            {
+                toggle.GestureRecognizers.OfType<TapGestureRecognizer>().Single().SendTapped(toggle);
+                PhonePlatform.Settle();
+                Assert.Equal(expected, await Flag("M04"));
+            }
+            Assert.Equal("Page_12_1_1", phone.Do("tap 相關新聞").Page.GetType().Name);
+        }
+
+        [Fact]
+        public async Task AReadMessageGoesFirstInTheReadMarksKeptTo1000()
+        {
+            // "11001" holds the id "1001" as text but is another message.
+            Settings.MessageReadRecord = string.Join(",", new[] { "11001" }.Concat(Enumerable.Range(1, 999).Select(i => "9" + i)));
+            (await Start("G01", "系統維護公告")).Do("tap 系統維護公告");
+            var marks = Settings.MessageReadRecord.Split(',');
+            Assert.Equal(1000, marks.Length);
+            Assert.Equal(new[] { "1001", "11001" }, marks.Take(2));
+            Assert.Equal("9998", marks.Last());
+        }
+
+        [Theory]
+        [InlineData("G01", "系統維護公告", "Page_12_2_1")]
+        [InlineData("G02", "股東常會通知", "Page_12_2_2")]
+        [InlineData("G03", "新股申購開始", "Page_12_2_4")]
+        [InlineData("G04", "會員專屬活動", "Page_12_2_3")]
+        [InlineData("L01", "生日快樂", "Page_12_2_5")]
+        [InlineData("M01", "您關注的個股有新聞", "Page_12_2_6")]
+        [InlineData("M03", "玉山航運漲停", "Page_3_3_1")]
+        public async Task AMessageOpensTheDetailPageOfItsItemId(string itemId, string title, string page)
+        {
+            Assert.Equal(page, (await Start(itemId, title)).Do($"tap {title}").Stack.Last());
+        }
+
+        [Fact]
+        public async Task ACalendarMessageAddsItsEventToThePhonesCalendar()
+        {
+            PhoneServices.Shown.Clear();
+            var phone = (await Start("M02", "本週除權息與股東會")).Do("tap 本週除權息與股東會");
+            Assert.Equal(4, phone.ViewModel<Page_12_2_7_ViewModel>().Items.Count);
+            phone.Do("tap 加入行事曆");
+            Assert.StartsWith("[calendar] 2025/06/18 永續高息", Assert.Single(PhoneServices.Shown));
+        }
+
+        [Fact]
+        public async Task CloudStrategiesAreForAccountMembersOnly()
+        {
+            DataCentre.GetInstance().LoginInfo.LoginType = LoginTypeEnum.NonMember;
+            var restored = (await Start(null, "雲端策略")).Do("tap 雲端策略");
+            Assert.Contains("策略分類功能為恆達客戶專屬功能", restored.Screen.Show());
+            Assert.Equal("Page_1_1_1", restored.Stack.Last());
+
+            var phone = SignedIn().Do("tap 雲端策略").Do("tap 雲端策略清單");
+            Assert.Equal(new[] { "低檔轉強", "法人進場" }, phone.ViewModel<Page_13_1_2_ViewModel>().StrategyList.Select(s => s.Name));
+            Assert.Equal("Page_12_2_8_1", phone.Do("back").Do("tap 觸發個股清單").Do("tap VOO S&P 500").Stack.Last());
+        }
+
+        [Fact]
+        public void AStockOrderOpensTheH5PageWithAFreshToken()
+        {
+            var phone = SignedIn().Do("tap 訊息中心").Do("tap 一般公告").Do("tap 系統維護公告").Do("tap 個股下單");
+            var url = ((UrlWebViewSource)phone.ViewModel<Page_WebView_ViewModel>().Url).Url;
+            Assert.StartsWith(_server.Server.Url + "/H5?IdNo=A123456789&Source=z2&ToKen=", url);
+            Assert.EndsWith("&StockID=2101", url);
+            Assert.DoesNotContain(Settings.H5Token, url);
+        }
+    }
+}
