@@ -34,11 +34,16 @@ namespace PelbeNia.Tests
 
         private static Func<bool> Shows(string text) => () => Screen.Visible(Screen.Current).OfType<Label>().Any(l => l.Text == text);
 
-        private static async Task<string> Flag(string itemId) =>
-            (await ApiCentre.GetInstance().Request50()).tabList.SelectMany(t => t.categoryList).SelectMany(c => c.itemList).Single(i => i.id == itemId).flag;
+        /// <summary>The item's notification flag as the server keeps it (asked on the app's loop).</summary>
+        private static string Flag(string itemId)
+        {
+            var reply = ApiCentre.GetInstance().Request50();
+            PhonePlatform.Settle(() => reply.IsCompleted);
+            return reply.Result.tabList.SelectMany(t => t.categoryList).SelectMany(c => c.itemList).Single(i => i.id == itemId).flag;
+        }
 
         [Fact]
-        public async Task TheMessageCentreListsItemsWithCountsAndItsSwitchIsKeptByTheServer()
+        public void TheMessageCentreListsItemsWithCountsAndItsSwitchIsKeptByTheServer()
         {
             var phone = SignedIn().Do("tap 訊息中心");
             var centre = phone.ViewModel<Page_12_1_0_ViewModel>();
@@ -51,7 +56,7 @@ namespace PelbeNia.Tests
             {
                 toggle.GestureRecognizers.OfType<TapGestureRecognizer>().Single().SendTapped(toggle);
                 PhonePlatform.Settle();
-                Assert.Equal(expected, await Flag("M04"));
+                Assert.Equal(expected, Flag("M04"));
             }
             Assert.Equal("Page_12_1_1", phone.Do("tap 相關新聞").Page.GetType().Name);
         }
