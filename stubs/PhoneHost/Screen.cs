@@ -138,9 +138,9 @@ namespace PhoneHost
             }
             foreach (var view in Visible(Current))
             {
-                if (view is Button button && (button.Text == text || button.StyleId == text) && button.IsEnabled)
+                if (view is Button button && (Shown(button) == text || button.StyleId == text) && button.IsEnabled)
                 {
-                    button.SendClicked();
+                    (Cover(button) ?? button).SendClicked();
                     return true;
                 }
                 if (view is Switch toggle && (toggle.StyleId == text || Label(toggle) == text))
@@ -149,8 +149,9 @@ namespace PhoneHost
                     return true;
                 }
             }
-            // A text-less button laid over the label in its grid cell takes the tap, as on a phone.
-            var cover = Visible(Current).OfType<Label>().Where(l => Text(l) == text).Select(Cover).FirstOrDefault(b => b != null);
+            // A text-less button laid over the label or image in its grid cell takes the tap, as on a phone.
+            var cover = Visible(Current).Where(v => v is Label l && Text(l) == text || v is Image i && SourceName(i) == text)
+                .Select(Cover).FirstOrDefault(b => b != null);
             if (cover != null)
             {
                 cover.SendClicked();
@@ -183,8 +184,14 @@ namespace PhoneHost
             var popup = PopupNavigation.Instance.PopupStack.LastOrDefault();
             if (popup != null)
             {
-                if (!popup.SendBackButtonPressed())
-                    popup.Navigation.PopPopupAsync();
+                // The app's popups leave the back key to the phone, which closes the popup.
+                popup.Navigation.PopPopupAsync();
+                return true;
+            }
+            // On the home page the phone's back key does not leave it: it tells the app ("BackPress"), which asks to log out.
+            if (Current?.GetType().Name == "Page_1_1_1")
+            {
+                MessagingCenter.Send<object>(this, "BackPress");
                 return true;
             }
             return Application.Current?.MainPage?.SendBackButtonPressed() ?? false;
@@ -194,6 +201,7 @@ namespace PhoneHost
         public static IEnumerable<View> Visible(Element root)
         {
             var children = root is ContentPage page ? new Element[] { page.Content }
+                : root is ListView list ? ((ITemplatedItemsView<Cell>)list).TemplatedItems.OfType<ViewCell>().Select(c => c.View).ToArray<Element>()
                 : root is IElementController controller ? controller.LogicalChildren.ToArray() : new Element[0];
             foreach (var child in children)
             {
@@ -206,10 +214,19 @@ namespace PhoneHost
             }
         }
 
-        private static Button Cover(Label label) => label.Parent is Grid grid
-            ? grid.Children.SkipWhile(c => c != label).OfType<Button>().FirstOrDefault(b => string.IsNullOrEmpty(b.Text) && b.IsVisible
-                && Spans(Grid.GetRow(b), Grid.GetRowSpan(b), Grid.GetRow(label)) && Spans(Grid.GetColumn(b), Grid.GetColumnSpan(b), Grid.GetColumn(label)))
-            : null;
+        private static Button Cover(View view)
+        {
+            // Up through the grids: a button after the view, or under it where the view lets taps through.
+            for (View element = view; element.Parent is Grid grid; element = grid)
+            {
+                var button = grid.Children.OfType<Button>().FirstOrDefault(b => string.IsNullOrEmpty(b.Text) && b.IsVisible
+                    && (element.InputTransparent || grid.Children.IndexOf(b) > grid.Children.IndexOf(element))
+                    && Spans(Grid.GetRow(b), Grid.GetRowSpan(b), Grid.GetRow(element)) && Spans(Grid.GetColumn(b), Grid.GetColumnSpan(b), Grid.GetColumn(element)));
+                if (button != null)
+                    return button;
+            }
+            return null;
+        }
 
         private static bool Spans(int start, int span, int at) => start <= at && at < start + span;
 
@@ -221,12 +238,16 @@ namespace PhoneHost
             return null;
         }
 
+        /// <summary>A button's text, or the name of the image it shows instead.</summary>
+        private static string Shown(Button button) =>
+            string.IsNullOrEmpty(button.Text) ? (button.ImageSource as FileImageSource)?.File : button.Text;
+
         private static string Describe(View view)
         {
             switch (view)
             {
                 case Label label: return Text(label);
-                case Button button: return string.IsNullOrEmpty(button.Text) ? null : $"[{button.Text}]";
+                case Button button: return Shown(button) is string shown ? $"[{shown}]" : null;
                 case Entry entry: return $"<{entry.Placeholder ?? entry.StyleId}: {(entry.IsPassword ? new string('*', entry.Text?.Length ?? 0) : entry.Text)}>";
                 case Editor editor: return $"<{editor.Placeholder ?? editor.StyleId}: {editor.Text}>";
                 case Switch toggle: return $"({(toggle.IsToggled ? "on" : "off")})";
