@@ -45,7 +45,7 @@ namespace PelbeNia.Tests
         [Fact]
         public void TheMessageCentreListsItemsWithCountsAndItsSwitchIsKeptByTheServer()
         {
-            var phone = SignedIn().Do("tap 訊息中心");
+            var phone = SignedIn().Do("tap 訊息中心", Shows("跌停通知"));
             var centre = phone.ViewModel<Page_12_1_0_ViewModel>();
             Assert.Equal(new[] { "市場訊息", "口袋通知" }, centre.CategoryLeft.Select(c => c.name));
             Assert.Equal("1", centre.CategoryLeft[0].itemList.Single(i => i.id == "M01").count);
@@ -90,7 +90,7 @@ namespace PelbeNia.Tests
         public async Task ACalendarMessageAddsItsEventToThePhonesCalendar()
         {
             PhoneServices.Shown.Clear();
-            var phone = (await Start("M02", "本週除權息與股東會")).Do("tap 本週除權息與股東會");
+            var phone = (await Start("M02", "本週除權息與股東會")).Do("tap 本週除權息與股東會", Shows("加入行事曆"));
             Assert.Equal(4, phone.ViewModel<Page_12_2_7_ViewModel>().Items.Count);
             phone.Do("tap 加入行事曆");
             Assert.StartsWith("[calendar] 2025/06/18 永續高息", Assert.Single(PhoneServices.Shown));
@@ -104,15 +104,17 @@ namespace PelbeNia.Tests
             Assert.Contains("策略分類功能為恆達客戶專屬功能", restored.Screen.Show());
             Assert.Equal("Page_1_1_1", restored.Stack.Last());
 
-            var phone = SignedIn().Do("tap 雲端策略").Do("tap 雲端策略清單");
-            Assert.Equal(new[] { "低檔轉強", "法人進場" }, phone.ViewModel<Page_13_1_2_ViewModel>().StrategyList.Select(s => s.Name));
-            Assert.Equal("Page_12_2_8_1", phone.Do("back").Do("tap 觸發個股清單").Do("tap VOO S&P 500").Stack.Last());
+            var phone = SignedIn().Do("tap 雲端策略").Do("tap 雲端策略清單", () => Screen.Current.BindingContext is Page_13_1_2_ViewModel v && v.StrategyList.Count == 2);
+            // Other tests may have re-ordered the member's strategies on the server.
+            Assert.Equal(new[] { "低檔轉強", "法人進場" }.OrderBy(n => n), phone.ViewModel<Page_13_1_2_ViewModel>().StrategyList.Select(s => s.Name).OrderBy(n => n));
+            Assert.Equal("Page_12_2_8_1", phone.Do("back").Do("tap 觸發個股清單", Shows("VOO S&P 500")).Do("tap VOO S&P 500").Stack.Last());
         }
 
         [Fact]
         public void AStockOrderOpensTheH5PageWithAFreshToken()
         {
-            var phone = SignedIn().Do("tap 訊息中心").Do("tap 一般公告").Do("tap 系統維護公告").Do("tap 個股下單");
+            var phone = SignedIn().Do("tap 訊息中心", Shows("一般公告")).Do("tap 一般公告", Shows("系統維護公告"))
+                .Do("tap 系統維護公告", Shows("個股下單")).Do("tap 個股下單");
             var url = ((UrlWebViewSource)phone.ViewModel<Page_WebView_ViewModel>().Url).Url;
             Assert.StartsWith(_server.Server.Url + "/H5?IdNo=A123456789&Source=z2&ToKen=", url);
             Assert.EndsWith("&StockID=2101", url);
