@@ -127,11 +127,33 @@ namespace PhoneHost
 
             public Task<Stream> GetStreamAsync(Uri uri, CancellationToken cancellationToken) => throw new NotSupportedException();
 
-            public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException();
+            public IIsolatedStorageFile GetUserStoreForApplication() => new Store();
 
-            public void OpenUriAction(Uri uri) => Console.WriteLine($"open {uri}");
+            public void OpenUriAction(Uri uri) => PhoneServices.Show($"[open] {uri}");
 
             public void QuitApplication() => Environment.Exit(0);
+        }
+
+        /// <summary>The app's own files (Xamarin.Forms keeps its image cache there): a folder under the
+        /// temporary folder.</summary>
+        private class Store : IIsolatedStorageFile
+        {
+            private static readonly string Root = Path.Combine(Path.GetTempPath(), "PhoneHost");
+
+            private static string At(string path) => Path.Combine(Root, path);
+
+            public Task CreateDirectoryAsync(string path) => Task.FromResult(Directory.CreateDirectory(At(path)));
+
+            public Task<bool> GetDirectoryExistsAsync(string path) => Task.FromResult(Directory.Exists(At(path)));
+
+            public Task<bool> GetFileExistsAsync(string path) => Task.FromResult(File.Exists(At(path)));
+
+            public Task<DateTimeOffset> GetLastWriteTimeAsync(string path) => Task.FromResult(new DateTimeOffset(File.GetLastWriteTimeUtc(At(path))));
+
+            public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access) => OpenFileAsync(path, mode, access, FileShare.Read);
+
+            public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access, FileShare share) =>
+                Task.FromResult<Stream>(new FileStream(At(path), mode, access, share));
         }
 
         /// <summary>Animation frames: a 16 ms timer on the main loop while enabled.</summary>

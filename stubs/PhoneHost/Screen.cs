@@ -128,7 +128,7 @@ namespace PhoneHost
             }
             foreach (var view in Visible(Current))
             {
-                if (view is Button button && Shown(button) == text && button.IsEnabled)
+                if (view is Button button && (Shown(button) == text || button.StyleId == text) && button.IsEnabled)
                 {
                     (Cover(button) ?? button).SendClicked();
                     return true;
@@ -139,9 +139,9 @@ namespace PhoneHost
                     return true;
                 }
             }
-            // A text-less button laid over the label (or button) in its grid cell, or under an image that lets
-            // taps through, takes the tap, as on a phone.
-            var cover = Visible(Current).Where(v => v is Label l && Text(l) == text || v is Image i && i.InputTransparent && SourceName(i) == text).Select(Cover).FirstOrDefault(b => b != null);
+            // A text-less button laid over the label or image in its grid cell takes the tap, as on a phone.
+            var cover = Visible(Current).Where(v => v is Label l && Text(l) == text || v is Image i && SourceName(i) == text)
+                .Select(Cover).FirstOrDefault(b => b != null);
             if (cover != null)
             {
                 cover.SendClicked();
@@ -178,6 +178,12 @@ namespace PhoneHost
                 popup.Navigation.PopPopupAsync();
                 return true;
             }
+            // On the home page the phone's back key does not leave it: it tells the app ("BackPress"), which asks to log out.
+            if (Current?.GetType().Name == "Page_1_1_1")
+            {
+                MessagingCenter.Send<object>(this, "BackPress");
+                return true;
+            }
             return Application.Current?.MainPage?.SendBackButtonPressed() ?? false;
         }
 
@@ -185,6 +191,7 @@ namespace PhoneHost
         public static IEnumerable<View> Visible(Element root)
         {
             var children = root is ContentPage page ? new Element[] { page.Content }
+                : root is ListView list ? ((ITemplatedItemsView<Cell>)list).TemplatedItems.OfType<ViewCell>().Select(c => c.View).ToArray<Element>()
                 : root is IElementController controller ? controller.LogicalChildren.ToArray() : new Element[0];
             foreach (var child in children)
             {
@@ -197,24 +204,37 @@ namespace PhoneHost
             }
         }
 
-        private static Button Cover(View label) => label.Parent is Grid grid
-            ? grid.Children.SkipWhile(c => c != label && !label.InputTransparent).OfType<Button>().FirstOrDefault(b => string.IsNullOrEmpty(b.Text) && b.IsVisible
-                && Spans(Grid.GetRow(b), Grid.GetRowSpan(b), Grid.GetRow(label)) && Spans(Grid.GetColumn(b), Grid.GetColumnSpan(b), Grid.GetColumn(label)))
-            : null;
+        private static Button Cover(View view)
+        {
+            // Up through the grids: a button after the view, or under it where the view lets taps through.
+            for (View element = view; element.Parent is Grid grid; element = grid)
+            {
+                var button = grid.Children.OfType<Button>().FirstOrDefault(b => string.IsNullOrEmpty(b.Text) && b.IsVisible
+                    && (element.InputTransparent || grid.Children.IndexOf(b) > grid.Children.IndexOf(element))
+                    && Spans(Grid.GetRow(b), Grid.GetRowSpan(b), Grid.GetRow(element)) && Spans(Grid.GetColumn(b), Grid.GetColumnSpan(b), Grid.GetColumn(element)));
+                if (button != null)
+                    return button;
+            }
+            return null;
+        }
 
         private static bool Spans(int start, int span, int at) => start <= at && at < start + span;
 
+        /// <summary>A button's text, or the name of the image it shows instead.</summary>
+        private static string Shown(Button button) =>
+            string.IsNullOrEmpty(button.Text) ? (button.ImageSource as FileImageSource)?.File : button.Text;
+
         private static View Tappable(View view)
         {
+            // A view that lets taps through hands them to a tappable view beneath it in its grid cell.
+            if (view.InputTransparent && view.Parent is Grid grid)
+                view = grid.Children.FirstOrDefault(c => c != view && c.IsVisible && c.GestureRecognizers.Any()
+                    && Spans(Grid.GetRow(c), Grid.GetRowSpan(c), Grid.GetRow(view)) && Spans(Grid.GetColumn(c), Grid.GetColumnSpan(c), Grid.GetColumn(view))) ?? view;
             for (Element element = view; element is View v; element = element.Parent)
                 if (v.GestureRecognizers.OfType<TapGestureRecognizer>().Any())
                     return v;
             return null;
         }
-
-        /// <summary>A button's text, or the name of the image it shows instead.</summary>
-        private static string Shown(Button button) =>
-            string.IsNullOrEmpty(button.Text) ? (button.ImageSource as FileImageSource)?.File : button.Text;
 
         private static string Describe(View view)
         {

@@ -92,5 +92,22 @@ namespace PelbeNia.Tests
             phone.Do("tap 半導體產業六月展望");
             Assert.StartsWith("先進製程需求維持強勁", phone.ViewModel<Page_8_1_2_ViewModel>().Content);
         }
+
+        [Fact]
+        public async Task Job18_VideosListByCategorySearchAndPlay()
+        {
+            var phone = (await Home()).Do("tap 影音專區");
+            var vm = phone.ViewModel<Page_9_1_1_ViewModel>();
+            View_9_1_1_Video_ViewModel Shown() => vm.VideoViewList[vm.Position].GetViewModel();
+            string[] Titles() => Shown().VideoList.SelectMany(v => new[] { v.title, v.secondDatum?.title }).Where(t => !string.IsNullOrEmpty(t)).ToArray();
+            Assert.Equal(new[] { "今日盤勢重點：電子股領漲", "新手必看：如何看懂K線", "航運景氣循環與運價指標" }, Titles());
+            phone.Do("tap 盤勢分析");
+            Assert.Equal(new[] { "今日盤勢重點：電子股領漲", "週線觀察：指數回測月線" }, Titles());
+            PhoneServices.Shown.Clear();
+            phone.Do("tap icon_tit_search").Do("type 請輸入搜尋關鍵字 回測");
+            Assert.Equal(new[] { "週線觀察：指數回測月線" }, Titles());
+            Shown().VideoCommand.Execute(Shown().VideoList[0].link);
+            Assert.Equal(new[] { "[toast] 顯示1筆符合的搜尋結果", "[open] https://www.youtube.com/embed/jK9lM1nO3pQ" }, PhoneServices.Shown);
+        }
     }
 }
