@@ -209,7 +209,7 @@ namespace PhoneHost
             // Up through the grids: a button after the view, or under it where the view lets taps through.
             for (View element = view; element.Parent is Grid grid; element = grid)
             {
-                var button = grid.Children.OfType<Button>().FirstOrDefault(b => string.IsNullOrEmpty(b.Text) && b.IsVisible
+                var button = grid.Children.OfType<Button>().FirstOrDefault(b => string.IsNullOrEmpty(b.Text) && b.IsVisible && b.IsEnabled
                     && (element.InputTransparent || grid.Children.IndexOf(b) > grid.Children.IndexOf(element))
                     && Spans(Grid.GetRow(b), Grid.GetRowSpan(b), Grid.GetRow(element)) && Spans(Grid.GetColumn(b), Grid.GetColumnSpan(b), Grid.GetColumn(element)));
                 if (button != null)

@@ -17,12 +17,13 @@ namespace PelbeNia.Tests
 
         public StrategyMemberJobsTests(ApiServerFixture server) => _server = server;
 
-        /// <summary>Home, its guides seen, signed in as the member with this id number.</summary>
-        private async Task<Phone> Home(string idno = "A123456789", string pwd = "abc12345")
+        /// <summary>Home, its guides and the profile prompt seen, signed in as member A, or as member B.</summary>
+        private async Task<Phone> Home(bool memberB = false)
         {
             Settings.Guide_MainPage_1 = Settings.Guide_Strategy_7 = Settings.Guide_StrategyAdd_7_1 = true;
-            var phone = Phone.Start((await ApiCentre.GetInstance().Request02(idno, pwd)).memberToken);
-            return phone.Page.GetType().Name == "Popup_PersonalInfo" ? phone.Do("tap 取消") : phone;
+            DataCentre.GetInstance().LoginInfo.ShowInfoEntry = false;
+            var login = memberB ? await ApiCentre.GetInstance().Request02("B287654321", "xyz98765") : await ApiCentre.GetInstance().Request02("A123456789", "abc12345");
+            return Phone.Start(login.memberToken);
         }
 
         private static bool Toasted(string message) => PhoneServices.Shown.Contains("[toast] " + message);
@@ -30,7 +31,7 @@ namespace PelbeNia.Tests
         [Fact]
         public async Task Job15_ANewStrategyIsPickedByTypeConfirmedAndPreviewed()
         {
-            var phone = (await Home("B287654321", "xyz98765")).Do("tap 策略選股").Do("tap 打造專屬我的選股策略");
+            var phone = (await Home(memberB: true)).Do("tap 策略選股").Do("tap 打造專屬我的選股策略");
             PhoneServices.Shown.Clear();
             phone.Do("tap 儲存策略");
             Assert.True(Toasted("請選擇一個條件"));
@@ -108,6 +109,21 @@ namespace PelbeNia.Tests
             Assert.Equal(new[] { "週線觀察：指數回測月線" }, Titles());
             Shown().VideoCommand.Execute(Shown().VideoList[0].link);
             Assert.Equal(new[] { "[toast] 顯示1筆符合的搜尋結果", "[open] https://www.youtube.com/embed/jK9lM1nO3pQ" }, PhoneServices.Shown);
+        }
+
+        [Fact]
+        public async Task Job21_ProfileChecksMobileAndEmailThenSavesOnLeavingTheAccount()
+        {
+            var phone = (await Home(memberB: true)).Do("tap icon_user").Do("tap 我的設定");
+            PhoneServices.Shown.Clear();
+            phone.Do("type 請輸入手機號碼 0812345678").Do("type 請輸入Email b@example.com").Do("tap 確認");
+            phone.Do("type 請輸入手機號碼 0987654321").Do("type 請輸入Email b.example.com").Do("tap 確認");
+            Assert.Equal(new[] { "[toast] 手機號碼不符合格式", "[toast] Email不符合格式" }, PhoneServices.Shown);
+            phone.Do("type 請輸入Email  b@example.com ").Do("tap 確認");
+            Assert.Equal("Page_11_1_1", phone.Page.GetType().Name);
+            phone.Do("back");
+            var profile = await ApiCentre.GetInstance().Request38("");
+            Assert.Equal(("0987654321", "b@example.com"), (profile.mobile, profile.email));
         }
     }
 }
