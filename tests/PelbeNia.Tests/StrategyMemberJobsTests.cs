@@ -26,19 +26,22 @@ namespace PelbeNia.Tests
             return Phone.Start(login.memberToken);
         }
 
+        /// <summary>The condition picker shows the conditions of its first type.</summary>
+        private static bool Picking() => (Screen.Current?.BindingContext as Page_7_1_4_ViewModel)?.BasicCheckBoxes.Count > 0;
+
         private static bool Toasted(string message) => PhoneServices.Shown.Contains("[toast] " + message);
 
         [Fact]
         public async Task Job15_ANewStrategyIsPickedByTypeConfirmedAndPreviewed()
         {
-            var phone = (await Home(memberB: true)).Do("tap 策略選股").Do("tap 打造專屬我的選股策略");
+            var phone = (await Home(memberB: true)).Open("tap 策略選股", "Page_7_1_1").Do("tap 打造專屬我的選股策略", Picking);
             PhoneServices.Shown.Clear();
             phone.Do("tap 儲存策略");
             Assert.True(Toasted("請選擇一個條件"));
-            phone.Do("tap 空").Do("tap 股價淨值比高於").Do("tap 3").Do("tap 5").Do("tap 儲存策略");
+            phone.Do("tap 空").Do("tap 股價淨值比高於").Do("tap 3").Do("tap 5").Open("tap 儲存策略", "Page_7_1_2");
             Assert.Equal("Page_7_1_2", phone.Page.GetType().Name);
             Assert.Equal("5", phone.ViewModel<Page_7_1_2_ViewModel>().Basics.Single().defaultValues[0]);
-            phone.Do("tap 跑結果");
+            phone.Open("tap 跑結果", "Page_7_1_3");
             Assert.Equal(new[] { "Page_1_1_1", "Page_7_1_1", "Page_7_1_4", "Page_7_1_2", "Page_7_1_3" }, phone.Stack.Skip(1));
             Assert.Equal("B02", phone.ViewModel<Page_7_1_3_ViewModel>().Basics.Single().conditionId);
         }
@@ -46,9 +49,9 @@ namespace PelbeNia.Tests
         [Fact]
         public async Task ConditionsLeftCountEveryTypeUpToFive()
         {
-            var phone = (await Home()).Do("tap 策略選股");
+            var phone = (await Home()).Open("tap 策略選股", "Page_7_2_1");
             phone.ViewModel<Page_7_2_1_ViewModel>().AddStrategyCommand.Execute(null);
-            phone.Do("show");
+            phone.Do("show", Picking);
             var vm = phone.ViewModel<Page_7_1_4_ViewModel>();
             string Left() => string.Concat(vm.Condition.Spans.Select(s => s.Text));
             phone.Do("tap 現金殖利率高於").Do("tap 多").Do("tap 本益比低於").Do("tap 空").Do("tap 股價淨值比高於");
@@ -66,14 +69,14 @@ namespace PelbeNia.Tests
         [Fact]
         public async Task Job16_MyStrategiesSendTheDraggedOrderAndOpenTheirResult()
         {
-            var phone = (await Home()).Do("tap 策略選股");
+            var phone = (await Home()).Open("tap 策略選股", "Page_7_2_1");
             var drop = new Syncfusion.ListView.XForms.ItemDraggingEventArgs();
             foreach (var (name, value) in new (string, object)[] { ("Action", Syncfusion.ListView.XForms.DragAction.Drop), ("OldIndex", 0), ("NewIndex", 1) })
                 drop.GetType().GetProperty(name).SetValue(drop, value);
             phone.ViewModel<Page_7_2_1_ViewModel>().ItemDraggingCommand.Execute(drop);
             phone.Do("back");
             Assert.Equal(new[] { "法人進場", "低檔轉強" }, (await ApiCentre.GetInstance().Request22()).dataList.OrderBy(x => x.sort).Select(x => x.name));
-            phone.Do("tap 策略選股").Do("tap 低檔轉強");
+            phone.Open("tap 策略選股", "Page_7_2_1").Do("tap 低檔轉強", () => (Screen.Current?.BindingContext as Page_7_2_3_ViewModel)?.Techs?.Count > 0 && Screen.Current.BindingContext is Page_7_2_3_ViewModel { Match: not "" });
             var result = phone.ViewModel<Page_7_2_3_ViewModel>();
             Assert.Equal(new[] { "B01", "C01", "T01" }, result.Basics.Concat(result.Chips).Concat(result.Techs).Select(c => c.conditionId));
             Assert.Equal("2則符合", result.Match);
@@ -90,14 +93,14 @@ namespace PelbeNia.Tests
             PhoneServices.Shown.Clear();
             phone.Do("tap 航運市場週報").Do("tap 金融股殖利率一覽");
             Assert.Equal(new[] { "[open] https://example.com/reports/shipping-weekly", "[open] https://example.com/reports/yield-table.png" }, PhoneServices.Shown);
-            phone.Do("tap 半導體產業六月展望");
+            phone.Open("tap 半導體產業六月展望", "Page_8_1_2");
             Assert.StartsWith("先進製程需求維持強勁", phone.ViewModel<Page_8_1_2_ViewModel>().Content);
         }
 
         [Fact]
         public async Task Job18_VideosListByCategorySearchAndPlay()
         {
-            var phone = (await Home()).Do("tap 影音專區");
+            var phone = (await Home()).Open("tap 影音專區", "Page_9_1_1");
             var vm = phone.ViewModel<Page_9_1_1_ViewModel>();
             View_9_1_1_Video_ViewModel Shown() => vm.VideoViewList[vm.Position].GetViewModel();
             string[] Titles() => Shown().VideoList.SelectMany(v => new[] { v.title, v.secondDatum?.title }).Where(t => !string.IsNullOrEmpty(t)).ToArray();
@@ -114,7 +117,7 @@ namespace PelbeNia.Tests
         [Fact]
         public async Task Job21_ProfileChecksMobileAndEmailThenSavesOnLeavingTheAccount()
         {
-            var phone = (await Home(memberB: true)).Do("tap icon_user").Do("tap 我的設定");
+            var phone = (await Home(memberB: true)).Open("tap icon_user", "Page_11_1_1").Open("tap 我的設定", "Page_11_1_2");
             PhoneServices.Shown.Clear();
             phone.Do("type 請輸入手機號碼 0812345678").Do("type 請輸入Email b@example.com").Do("tap 確認");
             phone.Do("type 請輸入手機號碼 0987654321").Do("type 請輸入Email b.example.com").Do("tap 確認");
@@ -125,5 +128,12 @@ namespace PelbeNia.Tests
             var profile = await ApiCentre.GetInstance().Request38("");
             Assert.Equal(("0987654321", "b@example.com"), (profile.mobile, profile.email));
         }
+    }
+
+    internal static class PhoneNavigation
+    {
+        /// <summary>Carries out a command that opens a page and waits for that page.</summary>
+        public static Phone Open(this Phone phone, string command, string page) =>
+            phone.Do(command, () => Screen.Current?.GetType().Name == page);
     }
 }
