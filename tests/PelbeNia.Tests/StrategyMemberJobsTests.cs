@@ -17,13 +17,15 @@ namespace PelbeNia.Tests
 
         public StrategyMemberJobsTests(ApiServerFixture server) => _server = server;
 
-        /// <summary>Home, its guides and the profile prompt seen, signed in as member A, or as member B.</summary>
+        /// <summary>Home with the member's profile, its guides and the profile prompt seen, signed in as
+        /// member A, or as member B.</summary>
         private async Task<Phone> Home(bool memberB = false)
         {
             Settings.Guide_MainPage_1 = Settings.Guide_Strategy_7 = Settings.Guide_StrategyAdd_7_1 = true;
-            DataCentre.GetInstance().LoginInfo.ShowInfoEntry = false;
+            var info = DataCentre.GetInstance().LoginInfo;
+            (info.ShowInfoEntry, info.Name) = (false, "");
             var login = memberB ? await ApiCentre.GetInstance().Request02("B287654321", "xyz98765") : await ApiCentre.GetInstance().Request02("A123456789", "abc12345");
-            return Phone.Start(login.memberToken);
+            return Phone.Start(login.memberToken, until: () => info.Name != "");
         }
 
         /// <summary>The condition picker shows the conditions of its first type.</summary>
@@ -112,6 +114,18 @@ namespace PelbeNia.Tests
             Assert.Equal(new[] { "週線觀察：指數回測月線" }, Titles());
             Shown().VideoCommand.Execute(Shown().VideoList[0].link);
             Assert.Equal(new[] { "[toast] 顯示1筆符合的搜尋結果", "[open] https://www.youtube.com/embed/jK9lM1nO3pQ" }, PhoneServices.Shown);
+        }
+
+        [Fact]
+        public async Task Job20_MemberCentreShowsTheProfileTakesAnAvatarAndLogsOut()
+        {
+            var phone = (await Home(memberB: true)).Open("tap icon_user", "Page_11_1_1");
+            Assert.Equal("林美華", phone.ViewModel<Page_11_1_1_ViewModel>().Name);
+            phone.Open("tap icon_tit_edit", "Popup_11_1_3").Do("tap 相機").Do("back");
+            phone.Do("back", () => Screen.Current is Views.Page_1_1_1);
+            Assert.Equal("1", (await ApiCentre.GetInstance().Request38("")).imageDataType);
+            phone.Open("tap icon_user", "Page_11_1_1").Open("tap icon_logout", "Popup_Message").Open("tap 確認", "Page_0_1_1");
+            Assert.Equal("", Settings.MemberToken);
         }
 
         [Fact]
