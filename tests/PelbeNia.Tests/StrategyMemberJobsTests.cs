@@ -142,6 +142,18 @@ namespace PelbeNia.Tests
             var profile = await ApiCentre.GetInstance().Request38("");
             Assert.Equal(("0987654321", "b@example.com"), (profile.mobile, profile.email));
         }
+
+        [Fact]
+        public async Task Job22_TheContactPageShowsThePushTokenAfterItsCornerTaps()
+        {
+            var phone = (await Home()).Open("tap icon_user", "Page_11_1_1").Open("tap 聯絡我們", "Page_11_1_4");
+            var corners = Screen.Visible(phone.Page).OfType<Xamarin.Forms.Button>().Where(b => b.BindingContext is string).ToDictionary(b => (string)b.BindingContext);
+            foreach (var corner in "1221")
+                corners[corner.ToString()].SendClicked();
+            Assert.DoesNotContain(Screen.Visible(phone.Page), v => v.StyleId == "txtToken");
+            corners["2"].SendClicked();
+            Assert.Contains("<txtToken: push-PHONEHOST-0001>", phone.Screen.Show());
+        }
     }
 
     internal static class PhoneNavigation
