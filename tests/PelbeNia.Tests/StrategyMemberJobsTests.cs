@@ -154,6 +154,17 @@ namespace PelbeNia.Tests
             corners["2"].SendClicked();
             Assert.Contains("<txtToken: push-PHONEHOST-0001>", phone.Screen.Show());
         }
+
+        [Fact]
+        public async Task Job23_LineSignInBindsLineAndShowsTheBoundAccounts()
+        {
+            var phone = (await Home(memberB: true)).Open("tap icon_user", "Page_11_1_1").Open("tap 我的設定", "Page_11_1_2");
+            phone.Do("tap 前往綁定", () => (Screen.Current?.BindingContext as Page_11_2_1_ViewModel)?.OtherBind.Count > 0);
+            // LINE's sign-in addresses point at the server, as PhoneHost points them.
+            (Settings.LineAuthorizeUri, Settings.LineTokenUri) = (Settings.SourceAPIDomain + "oauth2/v2.1/authorize", Settings.SourceAPIDomain + "oauth2/v2.1/token");
+            phone.Open("tap 綁定", "Page_11_2_3");
+            Assert.Equal(new[] { "會員帳號", "Facebook", "LINE" }, phone.ViewModel<Page_11_2_3_ViewModel>().AccountBinded.Select(t => t.Title));
+        }
     }
 
     internal static class PhoneNavigation
