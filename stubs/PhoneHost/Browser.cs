@@ -3,6 +3,7 @@
 // first offered to the page (Navigating, which may cancel it); the last one is reported (Navigated).
 // An address elsewhere cannot be reached and fails.
 using System;
+using System.Linq;
 using System.Collections.Generic;
 using System.Net.Http;
 using System.Runtime.CompilerServices;
@@ -49,13 +50,14 @@ namespace PhoneHost
                 {
                     using (var reply = await Http.GetAsync(address))
                     {
-                        var next = reply.Headers.Location;
+                        // The raw header: an app's own scheme (icslot://) is not parsed as an address.
+                        var next = reply.Headers.TryGetValues("Location", out var location) ? location.First() : null;
                         if (next == null)
                         {
                             result = reply.IsSuccessStatusCode ? WebNavigationResult.Success : WebNavigationResult.Failure;
                             break;
                         }
-                        url = new Uri(address, next).ToString();
+                        url = Uri.TryCreate(next, UriKind.Absolute, out var absolute) && absolute.Scheme.StartsWith("http") ? absolute.ToString() : next.Contains("://") ? next : new Uri(address, next).ToString();
                     }
                 }
                 catch (HttpRequestException)

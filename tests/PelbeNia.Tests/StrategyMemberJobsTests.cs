@@ -117,6 +117,24 @@ namespace PelbeNia.Tests
         }
 
         [Fact]
+        public async Task Job19_TheFruitMachineShowsItsPrizeAndTheRewardsPage()
+        {
+            var phone = await Home();
+            // Nothing in the app's menus opens the fruit machine; the home page's route command does.
+            phone.ViewModel<Page_1_1_1_ViewModel>().NavigateCommand.Execute("Page_10_1_1");
+            phone.Do("show", () => phone.Page is Views.Page_10_1_1 page && page.BindingContext is Page_10_1_1_ViewModel { RewardList.Count: > 0 });
+            Assert.Equal(new[] { "2", "0", "1" }, phone.ViewModel<Page_10_1_1_ViewModel>().RewardList.Select(r => r.RewardCount));
+            // The game's 開始 link: the draw answers with the icslot:// address the page reads.
+            ((Xamarin.Forms.WebView)phone.Page.FindByName("webView")).Source = Settings.SourceAPIDomain + "FruitMachine/Draw";
+            phone.Do("show", () => Screen.Current is Views.Popup_MessageDialog);
+            Assert.Contains(((Views.Popup_MessageDialog)phone.Page).HeadTitle, new[] { "恭喜中獎", "銘謝惠顧" });
+            phone.Do("back").Open("tap 詳細", "Page_10_1_2");
+            var rewards = phone.ViewModel<Page_10_1_2_ViewModel>();
+            phone.Do("show", () => rewards.ViewModel_10_1_2_2.RewardList.Count > 0);
+            Assert.Equal(3, rewards.ViewModel_10_1_2_2.RewardList.Count);
+        }
+
+        [Fact]
         public async Task Job20_MemberCentreShowsTheProfileTakesAnAvatarAndLogsOut()
         {
             var phone = (await Home(memberB: true)).Open("tap icon_user", "Page_11_1_1");
