@@ -3,6 +3,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using PelbeNia.Models;
 using PelbeNia.ViewModels;
+using PelbeNia.Views;
 using PhoneHost;
 using PRISALIN.Support;
 using Xamarin.Forms;
@@ -27,11 +28,23 @@ namespace PelbeNia.Tests
 
         private static T Shown<T>() where T : class => Screen.Current?.BindingContext as T;
 
+        /// <summary>True once the screen shows the text (bindings reach the views after the reply).</summary>
+        private static bool Showing(string text) => Screen.Visible(Screen.Current).Any(v => (v as Label)?.Text == text || (v as Button)?.Text == text);
+
         /// <summary>Home with its index quotes in, as a saved login starts it.</summary>
         private async Task<Phone> Home(string token = null)
         {
             DataCentre.GetInstance().IndexData = null;
             return Phone.Start(token ?? await _server.MemberToken(), until: () => Shown<Page_1_1_1_ViewModel>()?.TSEData != null);
+        }
+
+        /// <summary>Home after an account login on the login pages (the disclaimer agreed if shown).</summary>
+        private static Phone AccountHome()
+        {
+            DataCentre.GetInstance().IndexData = null;
+            var phone = Phone.Start("").Do("tap 會員帳號登入").Do("type 請輸入身份證字號 A123456789").Do("type 請輸入密碼 abc12345")
+                .Do("tap 登入", () => Screen.Current is Page_0_1_5 || Shown<Page_1_1_1_ViewModel>()?.TSEData != null);
+            return phone.Page is Page_0_1_5 ? phone.Do("tap 同意", () => Shown<Page_1_1_1_ViewModel>()?.TSEData != null) : phone;
         }
 
         [Fact]
@@ -62,6 +75,152 @@ namespace PelbeNia.Tests
             Assert.NotEmpty(index.ChartList);
             phone.Do("tap backButton");
             Assert.Equal(new[] { "Page_0_1_1", "Page_1_1_1" }, phone.Stack);
+        }
+
+        /// <summary>The watch list with its quotes in.</summary>
+        private async Task<Phone> WatchList(bool account = false) =>
+            (account ? AccountHome() : await Home()).Do("tap 自選股", () => Shown<Page_3_1_1_ViewModel>()?.StockList is var rows && rows?.Any() == true && rows.All(r => r.price != "") && Showing(rows.Last().quote));
+
+        [Fact]
+        public async Task WatchListShowsTheMembersStocksWithQuotesAndARowOpensItsDetail()
+        {
+            var phone = await WatchList();
+            var rows = phone.ViewModel<Page_3_1_1_ViewModel>().StockList;
+            var saved = (await ApiCentre.GetInstance().Request04()).IC_O_04R_SetupDatum.Select(s => s.stock).ToList();
+            Assert.Equal(saved, rows.Select(r => r.stock));
+
+
+            phone.Do("tap " + rows[0].stockName, () => Shown<Page_3_3_1_ViewModel>() != null);
+            Assert.Equal("Page_3_3_1", phone.Page.GetType().Name);
+        }
+
+        [Fact]
+        public async Task QuoteColourFollowsTheChangeRedUpGreenDown()
+        {
+            var rows = (await WatchList()).ViewModel<Page_3_1_1_ViewModel>().StockList;
+            Color Of(string key) => (Color)Application.Current.Resources[key];
+            Assert.Contains(rows, r => r.quote.StartsWith("▲"));
+            Assert.Contains(rows, r => r.quote.StartsWith("▼"));
+            Assert.All(rows, r => Assert.Equal(r.quote.StartsWith("▲") ? Of("colorStockRed") : r.quote.StartsWith("▼") ? Of("colorStockGreen") : Color.White, r.priceColor));
+        }
+
+        [Fact]
+        public async Task EditWatchListRefusesAnEmptyOrLongGroupNameAndRenames()
+        {
+            var phone = (await WatchList()).Do("tap 編輯", () => Showing("我的自選")).Do("tap 我的自選");
+            Assert.Equal("Popup_3_1_4_3", phone.Page.GetType().Name);
+            phone.Do("type txtInput ").Do("tap 確認");
+            Assert.Equal("[toast] 群組名稱至少要有一個字", PhoneServices.Shown.Last());
+            phone.Do("type txtInput 一二三四五六七八九十一").Do("tap 確認");
+            Assert.Equal("[toast] 群組名稱不可以超過11個字", PhoneServices.Shown.Last());
+            Assert.Equal("Popup_3_1_4_3", phone.Page.GetType().Name);
+
+            phone.Do("type txtInput 長線").Do("tap 確認", () => Shown<Page_3_1_2_ViewModel>()?.StockList.All(r => r.group != "我的自選") == true);
+            var edit = phone.ViewModel<Page_3_1_2_ViewModel>();
+            Assert.Contains(edit.StockList, r => r.group == "長線");
+            Assert.DoesNotContain(edit.StockList, r => r.group == "我的自選");
+
+            var first = edit.StockList.First(r => r.index != "").stock;
+            phone.Do("tap 刪除");
+            Assert.DoesNotContain(edit.StockList, r => r.stock == first);
+        }
+
+        [Fact]
+        public async Task AddStockSearchesTheStockListByCodeOrName()
+        {
+            var phone = (await WatchList()).Do("tap 新增");
+            var add = phone.ViewModel<Page_3_1_4_ViewModel>();
+            Assert.Equal(DataCentre.GetInstance().Stocks.Count(), add.Stocks.Count);
+            phone.Do("type 請輸入股票代號或名稱 玉山").Do("tap 查詢");
+            Assert.Equal(new[] { "2103" }, add.Stocks.Select(s => s.code));
+            phone.Do("type 請輸入股票代號或名稱 510").Do("tap 查詢");
+            Assert.Equal(new[] { "5101", "5102", "5103" }, add.Stocks.Select(s => s.code));
+        }
+
+        [Fact]
+        public async Task StockDetailShowsTheQuoteUnderItsTitleEachTabItsTableAndOrdersOnTheH5Page()
+        {
+            var phone = (await WatchList(account: true)).Do("tap 2102 寶島晶圓", () => Shown<Page_3_3_1_ViewModel>()?.StockData != null);
+            var detail = phone.ViewModel<Page_3_3_1_ViewModel>();
+            Assert.Equal("2102 寶島晶圓", detail.Title);
+            Assert.Equal((await ApiCentre.GetInstance().Request33("2102,1")).dataList.Single().P, detail.StockData.P);
+            foreach (var (tab, heading) in new[] { ("績效", "月營收"), ("資券", "融資買入"), ("法人", "外資買進"), ("季報/年報", "營業毛利率"), ("基本", "董事長") })
+                Assert.Contains("  " + heading + "\n", phone.Do("tap " + tab, () => Showing(heading)).Screen.Show().Replace("\r", ""));
+
+            phone.Do("tap 下單", () => phone.Page.GetType().Name == "Page_WebView");
+            Assert.Contains("StockID=2102", ((UrlWebViewSource)Screen.Visible(phone.Page).OfType<WebView>().Single().Source).Url);
+        }
+
+        [Fact]
+        public async Task ModulePickingFavouritesAModuleAndItsFilterListsTheMatchingStocksWithQuotes()
+        {
+            var phone = (await Home()).Do("tap 模組選股", () => Shown<Page_4_1_1_ViewModel>()?.StockModuleList.Any() == true);
+            var modules = phone.ViewModel<Page_4_1_1_ViewModel>();
+            Assert.Equal((await ApiCentre.GetInstance().Request_12()).dataList.Select(m => m.moduleId), modules.StockModuleList.Select(m => m.moduleId));
+            phone.Do("tap ♡ 加入最愛");
+            Assert.Contains("M02", (await ApiCentre.GetInstance().Request_12()).favoriteList.Select(m => m.moduleId));
+
+            var filterId = phone.Do("tap 模組 M02", () => Showing("營收創新高")).ViewModel<Page_4_1_2_ViewModel>().ModuelStrategyList.Single(f => f.filterName == "營收創新高").filterId;
+            phone.Do("tap 營收創新高", () => Shown<Page_4_1_3_ViewModel>()?.DataList.Any(d => d.prickTick != "") == true);
+            var filter = phone.ViewModel<Page_4_1_3_ViewModel>();
+            var stocks = await ApiCentre.GetInstance().Request_14(filterId);
+            stocks.SetData(stocks.fieldNameList, stocks.fieldValueList);
+            Assert.Equal(stocks.DataList.Select(d => d.stock), filter.DataList.Select(d => d.stock));
+            Assert.All(filter.DataList, d => Assert.NotEqual("", d.prickTick));
+
+            phone.Do("tap 我的最愛").Do("tap 模組");
+            Assert.Contains("M02", phone.ViewModel<Page_4_2_1_ViewModel>().FavoriteModuleList.Select(m => m.moduleId));
+            await ApiCentre.GetInstance().Request17(ApiCentre.FavoriteModifyActionEnum.Remove, "M02");
+        }
+
+        private async Task<Phone> News() =>
+            (await Home()).Do("tap 即時新聞", () => Shown<Page_5_1_1_ViewModel>()?.NewsList.LastOrDefault() is var last && last != null && Showing(last.title));
+
+        [Fact]
+        public async Task NewsListsTheFirstCategoryMarksWhatWasReadAndSearchesByKeyword()
+        {
+            Settings.NewsReadRecord = "";
+            var phone = await News();
+            var news = phone.ViewModel<Page_5_1_1_ViewModel>();
+            var first = (await ApiCentre.GetInstance().Request43()).dataList.First(c => c.name == "新聞總覽");
+            var listed = (await ApiCentre.GetInstance().Request27("", first.id)).dataList;
+            Assert.Equal(listed.Select(n => n.title), news.NewsList.Select(n => n.title));
+
+            var read = news.NewsList[1];
+            phone.Do("tap " + read.title);
+            Assert.Equal("Page_5_1_2", phone.Page.GetType().Name);
+            Assert.Equal(read.keyidTrim, Settings.NewsReadRecord.Split(';')[0]);
+            phone.Do("back", () => Shown<Page_5_1_1_ViewModel>()?.NewsList.Any(n => n.image == "icon_eye") == true);
+            Assert.Equal(new[] { read.title }, phone.ViewModel<Page_5_1_1_ViewModel>().NewsList.Where(n => n.image == "icon_eye").Select(n => n.title));
+
+            var found = listed.Where(n => n.title.Contains("玉山")).Select(n => n.title).ToList();
+            phone.Do("tap icon_tit_search").Do("type 請輸入搜尋關鍵字 玉山", () => PhoneServices.Shown.Last() == $"[toast] 顯示 {found.Count} 筆符合的搜尋結果");
+            Assert.Equal(found, phone.ViewModel<Page_5_1_3_ViewModel>().NewsList.Select(n => n.title));
+            phone.Do("type 請輸入搜尋關鍵字 ", () => PhoneServices.Shown.Last() == $"[toast] 顯示 {listed.Count} 筆符合的搜尋結果");
+            Assert.Equal($"[toast] 顯示 {listed.Count} 筆符合的搜尋結果", PhoneServices.Shown.Last());
+        }
+
+        [Fact]
+        public async Task NewsReadMarksKeepTheNewest1000()
+        {
+            Settings.NewsReadRecord = string.Join(";", Enumerable.Range(0, 1000).Select(i => "old" + i));
+            var phone = await News();
+            var read = phone.ViewModel<Page_5_1_1_ViewModel>().NewsList[0];
+            phone.Do("tap " + read.title);
+            var marks = Settings.NewsReadRecord.Split(';');
+            Assert.Equal(1000, marks.Length);
+            Assert.Equal(new[] { read.keyidTrim, "old0" }, marks.Take(2));
+            Assert.Equal("old998", marks.Last());
+        }
+
+        [Fact]
+        public void AnUnknownTokenEndsTheSessionAtHomeWith912()
+        {
+            DataCentre.GetInstance().IndexData = null;
+            var phone = Phone.Start("no-such-token", until: () => Screen.Current is Page_0_1_1 && PhoneServices.Shown.LastOrDefault() == "[toast] 會員憑證已失效，請重新登入");
+            Assert.Equal(new[] { "Page_0_1_1" }, phone.Stack);
+            Assert.Equal("", Settings.MemberToken);
+            Assert.Equal(DateTime.MinValue, Settings.OpenIDExpiryDate);
         }
     }
 }
