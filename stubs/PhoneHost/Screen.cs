@@ -219,7 +219,7 @@ namespace PhoneHost
             // Up through the grids: a button after the view, or under it where the view lets taps through.
             for (View element = view; element.Parent is Grid grid; element = grid)
             {
-                var button = grid.Children.OfType<Button>().FirstOrDefault(b => string.IsNullOrEmpty(b.Text) && b.IsVisible
+                var button = grid.Children.OfType<Button>().FirstOrDefault(b => string.IsNullOrEmpty(b.Text) && b.IsVisible && b.IsEnabled
                     && (element.InputTransparent || grid.Children.IndexOf(b) > grid.Children.IndexOf(element))
                     && Spans(Grid.GetRow(b), Grid.GetRowSpan(b), Grid.GetRow(element)) && Spans(Grid.GetColumn(b), Grid.GetColumnSpan(b), Grid.GetColumn(element)));
                 if (button != null)
@@ -230,17 +230,21 @@ namespace PhoneHost
 
         private static bool Spans(int start, int span, int at) => start <= at && at < start + span;
 
+        /// <summary>A button's text, or the name of the image it shows instead.</summary>
+        private static string Shown(Button button) =>
+            string.IsNullOrEmpty(button.Text) ? (button.ImageSource as FileImageSource)?.File : button.Text;
+
         private static View Tappable(View view)
         {
+            // A view that lets taps through hands them to a tappable view beneath it in its grid cell.
+            if (view.InputTransparent && view.Parent is Grid grid)
+                view = grid.Children.FirstOrDefault(c => c != view && c.IsVisible && c.GestureRecognizers.Any()
+                    && Spans(Grid.GetRow(c), Grid.GetRowSpan(c), Grid.GetRow(view)) && Spans(Grid.GetColumn(c), Grid.GetColumnSpan(c), Grid.GetColumn(view))) ?? view;
             for (Element element = view; element is View v; element = element.Parent)
                 if (v.GestureRecognizers.OfType<TapGestureRecognizer>().Any())
                     return v;
             return null;
         }
-
-        /// <summary>A button's text, or the name of the image it shows instead.</summary>
-        private static string Shown(Button button) =>
-            string.IsNullOrEmpty(button.Text) ? (button.ImageSource as FileImageSource)?.File : button.Text;
 
         private static string Describe(View view)
         {

@@ -17,27 +17,33 @@ namespace PelbeNia.Tests
 
         public StrategyMemberJobsTests(ApiServerFixture server) => _server = server;
 
-        /// <summary>Home, its guides seen, signed in as the member with this id number.</summary>
-        private async Task<Phone> Home(string idno = "A123456789", string pwd = "abc12345")
+        /// <summary>Home with the member's profile, its guides and the profile prompt seen, signed in as
+        /// member A, or as member B.</summary>
+        private async Task<Phone> Home(bool memberB = false)
         {
             Settings.Guide_MainPage_1 = Settings.Guide_Strategy_7 = Settings.Guide_StrategyAdd_7_1 = true;
-            var phone = Phone.Start((await ApiCentre.GetInstance().Request02(idno, pwd)).memberToken);
-            return phone.Page.GetType().Name == "Popup_PersonalInfo" ? phone.Do("tap 取消") : phone;
+            var info = DataCentre.GetInstance().LoginInfo;
+            (info.ShowInfoEntry, info.Name) = (false, "");
+            var login = memberB ? await ApiCentre.GetInstance().Request02("B287654321", "xyz98765") : await ApiCentre.GetInstance().Request02("A123456789", "abc12345");
+            return Phone.Start(login.memberToken, until: () => info.Name != "");
         }
+
+        /// <summary>The condition picker shows the conditions of its first type.</summary>
+        private static bool Picking() => (Screen.Current?.BindingContext as Page_7_1_4_ViewModel)?.BasicCheckBoxes.Count > 0;
 
         private static bool Toasted(string message) => PhoneServices.Shown.Contains("[toast] " + message);
 
         [Fact]
         public async Task Job15_ANewStrategyIsPickedByTypeConfirmedAndPreviewed()
         {
-            var phone = (await Home("B287654321", "xyz98765")).Do("tap 策略選股").Do("tap 打造專屬我的選股策略");
+            var phone = (await Home(memberB: true)).Open("tap 策略選股", "Page_7_1_1").Do("tap 打造專屬我的選股策略", Picking);
             PhoneServices.Shown.Clear();
             phone.Do("tap 儲存策略");
             Assert.True(Toasted("請選擇一個條件"));
-            phone.Do("tap 空").Do("tap 股價淨值比高於").Do("tap 3").Do("tap 5").Do("tap 儲存策略");
+            phone.Do("tap 空").Do("tap 股價淨值比高於").Do("tap 3").Do("tap 5").Open("tap 儲存策略", "Page_7_1_2");
             Assert.Equal("Page_7_1_2", phone.Page.GetType().Name);
             Assert.Equal("5", phone.ViewModel<Page_7_1_2_ViewModel>().Basics.Single().defaultValues[0]);
-            phone.Do("tap 跑結果");
+            phone.Open("tap 跑結果", "Page_7_1_3");
             Assert.Equal(new[] { "Page_1_1_1", "Page_7_1_1", "Page_7_1_4", "Page_7_1_2", "Page_7_1_3" }, phone.Stack.Skip(1));
             Assert.Equal("B02", phone.ViewModel<Page_7_1_3_ViewModel>().Basics.Single().conditionId);
         }
@@ -45,9 +51,9 @@ namespace PelbeNia.Tests
         [Fact]
         public async Task ConditionsLeftCountEveryTypeUpToFive()
         {
-            var phone = (await Home()).Do("tap 策略選股");
+            var phone = (await Home()).Open("tap 策略選股", "Page_7_2_1");
             phone.ViewModel<Page_7_2_1_ViewModel>().AddStrategyCommand.Execute(null);
-            phone.Do("show");
+            phone.Do("show", Picking);
             var vm = phone.ViewModel<Page_7_1_4_ViewModel>();
             string Left() => string.Concat(vm.Condition.Spans.Select(s => s.Text));
             phone.Do("tap 現金殖利率高於").Do("tap 多").Do("tap 本益比低於").Do("tap 空").Do("tap 股價淨值比高於");
@@ -65,14 +71,14 @@ namespace PelbeNia.Tests
         [Fact]
         public async Task Job16_MyStrategiesSendTheDraggedOrderAndOpenTheirResult()
         {
-            var phone = (await Home()).Do("tap 策略選股");
+            var phone = (await Home()).Open("tap 策略選股", "Page_7_2_1");
             var drop = new Syncfusion.ListView.XForms.ItemDraggingEventArgs();
             foreach (var (name, value) in new (string, object)[] { ("Action", Syncfusion.ListView.XForms.DragAction.Drop), ("OldIndex", 0), ("NewIndex", 1) })
                 drop.GetType().GetProperty(name).SetValue(drop, value);
             phone.ViewModel<Page_7_2_1_ViewModel>().ItemDraggingCommand.Execute(drop);
             phone.Do("back");
             Assert.Equal(new[] { "法人進場", "低檔轉強" }, (await ApiCentre.GetInstance().Request22()).dataList.OrderBy(x => x.sort).Select(x => x.name));
-            phone.Do("tap 策略選股").Do("tap 低檔轉強");
+            phone.Open("tap 策略選股", "Page_7_2_1").Do("tap 低檔轉強", () => (Screen.Current?.BindingContext as Page_7_2_3_ViewModel)?.Techs?.Count > 0 && Screen.Current.BindingContext is Page_7_2_3_ViewModel { Match: not "" });
             var result = phone.ViewModel<Page_7_2_3_ViewModel>();
             Assert.Equal(new[] { "B01", "C01", "T01" }, result.Basics.Concat(result.Chips).Concat(result.Techs).Select(c => c.conditionId));
             Assert.Equal("2則符合", result.Match);
@@ -89,8 +95,100 @@ namespace PelbeNia.Tests
             PhoneServices.Shown.Clear();
             phone.Do("tap 航運市場週報").Do("tap 金融股殖利率一覽");
             Assert.Equal(new[] { "[open] https://example.com/reports/shipping-weekly", "[open] https://example.com/reports/yield-table.png" }, PhoneServices.Shown);
-            phone.Do("tap 半導體產業六月展望");
+            phone.Open("tap 半導體產業六月展望", "Page_8_1_2");
             Assert.StartsWith("先進製程需求維持強勁", phone.ViewModel<Page_8_1_2_ViewModel>().Content);
         }
+
+        [Fact]
+        public async Task Job18_VideosListByCategorySearchAndPlay()
+        {
+            var phone = (await Home()).Open("tap 影音專區", "Page_9_1_1");
+            var vm = phone.ViewModel<Page_9_1_1_ViewModel>();
+            View_9_1_1_Video_ViewModel Shown() => vm.VideoViewList[vm.Position].GetViewModel();
+            string[] Titles() => Shown().VideoList.SelectMany(v => new[] { v.title, v.secondDatum?.title }).Where(t => !string.IsNullOrEmpty(t)).ToArray();
+            Assert.Equal(new[] { "今日盤勢重點：電子股領漲", "新手必看：如何看懂K線", "航運景氣循環與運價指標" }, Titles());
+            phone.Do("tap 盤勢分析");
+            Assert.Equal(new[] { "今日盤勢重點：電子股領漲", "週線觀察：指數回測月線" }, Titles());
+            PhoneServices.Shown.Clear();
+            phone.Do("tap icon_tit_search").Do("type 請輸入搜尋關鍵字 回測");
+            Assert.Equal(new[] { "週線觀察：指數回測月線" }, Titles());
+            Shown().VideoCommand.Execute(Shown().VideoList[0].link);
+            Assert.Equal(new[] { "[toast] 顯示1筆符合的搜尋結果", "[open] https://www.youtube.com/embed/jK9lM1nO3pQ" }, PhoneServices.Shown);
+        }
+
+        [Fact]
+        public async Task Job19_TheFruitMachineShowsItsPrizeAndTheRewardsPage()
+        {
+            var phone = await Home();
+            // Nothing in the app's menus opens the fruit machine; the home page's route command does.
+            phone.ViewModel<Page_1_1_1_ViewModel>().NavigateCommand.Execute("Page_10_1_1");
+            phone.Do("show", () => phone.Page is Views.Page_10_1_1 page && page.BindingContext is Page_10_1_1_ViewModel { RewardList.Count: > 0 });
+            Assert.Equal(new[] { "2", "0", "1" }, phone.ViewModel<Page_10_1_1_ViewModel>().RewardList.Select(r => r.RewardCount));
+            // The game's 開始 link: the draw answers with the icslot:// address the page reads.
+            ((Xamarin.Forms.WebView)phone.Page.FindByName("webView")).Source = Settings.SourceAPIDomain + "FruitMachine/Draw";
+            phone.Do("show", () => Screen.Current is Views.Popup_MessageDialog);
+            Assert.Contains(((Views.Popup_MessageDialog)phone.Page).HeadTitle, new[] { "恭喜中獎", "銘謝惠顧" });
+            phone.Do("back").Open("tap 詳細", "Page_10_1_2");
+            var rewards = phone.ViewModel<Page_10_1_2_ViewModel>();
+            phone.Do("show", () => rewards.ViewModel_10_1_2_2.RewardList.Count > 0);
+            Assert.Equal(3, rewards.ViewModel_10_1_2_2.RewardList.Count);
+        }
+
+        [Fact]
+        public async Task Job20_MemberCentreShowsTheProfileTakesAnAvatarAndLogsOut()
+        {
+            var phone = (await Home(memberB: true)).Open("tap icon_user", "Page_11_1_1");
+            Assert.Equal("林美華", phone.ViewModel<Page_11_1_1_ViewModel>().Name);
+            phone.Open("tap icon_tit_edit", "Popup_11_1_3").Do("tap 相機").Do("back");
+            phone.Do("back", () => Screen.Current is Views.Page_1_1_1);
+            Assert.Equal("1", (await ApiCentre.GetInstance().Request38("")).imageDataType);
+            phone.Open("tap icon_user", "Page_11_1_1").Open("tap icon_logout", "Popup_Message").Open("tap 確認", "Page_0_1_1");
+            Assert.Equal("", Settings.MemberToken);
+        }
+
+        [Fact]
+        public async Task Job21_ProfileChecksMobileAndEmailThenSavesOnLeavingTheAccount()
+        {
+            var phone = (await Home(memberB: true)).Open("tap icon_user", "Page_11_1_1").Open("tap 我的設定", "Page_11_1_2");
+            PhoneServices.Shown.Clear();
+            phone.Do("type 請輸入手機號碼 0812345678").Do("type 請輸入Email b@example.com").Do("tap 確認");
+            phone.Do("type 請輸入手機號碼 0987654321").Do("type 請輸入Email b.example.com").Do("tap 確認");
+            Assert.Equal(new[] { "[toast] 手機號碼不符合格式", "[toast] Email不符合格式" }, PhoneServices.Shown);
+            phone.Do("type 請輸入Email  b@example.com ").Do("tap 確認");
+            Assert.Equal("Page_11_1_1", phone.Page.GetType().Name);
+            phone.Do("back");
+            var profile = await ApiCentre.GetInstance().Request38("");
+            Assert.Equal(("0987654321", "b@example.com"), (profile.mobile, profile.email));
+        }
+
+        [Fact]
+        public async Task Job22_TheContactPageShowsThePushTokenAfterItsCornerTaps()
+        {
+            var phone = (await Home()).Open("tap icon_user", "Page_11_1_1").Open("tap 聯絡我們", "Page_11_1_4");
+            var corners = Screen.Visible(phone.Page).OfType<Xamarin.Forms.Button>().Where(b => b.BindingContext is string).ToDictionary(b => (string)b.BindingContext);
+            foreach (var corner in "1221")
+                corners[corner.ToString()].SendClicked();
+            Assert.DoesNotContain(Screen.Visible(phone.Page), v => v.StyleId == "txtToken");
+            corners["2"].SendClicked();
+            Assert.Contains("<txtToken: push-PHONEHOST-0001>", phone.Screen.Show());
+        }
+
+        [Fact]
+        public async Task Job23_LineSignInBindsLineAndShowsTheBoundAccounts()
+        {
+            var phone = (await Home(memberB: true)).Open("tap icon_user", "Page_11_1_1").Open("tap 我的設定", "Page_11_1_2");
+            phone.Do("tap 前往綁定", () => (Screen.Current?.BindingContext as Page_11_2_1_ViewModel)?.OtherBind.Count > 0);
+            // LINE's sign-in addresses point at the server, as PhoneHost points them.
+            (Settings.LineAuthorizeUri, Settings.LineTokenUri) = (Settings.SourceAPIDomain + "oauth2/v2.1/authorize", Settings.SourceAPIDomain + "oauth2/v2.1/token");
+            phone.Open("tap 綁定", "Page_11_2_3");
+            Assert.Equal(new[] { "會員帳號", "Facebook", "LINE" }, phone.ViewModel<Page_11_2_3_ViewModel>().AccountBinded.Select(t => t.Title));
+        }
+    }
+
+    internal static class PhoneNavigation
+    {
+        /// <summary>Carries out a command that opens a page and waits for that page.</summary>
+        public static Phone Open(this Phone phone, string command, string page) =>
+            phone.Do(command, () => Screen.Current?.GetType().Name == page);
     }
 }
