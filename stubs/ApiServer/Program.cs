@@ -15,7 +15,12 @@ public sealed class ApiServerHost : IDisposable
     static readonly JsonSerializerOptions Json = new() { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
     readonly WebApplication app;
 
+    static int busy;
+
     ApiServerHost(WebApplication app) => this.app = app;
+
+    /// <summary>True while no request is being answered, so a test can wait for the app's replies.</summary>
+    public static bool Idle => Volatile.Read(ref busy) == 0;
 
     /// <summary>The address it listens on, e.g. http://127.0.0.1:5080.</summary>
     public string Url => app.Urls.First();
@@ -31,6 +36,11 @@ public sealed class ApiServerHost : IDisposable
         if (!log) builder.Logging.ClearProviders();
         var app = builder.Build();
         var backend = new Backend(Path.Combine(Path.GetDirectoryName(typeof(ApiServerHost).Assembly.Location), "data"));
+        app.Use(async (ctx, next) =>
+        {
+            Interlocked.Increment(ref busy);
+            try { await next(); } finally { Interlocked.Decrement(ref busy); }
+        });
         // POST {API address}/IC_O_NN: the last path segment names the request, so any base path works.
         app.MapPost("/{**path}", async (HttpContext ctx, string path) =>
         {

@@ -114,7 +114,8 @@ namespace PelbeNia.Tests
         public void AStockOrderOpensTheH5PageWithAFreshToken()
         {
             var phone = SignedIn().Do("tap 訊息中心", Shows("一般公告")).Do("tap 一般公告", Shows("系統維護公告"))
-                .Do("tap 系統維護公告", Shows("個股下單")).Do("tap 個股下單");
+                .Do("tap 系統維護公告", Shows("個股下單"));
+            phone.Do("tap 個股下單", () => phone.Page.BindingContext is Page_WebView_ViewModel);
             var url = ((UrlWebViewSource)phone.ViewModel<Page_WebView_ViewModel>().Url).Url;
             Assert.StartsWith(_server.Server.Url + "/H5?IdNo=A123456789&Source=z2&ToKen=", url);
             Assert.EndsWith("&StockID=2101", url);

@@ -33,7 +33,7 @@ namespace PelbeNia.Tests
             phone.App = new App(null, action);
             phone.Screen.Attach(phone.App);
             phone.App.SendStart();
-            PhonePlatform.Settle(until);
+            Settle(until);
             return phone;
         }
 
@@ -41,9 +41,12 @@ namespace PelbeNia.Tests
         public Phone Do(string command, Func<bool> until = null)
         {
             Assert.True(Screen.Run(command), $"nothing to {command} on\n{Screen.Show()}");
-            PhonePlatform.Settle(until);
+            Settle(until);
             return this;
         }
+
+        /// <summary>Runs the app until it is quiet and the server has answered all it was asked.</summary>
+        private static void Settle(Func<bool> until) => PhonePlatform.Settle(() => ApiServerHost.Idle && (until?.Invoke() ?? true));
 
         /// <summary>The page on top (popup or page).</summary>
         public Page Page => Screen.Current;
