@@ -16,16 +16,20 @@ namespace PhoneHost
 {
     public static class PhonePlatform
     {
-        private static readonly ConcurrentQueue<Action> Queue = new ConcurrentQueue<Action>();
+        private static LoopContext _loop = new LoopContext();
         private static Thread _mainThread;
         private static bool _ready;
 
+        private static ConcurrentQueue<Action> Queue => _loop.Queue;
+
         /// <summary>Makes the calling thread the main thread (its awaits resume on the main loop) and sets
-        /// up Xamarin.Forms' platform once.</summary>
+        /// up Xamarin.Forms' platform once. Each call starts a new main loop: what an earlier app left
+        /// queued, or queues later, never runs.</summary>
         public static void Init()
         {
+            _loop = new LoopContext();
             _mainThread = Thread.CurrentThread;
-            SynchronizationContext.SetSynchronizationContext(new LoopContext());
+            SynchronizationContext.SetSynchronizationContext(_loop);
             if (_ready)
                 return;
             _ready = true;
@@ -35,10 +39,29 @@ namespace PhoneHost
         }
 
         /// <summary>Runs the main-loop work queued so far, and what that work queues in turn.</summary>
-        public static void RunPending()
+        public static void RunPending() => OnMain(() =>
         {
             while (Queue.TryDequeue(out var action))
                 action();
+            return true;
+        });
+
+        /// <summary>Runs the work as the main thread on the calling thread (a test's thread may change
+        /// between its awaits): its awaits resume on the main loop. The thread's own context comes back
+        /// afterwards.</summary>
+        public static T OnMain<T>(Func<T> work)
+        {
+            var previous = SynchronizationContext.Current;
+            _mainThread = Thread.CurrentThread;
+            SynchronizationContext.SetSynchronizationContext(_loop);
+            try
+            {
+                return work();
+            }
+            finally
+            {
+                SynchronizationContext.SetSynchronizationContext(previous);
+            }
         }
 
         /// <summary>Runs main-loop work until none has come for quietMs (network replies included) and
@@ -62,6 +85,8 @@ namespace PhoneHost
         /// <summary>Sends await continuations back to the main loop, as a phone's UI thread does.</summary>
         private class LoopContext : SynchronizationContext
         {
+            public readonly ConcurrentQueue<Action> Queue = new ConcurrentQueue<Action>();
+
             public override void Post(SendOrPostCallback d, object state) => Queue.Enqueue(() => d(state));
 
             public override void Send(SendOrPostCallback d, object state) => d(state);
@@ -84,8 +109,9 @@ namespace PhoneHost
             /// <summary>Posts the callback to the main loop every interval until it returns false.</summary>
             public void StartTimer(TimeSpan interval, Func<bool> callback)
             {
+                var queue = Queue;
                 Timer timer = null;
-                timer = new Timer(_ => Queue.Enqueue(() =>
+                timer = new Timer(_ => queue.Enqueue(() =>
                 {
                     if (callback())
                         timer.Change(interval, Timeout.InfiniteTimeSpan);

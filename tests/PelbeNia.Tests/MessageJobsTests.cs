@@ -54,8 +54,7 @@ namespace PelbeNia.Tests
                 .Single(i => (i.BindingContext as IC_O_50R_Item)?.id == "M04" && i.GestureRecognizers.Any());
             foreach (var expected in new[] { "1", "0" })
             {
-                toggle.GestureRecognizers.OfType<TapGestureRecognizer>().Single().SendTapped(toggle);
-                PhonePlatform.Settle();
+                phone.Run(() => toggle.GestureRecognizers.OfType<TapGestureRecognizer>().Single().SendTapped(toggle));
                 Assert.Equal(expected, Flag("M04"));
             }
             Assert.Equal("Page_12_1_1", phone.Do("tap 相關新聞").Page.GetType().Name);

@@ -22,7 +22,7 @@ namespace PelbeNia.Tests
 
         /// <summary>Starts the app with this saved token (an unexpired login; "" for none) and the
         /// launch action, and lets it settle, until the condition holds if one is given.</summary>
-        public static Phone Start(string savedToken, string action = null, Func<bool> until = null)
+        public static Phone Start(string savedToken, string action = null, Func<bool> until = null) => PhonePlatform.OnMain(() =>
         {
             Settings.MemberToken = savedToken;
             Settings.OpenIDExpiryDate = DateTime.Now.AddDays(1);
@@ -35,12 +35,20 @@ namespace PelbeNia.Tests
             phone.App.SendStart();
             Settle(until);
             return phone;
-        }
+        });
 
         /// <summary>Carries out a PhoneHost command (tap, type, back) and lets the app settle.</summary>
         public Phone Do(string command, Func<bool> until = null)
         {
-            Assert.True(Screen.Run(command), $"nothing to {command} on\n{Screen.Show()}");
+            Assert.True(PhonePlatform.OnMain(() => Screen.Run(command)), $"nothing to {command} on\n{Screen.Show()}");
+            Settle(until);
+            return this;
+        }
+
+        /// <summary>Runs app code on the main loop (a call the screen cannot make) and lets the app settle.</summary>
+        public Phone Run(Action work, Func<bool> until = null)
+        {
+            PhonePlatform.OnMain(() => { work(); return true; });
             Settle(until);
             return this;
         }

@@ -44,6 +44,7 @@ namespace PelbeNia.Tests
         {
             Settings.ShowDisclaimerState = true;
             Settings.Account = "";
+            Settings.IsKeepUser = true;
             PhoneServices.Events.Clear();
             var phone = Phone.Start("").Do("tap 會員帳號登入").Do("tap 登入");
             Assert.Contains("請輸入您的身分證字號及密碼", phone.Screen.Show());
@@ -88,8 +89,7 @@ namespace PelbeNia.Tests
             App.itemID = itemId;
             try
             {
-                phone.App.SendResume();
-                PhonePlatform.Settle();
+                phone.Run(phone.App.SendResume);
             }
             finally
             {

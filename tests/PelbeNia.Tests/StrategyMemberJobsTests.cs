@@ -52,7 +52,7 @@ namespace PelbeNia.Tests
         public async Task ConditionsLeftCountEveryTypeUpToFive()
         {
             var phone = (await Home()).Open("tap 策略選股", "Page_7_2_1");
-            phone.ViewModel<Page_7_2_1_ViewModel>().AddStrategyCommand.Execute(null);
+            phone.Run(() => phone.ViewModel<Page_7_2_1_ViewModel>().AddStrategyCommand.Execute(null));
             phone.Do("show", Picking);
             var vm = phone.ViewModel<Page_7_1_4_ViewModel>();
             string Left() => string.Concat(vm.Condition.Spans.Select(s => s.Text));
@@ -75,7 +75,7 @@ namespace PelbeNia.Tests
             var drop = new Syncfusion.ListView.XForms.ItemDraggingEventArgs();
             foreach (var (name, value) in new (string, object)[] { ("Action", Syncfusion.ListView.XForms.DragAction.Drop), ("OldIndex", 0), ("NewIndex", 1) })
                 drop.GetType().GetProperty(name).SetValue(drop, value);
-            phone.ViewModel<Page_7_2_1_ViewModel>().ItemDraggingCommand.Execute(drop);
+            phone.Run(() => phone.ViewModel<Page_7_2_1_ViewModel>().ItemDraggingCommand.Execute(drop));
             phone.Do("back");
             Assert.Equal(new[] { "法人進場", "低檔轉強" }, (await ApiCentre.GetInstance().Request22()).dataList.OrderBy(x => x.sort).Select(x => x.name));
             phone.Open("tap 策略選股", "Page_7_2_1").Do("tap 低檔轉強", () => (Screen.Current?.BindingContext as Page_7_2_3_ViewModel)?.Techs?.Count > 0 && Screen.Current.BindingContext is Page_7_2_3_ViewModel { Match: not "" });
@@ -90,7 +90,7 @@ namespace PelbeNia.Tests
         {
             var phone = await Home();
             // Nothing in the app's menus opens the report list; the home page's route command does.
-            phone.ViewModel<Page_1_1_1_ViewModel>().NavigateCommand.Execute("Page_8_1_1");
+            phone.Run(() => phone.ViewModel<Page_1_1_1_ViewModel>().NavigateCommand.Execute("Page_8_1_1"));
             phone.Do("show");
             PhoneServices.Shown.Clear();
             phone.Do("tap 航運市場週報").Do("tap 金融股殖利率一覽");
@@ -112,7 +112,7 @@ namespace PelbeNia.Tests
             PhoneServices.Shown.Clear();
             phone.Do("tap icon_tit_search").Do("type 請輸入搜尋關鍵字 回測");
             Assert.Equal(new[] { "週線觀察：指數回測月線" }, Titles());
-            Shown().VideoCommand.Execute(Shown().VideoList[0].link);
+            phone.Run(() => Shown().VideoCommand.Execute(Shown().VideoList[0].link));
             Assert.Equal(new[] { "[toast] 顯示1筆符合的搜尋結果", "[open] https://www.youtube.com/embed/jK9lM1nO3pQ" }, PhoneServices.Shown);
         }
 
@@ -121,12 +121,11 @@ namespace PelbeNia.Tests
         {
             var phone = await Home();
             // Nothing in the app's menus opens the fruit machine; the home page's route command does.
-            phone.ViewModel<Page_1_1_1_ViewModel>().NavigateCommand.Execute("Page_10_1_1");
+            phone.Run(() => phone.ViewModel<Page_1_1_1_ViewModel>().NavigateCommand.Execute("Page_10_1_1"));
             phone.Do("show", () => phone.Page is Views.Page_10_1_1 page && page.BindingContext is Page_10_1_1_ViewModel { RewardList.Count: > 0 });
             Assert.Equal(new[] { "2", "0", "1" }, phone.ViewModel<Page_10_1_1_ViewModel>().RewardList.Select(r => r.RewardCount));
             // The game's 開始 link: the draw answers with the icslot:// address the page reads.
-            ((Xamarin.Forms.WebView)phone.Page.FindByName("webView")).Source = Settings.SourceAPIDomain + "FruitMachine/Draw";
-            phone.Do("show", () => Screen.Current is Views.Popup_MessageDialog);
+            phone.Run(() => ((Xamarin.Forms.WebView)phone.Page.FindByName("webView")).Source = Settings.SourceAPIDomain + "FruitMachine/Draw", () => Screen.Current is Views.Popup_MessageDialog);
             Assert.Contains(((Views.Popup_MessageDialog)phone.Page).HeadTitle, new[] { "恭喜中獎", "銘謝惠顧" });
             phone.Do("back").Open("tap 詳細", "Page_10_1_2");
             var rewards = phone.ViewModel<Page_10_1_2_ViewModel>();
@@ -167,9 +166,9 @@ namespace PelbeNia.Tests
             var phone = (await Home()).Open("tap icon_user", "Page_11_1_1").Open("tap 聯絡我們", "Page_11_1_4");
             var corners = Screen.Visible(phone.Page).OfType<Xamarin.Forms.Button>().Where(b => b.BindingContext is string).ToDictionary(b => (string)b.BindingContext);
             foreach (var corner in "1221")
-                corners[corner.ToString()].SendClicked();
+                phone.Run(corners[corner.ToString()].SendClicked);
             Assert.DoesNotContain(Screen.Visible(phone.Page), v => v.StyleId == "txtToken");
-            corners["2"].SendClicked();
+            phone.Run(corners["2"].SendClicked);
             Assert.Contains("<txtToken: push-PHONEHOST-0001>", phone.Screen.Show());
         }
 
