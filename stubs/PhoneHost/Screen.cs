@@ -234,6 +234,10 @@ namespace PhoneHost
         private static string Shown(Button button) =>
             string.IsNullOrEmpty(button.Text) ? (button.ImageSource as FileImageSource)?.File : button.Text;
 
+        /// <summary>The name of the image that a text-less button lies over in a layout with no text.</summary>
+        private static string Beneath(Button button) => Label(button) != null ? null :
+            (button.Parent as Layout<View>)?.Children.OfType<Image>().Select(SourceName).FirstOrDefault(name => name != null);
+
         private static View Tappable(View view)
         {
             // A view that lets taps through hands them to a tappable view beneath it in its grid cell.
@@ -251,7 +255,7 @@ namespace PhoneHost
             switch (view)
             {
                 case Label label: return Text(label);
-                case Button button: return Shown(button) is string shown ? $"[{shown}]" : null;
+                case Button button: return (Shown(button) ?? Beneath(button)) is string shown ? $"[{shown}]" : null;
                 case Entry entry: return $"<{entry.Placeholder ?? entry.StyleId}: {(entry.IsPassword ? new string('*', entry.Text?.Length ?? 0) : entry.Text)}>";
                 case Editor editor: return $"<{editor.Placeholder ?? editor.StyleId}: {editor.Text}>";
                 case Switch toggle: return $"({(toggle.IsToggled ? "on" : "off")})";
