@@ -145,7 +145,10 @@ namespace PelbeNia.Tests
             Assert.Equal("2102 寶島晶圓", detail.Title);
             Assert.Equal((await ApiCentre.GetInstance().Request33("2102,1")).dataList.Single().P, detail.StockData.P);
             foreach (var (tab, heading) in new[] { ("績效", "月營收"), ("資券", "融資買入"), ("法人", "外資買進"), ("季報/年報", "營業毛利率"), ("基本", "董事長") })
+            {
                 Assert.Contains("  " + heading + "\n", phone.Do("tap " + tab, () => Showing(heading)).Screen.Show().Replace("\r", ""));
+                Assert.StartsWith("page|個股資訊_" + tab + "|", PhoneServices.Events.Last());
+            }
 
             phone.Do("tap 下單", () => phone.Page.GetType().Name == "Page_WebView");
             Assert.Contains("StockID=2102", ((UrlWebViewSource)Screen.Visible(phone.Page).OfType<WebView>().Single().Source).Url);

@@ -400,11 +400,11 @@ namespace PelbeNia.ViewModels
                         break;
                     case 2:
                         await ViewModel_3_3_1_3.ShowLoad();
-                        DependencyService.Get<PelbeNia.Toolbox.Interface.IDataFridgeCentre>().HttpDataFridge(Support.DataFridgeEnum.stockIDLegalInfo, StockId);
+                        DependencyService.Get<PelbeNia.Toolbox.Interface.IDataFridgeCentre>().HttpDataFridge(Support.DataFridgeEnum.stockIDCouponInfo, StockId);
                         break;
                     case 3:
                         await ViewModel_3_3_1_2.ShowLoad();
-                        DependencyService.Get<PelbeNia.Toolbox.Interface.IDataFridgeCentre>().HttpDataFridge(Support.DataFridgeEnum.stockIDCouponInfo, StockId);
+                        DependencyService.Get<PelbeNia.Toolbox.Interface.IDataFridgeCentre>().HttpDataFridge(Support.DataFridgeEnum.stockIDLegalInfo, StockId);
                         break;
                     case 4:
                         await ViewModel_3_3_1_8.Request11(StockId, "Q");
