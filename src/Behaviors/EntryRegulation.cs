@@ -8,6 +8,7 @@ namespace Behaviors
     /// previous text back. Text that already broke it before the change is left alone, so the
     /// revert cannot bounce between two refused texts.
     /// </summary>
+    [Preserve(AllMembers = true)]
     public class EntryRegulation : Behavior<Entry>
     {
         public string RegexPattern { get; set; } = "";

@@ -1,6 +1,6 @@
 // Stand-in for AiForms.Layouts (not served here): the wrap layout that repeats its item template,
 // written from the app's code and XAML. One child per item of ItemsSource, made from ItemTemplate
-// (a View or a ViewCell) with the item as its BindingContext, rebuilt when the items change, and
+// with the item as its BindingContext, rebuilt when the items change, and
 // laid out in rows of UniformColumns equal columns.
 using System;
 using System.Collections;
@@ -42,7 +42,7 @@ namespace AiForms.Layouts
             set { _spacing = value; InvalidateLayout(); }
         }
 
-        /// <summary>The number of equal columns per row (all items in one row when 0).</summary>
+        /// <summary>The number of equal columns per row.</summary>
         public int UniformColumns
         {
             get => _uniformColumns;
@@ -67,14 +67,13 @@ namespace AiForms.Layouts
                 return;
             foreach (var item in ItemsSource)
             {
-                var content = ItemTemplate.CreateContent();
-                var view = content as View ?? ((ViewCell)content).View;
+                var view = (View)ItemTemplate.CreateContent();
                 view.BindingContext = item;
                 Children.Add(view);
             }
         }
 
-        private int Columns => Math.Max(1, UniformColumns > 0 ? UniformColumns : Children.Count);
+        private int Columns => Math.Max(1, UniformColumns);
 
         private double ColumnWidth(double width) => double.IsInfinity(width)
             ? Children.Select(c => c.Measure(double.PositiveInfinity, double.PositiveInfinity).Request.Width).DefaultIfEmpty().Max()

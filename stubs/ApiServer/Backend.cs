@@ -242,19 +242,17 @@ sealed class Backend
     #region members
     object Login(string idno, string pwd)
     {
-        var m = CheckLogin(idno, pwd) ?? throw new ApiError("1", "[E001]身分證字號或密碼錯誤，請重新輸入<br/>");
+        var m = members.FirstOrDefault(x => string.Equals(S(x, "idno"), idno, StringComparison.OrdinalIgnoreCase) && S(x, "pwd") == pwd)?.AsObject()
+            ?? throw new ApiError("1", "[E001]身分證字號或密碼錯誤，請重新輸入<br/>");
         var token = Guid.NewGuid().ToString("N");
         sessions[token] = m;
         return new { memberToken = token, h5Token = NewH5Token(m) };
     }
 
-    public JsonObject CheckLogin(string idno, string pwd) =>
-        members.FirstOrDefault(m => string.Equals(S(m, "idno"), idno, StringComparison.OrdinalIgnoreCase) && S(m, "pwd") == pwd)?.AsObject();
-
     /// <summary>The LINE account signed in on the phone: the first member's "line" entry.</summary>
     public JsonObject LineUser => members.Select(m => m["line"]).First(l => l != null).AsObject();
 
-    public string NewH5Token(JsonObject member)
+    string NewH5Token(JsonObject member)
     {
         var token = Guid.NewGuid().ToString("N");
         h5Tokens[token] = member;

@@ -1,7 +1,7 @@
 // Stand-in for the app's backend (not reachable here): the server program. It listens on 127.0.0.1,
-// port 5080 or the one given by --port, answers ApiCentre's IC_O_NN requests (Backend.cs) and serves
-// the web pages the app opens (Pages.cs) and
-// stands in for LINE's sign-in (Line.cs). Tests start it in-process with ApiServerHost.Start.
+// port 5080 or the one given by --port, answers ApiCentre's IC_O_NN requests (Backend.cs), serves the
+// web pages the app opens (Pages.cs) and stands in for LINE's sign-in (Line.cs). Tests start it
+// in-process with ApiServerHost.Start.
 using System.Text.Encodings.Web;
 using System.Text.Json;
 using System.Text.Json.Nodes;
@@ -26,10 +26,8 @@ public sealed class ApiServerHost : IDisposable
     public string Url => app.Urls.First();
 
     /// <summary>Starts the server on 127.0.0.1 at the port (0 for a free one), reading the data folder
-    /// copied beside this assembly.</summary>
-    public static ApiServerHost Start(int port) => Start(port, log: false);
-
-    internal static ApiServerHost Start(int port, bool log)
+    /// copied beside this assembly; log writes the requests to the console.</summary>
+    public static ApiServerHost Start(int port, bool log = false)
     {
         var builder = WebApplication.CreateBuilder();
         builder.WebHost.UseUrls($"http://127.0.0.1:{port}");

@@ -46,7 +46,7 @@ namespace PhoneHost
 
         public class PhoneDevice : IDevice
         {
-            public string Identifier { get; set; } = "PHONEHOST-0001";
+            public string Identifier => "PHONEHOST-0001";
             public string VersionCode => Version;
             public string VersionName => Version;
             public string Version { get; set; } = "1.0.0";
@@ -72,9 +72,6 @@ namespace PhoneHost
             }
 
             public void ToastMessage(string message) => Show($"[toast] {message}");
-
-            /// <summary>A push message arriving, as the phone's notification service hands it on.</summary>
-            public void Notify(FCMCloudMessage message) => Notification?.Invoke(this, message);
         }
 
         private class AppLinker : IAppLinker

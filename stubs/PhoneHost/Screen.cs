@@ -116,7 +116,7 @@ namespace PhoneHost
             }
         }
 
-        public bool Tap(string text)
+        private bool Tap(string text)
         {
             if (_alert != null)
             {
@@ -167,7 +167,7 @@ namespace PhoneHost
             return true;
         }
 
-        public bool Type(string field, string text)
+        private bool Type(string field, string text)
         {
             var page = Current;
             var entry = Visible(page).OfType<InputView>().FirstOrDefault(v => Placeholder(v) == field || v.StyleId == field)
@@ -179,7 +179,7 @@ namespace PhoneHost
             return true;
         }
 
-        public bool Back()
+        private bool Back()
         {
             var popup = PopupNavigation.Instance.PopupStack.LastOrDefault();
             if (popup != null)
@@ -189,7 +189,7 @@ namespace PhoneHost
                 return true;
             }
             // On the home page the phone's back key does not leave it: it tells the app ("BackPress"), which asks to log out.
-            if (Current?.GetType().Name == "Page_1_1_1")
+            if (Current is PelbeNia.Views.Page_1_1_1)
             {
                 MessagingCenter.Send<object>(this, "BackPress");
                 return true;

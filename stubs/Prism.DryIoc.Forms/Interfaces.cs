@@ -4,10 +4,9 @@ using System.Threading.Tasks;
 
 namespace Prism
 {
-    /// <summary>The platform project's registrations; the app passes it on, and it may be null.</summary>
+    /// <summary>The platform project's registrations; the app passes it on, and here it is null.</summary>
     public interface IPlatformInitializer
     {
-        void RegisterTypes(Prism.Ioc.IContainerRegistry containerRegistry);
     }
 }
 

@@ -20,7 +20,6 @@ namespace Prism.DryIoc
 
         protected PrismApplication(IPlatformInitializer initializer)
         {
-            initializer?.RegisterTypes(Container);
             RegisterTypes(Container);
             ConfigureViewModelLocator();
             NavigationService = new PageNavigationService(null);

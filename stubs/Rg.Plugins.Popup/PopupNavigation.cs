@@ -51,9 +51,9 @@ namespace Rg.Plugins.Popup.Services
     /// that import only this namespace. Where both namespaces are imported, the INavigation ones win.</summary>
     public static class PopupNavigationObjectExtensions
     {
-        public static Task PushPopupAsync(this object sender, PopupPage page, bool animate = true) => PopupNavigation.Instance.PushAsync(page);
+        public static Task PushPopupAsync(this object sender, PopupPage page) => PopupNavigation.Instance.PushAsync(page);
 
-        public static Task PopAllPopupAsync(this object sender, bool animate = true) => PopupNavigation.Instance.PopAllAsync();
+        public static Task PopAllPopupAsync(this object sender) => PopupNavigation.Instance.PopAllAsync();
     }
 }
 
@@ -63,9 +63,9 @@ namespace Rg.Plugins.Popup.Extensions
 
     public static class NavigationExtension
     {
-        public static Task PushPopupAsync(this INavigation sender, PopupPage page, bool animate = true) => PopupNavigation.Instance.PushAsync(page);
+        public static Task PushPopupAsync(this INavigation sender, PopupPage page) => PopupNavigation.Instance.PushAsync(page);
 
-        public static Task PopPopupAsync(this INavigation sender, bool animate = true) => PopupNavigation.Instance.PopAsync();
+        public static Task PopPopupAsync(this INavigation sender) => PopupNavigation.Instance.PopAsync();
 
         public static Task PopAllPopupAsync(this INavigation sender, bool animate = true) => PopupNavigation.Instance.PopAllAsync();
     }

@@ -1,6 +1,7 @@
 // Stand-in for Syncfusion's data grid (Syncfusion.SfDataGrid.XForms is not served here), written from
 // the app's calls and XAML: a plain Xamarin.Forms view that lays out a header row and one row per item
-// of ItemsSource, one cell per column, and raises GridTapped when a cell is tapped. It draws nothing
+// of ItemsSource, one cell per column from the column's templates, and raises GridTapped when a cell
+// is tapped. It draws nothing
 // more than the cells it holds.
 using System;
 using System.Collections;
@@ -12,13 +13,9 @@ namespace Syncfusion.SfDataGrid.XForms
 {
     public enum ColumnSizer { None, Star }
 
-    public enum ColumnWidthMode { None, Fill }
-
     public enum VerticalOverScrollMode { None }
 
-    public enum SelectionMode { None }
-
-    public enum GridLinesVisibility { None, Horizontal, Vertical, Both }
+    public enum GridLinesVisibility { None, Horizontal }
 
     public class GridTappedEventArgs : EventArgs
     {
@@ -50,42 +47,28 @@ namespace Syncfusion.SfDataGrid.XForms
 
         public FontAttributes FontAttribute { get => (FontAttributes)GetValue(FontAttributeProperty); set => SetValue(FontAttributeProperty, value); }
         public string HeaderText { get; set; }
-        /// <summary>The item's property a text cell shows.</summary>
         public string MappingName { get; set; }
-        /// <summary>A fixed width; 0 leaves it to the grid's ColumnSizer or ColumnWidthMode.</summary>
+        /// <summary>A fixed width; 0 leaves it to the grid's ColumnSizer.</summary>
         public double Width { get; set; }
         public DataTemplate HeaderTemplate { get; set; }
         public DataTemplate CellTemplate { get; set; }
         public double CellTextSize { get; set; } = -1;
-        public Color TextColor { get; set; } = Color.Default;
-        public TextAlignment HorizontalHeaderContentAlignment { get; set; }
-        public TextAlignment VerticalHeaderContentAlignment { get; set; }
-        public TextAlignment HorizontalContentAlignment { get; set; }
-        public TextAlignment VerticalContentAlignment { get; set; }
     }
-
-    public class GridTextColumn : GridColumn { }
 
     public class GridTemplateColumn : GridColumn { }
 
     /// <summary>
-    /// Header cells come from each column's HeaderTemplate, else show its HeaderText; record cells
-    /// from its CellTemplate, else a label bound to its MappingName. The cells are rebuilt whenever
-    /// the items, columns, heights, sizing or style change, and whenever an observed collection
-    /// changes.
+    /// Header cells come from each column's HeaderTemplate, record cells from its CellTemplate. The
+    /// cells are rebuilt whenever the items, columns, header height, sizing or style change, and
+    /// whenever an observed collection changes.
     /// </summary>
     public class SfDataGrid : ContentView
     {
         public static readonly BindableProperty ItemsSourceProperty = Create(nameof(ItemsSource), typeof(object), null);
         /// <summary>Height of the header row; -1 sizes it by its content.</summary>
         public static readonly BindableProperty HeaderRowHeightProperty = Create(nameof(HeaderRowHeight), typeof(double), -1d);
-        /// <summary>Height of each record row; -1 sizes it by its content.</summary>
-        public static readonly BindableProperty RowHeightProperty = Create(nameof(RowHeight), typeof(double), -1d);
         public static readonly BindableProperty GridStyleProperty = Create(nameof(GridStyle), typeof(DataGridStyle), null);
         public static readonly BindableProperty ColumnSizerProperty = Create(nameof(ColumnSizer), typeof(ColumnSizer), ColumnSizer.None);
-        public static readonly BindableProperty ColumnWidthModeProperty = Create(nameof(ColumnWidthMode), typeof(ColumnWidthMode), ColumnWidthMode.None);
-        public static readonly BindableProperty SelectionControllerProperty =
-            BindableProperty.Create(nameof(SelectionController), typeof(object), typeof(SfDataGrid));
 
         private readonly ScrollView scroll = new ScrollView();
         private INotifyCollectionChanged observed;
@@ -98,17 +81,11 @@ namespace Syncfusion.SfDataGrid.XForms
 
         public object ItemsSource { get => GetValue(ItemsSourceProperty); set => SetValue(ItemsSourceProperty, value); }
         public double HeaderRowHeight { get => (double)GetValue(HeaderRowHeightProperty); set => SetValue(HeaderRowHeightProperty, value); }
-        public double RowHeight { get => (double)GetValue(RowHeightProperty); set => SetValue(RowHeightProperty, value); }
         public DataGridStyle GridStyle { get => (DataGridStyle)GetValue(GridStyleProperty); set => SetValue(GridStyleProperty, value); }
         /// <summary>Star: columns with no Width share the width left.</summary>
         public ColumnSizer ColumnSizer { get => (ColumnSizer)GetValue(ColumnSizerProperty); set => SetValue(ColumnSizerProperty, value); }
-        /// <summary>Fill: columns with no Width share the width left.</summary>
-        public ColumnWidthMode ColumnWidthMode { get => (ColumnWidthMode)GetValue(ColumnWidthModeProperty); set => SetValue(ColumnWidthModeProperty, value); }
-        public object SelectionController { get => GetValue(SelectionControllerProperty); set => SetValue(SelectionControllerProperty, value); }
         public ObservableCollection<GridColumn> Columns { get; } = new ObservableCollection<GridColumn>();
         public bool AutoGenerateColumns { get; set; }
-        public bool AllowEditing { get; set; }
-        public SelectionMode SelectionMode { get; set; }
         public VerticalOverScrollMode VerticalOverScrollMode { get; set; }
 
         public event EventHandler<GridTappedEventArgs> GridTapped;
@@ -128,50 +105,26 @@ namespace Syncfusion.SfDataGrid.XForms
             }
             var style = GridStyle ?? new DataGridStyle();
             var lines = style.GetGridLinesVisibility();
-            var table = new Grid
-            {
-                RowSpacing = lines == GridLinesVisibility.Horizontal || lines == GridLinesVisibility.Both ? 1 : 0,
-                ColumnSpacing = lines == GridLinesVisibility.Vertical || lines == GridLinesVisibility.Both ? 1 : 0
-            };
-            bool share = ColumnSizer == ColumnSizer.Star || ColumnWidthMode == ColumnWidthMode.Fill;
+            var table = new Grid { RowSpacing = lines == GridLinesVisibility.Horizontal ? 1 : 0, ColumnSpacing = 0 };
+            bool share = ColumnSizer == ColumnSizer.Star;
             foreach (var column in Columns)
                 table.ColumnDefinitions.Add(new ColumnDefinition { Width = column.Width > 0 ? new GridLength(column.Width) : share ? GridLength.Star : GridLength.Auto });
 
-            AddRow(table, null, HeaderRowHeight, style.GetHeaderBackgroundColor(), column => column.HeaderTemplate, column => new Label
-            {
-                Text = column.HeaderText,
-                FontAttributes = column.FontAttribute,
-                HorizontalTextAlignment = column.HorizontalHeaderContentAlignment,
-                VerticalTextAlignment = column.VerticalHeaderContentAlignment
-            });
+            AddRow(table, null, HeaderRowHeight, style.GetHeaderBackgroundColor(), column => column.HeaderTemplate);
             if (ItemsSource is IEnumerable items)
                 foreach (object item in items)
-                    AddRow(table, item, RowHeight, style.GetRecordBackgroundColor(), column => column.CellTemplate, column =>
-                    {
-                        var label = new Label
-                        {
-                            FontAttributes = column.FontAttribute,
-                            TextColor = column.TextColor,
-                            HorizontalTextAlignment = column.HorizontalContentAlignment,
-                            VerticalTextAlignment = column.VerticalContentAlignment
-                        };
-                        if (column.CellTextSize > 0)
-                            label.FontSize = column.CellTextSize;
-                        label.SetBinding(Label.TextProperty, column.MappingName);
-                        return label;
-                    });
+                    AddRow(table, item, -1, style.GetRecordBackgroundColor(), column => column.CellTemplate);
             scroll.Content = table;
         }
 
         /// <summary>Adds a row of cells; item is null for the header row, which keeps the grid's BindingContext.</summary>
-        private void AddRow(Grid table, object item, double height, Color background, Func<GridColumn, DataTemplate> template, Func<GridColumn, View> plain)
+        private void AddRow(Grid table, object item, double height, Color background, Func<GridColumn, DataTemplate> template)
         {
             int row = table.RowDefinitions.Count;
             table.RowDefinitions.Add(new RowDefinition { Height = height > 0 ? new GridLength(height) : GridLength.Auto });
             for (int i = 0; i < Columns.Count; i++)
             {
-                object content = template(Columns[i])?.CreateContent();
-                var cell = new ContentView { BackgroundColor = background, Content = content == null ? plain(Columns[i]) : content as View ?? ((ViewCell)content).View };
+                var cell = new ContentView { BackgroundColor = background, Content = (View)template(Columns[i]).CreateContent() };
                 if (item != null)
                     cell.BindingContext = item;
                 var tap = new TapGestureRecognizer();

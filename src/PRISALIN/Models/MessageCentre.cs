@@ -7,11 +7,11 @@ namespace PRISALIN.Models
     /// </summary>
     public class MessageCentre
     {
-        private static MessageCentre _instance;
+        private static readonly MessageCentre _instance = new MessageCentre();
 
         public static MessageCentre GetInstance()
         {
-            return _instance ?? (_instance = new MessageCentre());
+            return _instance;
         }
 
         private readonly Dictionary<Message, string> _texts = new Dictionary<Message, string>

@@ -69,8 +69,7 @@ namespace PRISALIN.Support
         {
             var response = await Post<IC_O_04R>(new IC_O_04());
             if (response.ApiSuccess)
-                DataCentre.GetInstance().UserCustomStock.groupList = response.IC_O_04R_SetupDatum.Where(s => s.index != "").GroupBy(s => s.group)
-                    .Select(g => new IC_O_06Group { name = g.Key, stockList = g.Select(s => new IC_O_06Group.IC_O_06Stock { stock = s.stock }).ToList() }).ToList();
+                DataCentre.GetInstance().UserCustomStock.groupList = IC_O_06Group.FromSetups(response.IC_O_04R_SetupDatum);
             return response;
         }
 

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 
 namespace PelbeNia.Models
 {
@@ -14,5 +15,12 @@ namespace PelbeNia.Models
         {
             public string stock { get; set; } = "";
         }
+
+        /// <summary>
+        /// The groups of Request04's rows, in their order; a row with no index is no stock.
+        /// </summary>
+        public static List<IC_O_06Group> FromSetups(IEnumerable<IC_O_04R_Setup> setups) =>
+            setups.Where(s => s.index != "").GroupBy(s => s.group)
+                .Select(g => new IC_O_06Group { name = g.Key, stockList = g.Select(s => new IC_O_06Stock { stock = s.stock }).ToList() }).ToList();
     }
 }

@@ -11,9 +11,6 @@ namespace PelbeNia.ViewModels
     /// <summary> 登入首頁: 會員帳號登入 or LINE登入 </summary>
     public class Page_0_1_1_ViewModel : Page_Base_ViewModel, INavigatedAware
     {
-        /// <summary> App 啟動時開啟 (登出、憑證失效時開啟則為 false) </summary>
-        public bool DeepLink { get; set; }
-
         /// <summary> 會員帳號登入 </summary>
         public ICommand AccountLoginCommand { get; private set; }
         /// <summary> LINE登入 </summary>
@@ -47,12 +44,6 @@ namespace PelbeNia.ViewModels
         /// <summary> [ 外.每次到當前頁面都會呼叫 ] </summary>
         public async void OnNavigatedTo(NavigationParameters parameters)
         {
-            // Only a bool changes DeepLink, as Page_0_1_2 reads IsBinding.
-            if (parameters.ContainsKey("DeepLink") && parameters["DeepLink"] is bool deepLink)
-            {
-                DeepLink = deepLink;
-            }
-
             // The LINE user becomes the signed-in profile, and the app goes on as after an account
             // login: the disclaimer until it is accepted, then the home page.
             if (parameters.ContainsKey("Line") && parameters["Line"] is User user)

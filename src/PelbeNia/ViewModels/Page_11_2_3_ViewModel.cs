@@ -37,10 +37,7 @@ namespace PelbeNia.ViewModels
             });
 
             // 回到帳號綁定頁
-            ContiuneBindCommand = new DelegateCommand(async () =>
-            {
-                await GoBack();
-            });
+            ContiuneBindCommand = BackCommand;
         }
 
         public void OnNavigatingTo(NavigationParameters parameters)

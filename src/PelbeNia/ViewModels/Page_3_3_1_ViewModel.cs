@@ -162,9 +162,7 @@ namespace PelbeNia.ViewModels
             ViewModel_3_3_1_2 = new View_3_3_1_2_ViewModel(NavigationService, PageDialogService, DependencyService);
             ViewModel_3_3_1_3 = new View_3_3_1_3_ViewModel(NavigationService, PageDialogService, DependencyService);
             ViewModel_3_3_1_4 = new View_3_3_1_4_ViewModel(NavigationService, PageDialogService, DependencyService);
-            ViewModel_3_3_1_5 = new View_3_3_1_5_ViewModel(NavigationService, PageDialogService, DependencyService);
             ViewModel_3_3_1_6 = new View_3_3_1_6_ViewModel(NavigationService, PageDialogService, DependencyService);
-            ViewModel_3_3_1_7 = new View_3_3_1_7_ViewModel(NavigationService, PageDialogService, DependencyService);
             ViewModel_3_3_1_8 = new View_3_3_1_8_ViewModel(NavigationService, PageDialogService, DependencyService);
 
             // Tab position to view model: Ｋ線, 績效, 資券, 法人, 季報/年報, 基本.

@@ -80,7 +80,7 @@ namespace PelbeNia.ViewModels
                 if (obj is OptionCheckBoxInfo info)
                 {
                     var data = info.OptionObject.selectionValues[info.LastestTappedBoxNo].Split(';');
-                    string action = await PageDialogService.DisplayActionSheetAsync("請選擇條件", "取消", null, data);
+                    string action = await ShowOptionDialog("請選擇條件", data);
                     if (action != null && action != "取消")
                     {
                         info.CurrentLabel.Text = action;

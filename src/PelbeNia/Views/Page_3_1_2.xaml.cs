@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using PelbeNia.Models;
 using PelbeNia.ViewModels;
 using Utility.Toolbox.Extensions;
@@ -44,10 +43,7 @@ namespace PelbeNia.Views
         {
             if (BindingContext is Page_3_1_2_ViewModel viewModel)
             {
-                var groups = viewModel.StockList.Where(s => s.index != "").GroupBy(s => s.group)
-                    .Select(g => new IC_O_06Group { name = g.Key, stockList = g.Select(s => new IC_O_06Group.IC_O_06Stock { stock = s.stock }).ToList() })
-                    .ToList();
-                viewModel.GroupSortCommand.Execute(groups);
+                viewModel.GroupSortCommand.Execute(IC_O_06Group.FromSetups(viewModel.StockList));
             }
         }
     }
