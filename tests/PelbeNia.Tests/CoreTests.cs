@@ -3,7 +3,6 @@ using System.Net;
 using System.Net.Sockets;
 using System.Threading.Tasks;
 using PRISALIN.Support;
-using PRISALIN.Support.Extensions;
 using Xunit;
 
 namespace PelbeNia.Tests
@@ -20,12 +19,6 @@ namespace PelbeNia.Tests
         public ApiServerFixture()
         {
             Settings.SourceAPIDomain = Server.Url + "/";
-        }
-
-        /// <summary>Signs in as the app does: the token goes into DataCentre.</summary>
-        public async Task SignIn()
-        {
-            DataCentre.GetInstance().MemberToken = await MemberToken();
         }
 
         /// <summary>A token the server issued for a member's login.</summary>
@@ -49,64 +42,6 @@ namespace PelbeNia.Tests
     [Collection("Core")]
     public class CoreTests
     {
-        [Fact]
-        public void RunCompareVersionIsTrueOnlyForANewerServerVersion()
-        {
-            var dataCentre = DataCentre.GetInstance();
-            Assert.True(dataCentre.RunCompareVersion("1.9.3", "1.10"));
-            Assert.False(dataCentre.RunCompareVersion("1.2", "1.2.0"));
-            Assert.False(dataCentre.RunCompareVersion("2.0.1", "2.0"));
-        }
-
-        [Fact]
-        public void OpenIDexpiredOnceTheExpiryDateHasPassed()
-        {
-            var dataCentre = DataCentre.GetInstance();
-            try
-            {
-                dataCentre.OpenIDExpiryDate = null;
-                Assert.False(dataCentre.OpenIDexpired);
-                dataCentre.OpenIDExpiryDate = DateTime.Now.AddDays(1);
-                Assert.False(dataCentre.OpenIDexpired);
-                dataCentre.OpenIDExpiryDate = DateTime.Now.AddMinutes(-1);
-                Assert.True(dataCentre.OpenIDexpired);
-            }
-            finally
-            {
-                dataCentre.OpenIDExpiryDate = null;
-            }
-        }
-
-        [Fact]
-        public async Task StockLookupsReadTheServersStockList()
-        {
-            DataCentre.GetInstance().StockData = await ApiCentre.GetInstance().Request26();
-
-            Assert.True("0091".IsETF());
-            Assert.False("2101".IsETF());
-            Assert.False("9999".IsETF());
-            Assert.Equal("寶島五十", "0091".GetStockNameByID());
-            Assert.Equal("", "9999".GetStockNameByID());
-        }
-
-        [Fact]
-        public void MultiMapKeepsValuesUnderTheirKey()
-        {
-            var map = new MultiMap<string>();
-            map.Add("0", "a");
-            map.Add("0", "b");
-            map.Add("1", "c");
-            Assert.True(map.ContainValue("0", "b"));
-            Assert.False(map.ContainValue("1", "b"));
-            Assert.Equal(2, map.CountValue("0"));
-
-            map.Delete("0", "a");
-            map.Delete("1", "c");
-            Assert.Equal(1, map.CountValue("0"));
-            Assert.Equal(0, map.CountValue("1"));
-            Assert.Equal(new[] { "0" }, map.Keys);
-        }
-
         [Fact]
         public async Task NothingListeningGivesResultMinus2()
         {

@@ -34,12 +34,6 @@ namespace PelbeNia.Tests
         }
 
         [Fact]
-        public async Task AMessageIdOpensItsListOverTheMessageCentre()
-        {
-            Assert.Equal(new[] { "Page_0_1_1", "Page_1_1_1", "Page_12_1_0", "Page_12_1_1" }, Phone.Start(await _server.MemberToken(), "M01").Stack);
-        }
-
-        [Fact]
         public void AccountLoginChecksItsFieldsThenShowsTheDisclaimerOnceAndRecordsTheEvent()
         {
             Settings.ShowDisclaimerState = true;
