@@ -448,8 +448,18 @@ sealed class Backend
         };
     }
 
-    object MessageDetail(JsonNode m) =>
-        new { id = S(m, "id"), title = S(m, "title"), content = S(m, "content"), date = S(m, "date"), dataList = StockRefs(m) };
+    /// <summary>The message and its stocks, each with the fields the message gives it in stockData
+    /// (a G02 tag and colour, a G03 subscription price and period).</summary>
+    object MessageDetail(JsonNode m) => new
+    {
+        id = S(m, "id"), title = S(m, "title"), content = S(m, "content"), date = S(m, "date"),
+        dataList = Strs(m, "stocks").Select(c =>
+        {
+            var stock = m["stockData"]?[c]?.DeepClone() as JsonObject ?? [];
+            (stock["id"], stock["name"]) = (c, Name(c));
+            return stock;
+        }),
+    };
 
     /// <summary>The calendar events of the message's stocks, by date.</summary>
     IEnumerable<object> Events(JsonNode m) =>

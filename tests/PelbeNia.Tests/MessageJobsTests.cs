@@ -74,15 +74,18 @@ namespace PelbeNia.Tests
 
         [Theory]
         [InlineData("G01", "系統維護公告", "Page_12_2_1")]
-        [InlineData("G02", "股東常會通知", "Page_12_2_2")]
-        [InlineData("G03", "新股申購開始", "Page_12_2_4")]
+        [InlineData("G02", "股東常會通知", "Page_12_2_2", "  2104 阿里山金控\n  股東會\n")]
+        [InlineData("G03", "新股申購開始", "Page_12_2_4", "  280.00\n  市價 301.5\n  差價 21.52\n  2025/06/16~2025/06/18\n")]
         [InlineData("G04", "會員專屬活動", "Page_12_2_3")]
-        [InlineData("L01", "生日快樂", "Page_12_2_5")]
+        [InlineData("L04", "保單即將到期", "Page_12_2_5", "請於到期前完成續保。\n  [看續保方案]")]
         [InlineData("M01", "您關注的個股有新聞", "Page_12_2_6")]
         [InlineData("M03", "玉山航運漲停", "Page_3_3_1")]
-        public async Task AMessageOpensTheDetailPageOfItsItemId(string itemId, string title, string page)
+        public async Task AMessageOpensTheDetailPageOfItsItemId(string itemId, string title, string page, string shows = null)
         {
-            Assert.Equal(page, (await Start(itemId, title)).Do($"tap {title}").Stack.Last());
+            var phone = await Start(itemId, title);
+            phone.Do($"tap {title}", () => shows == null || phone.Screen.Show().Contains(shows));
+            Assert.Equal(page, phone.Stack.Last());
+            Assert.Contains(shows ?? "", phone.Screen.Show());
         }
 
         [Fact]
@@ -106,7 +109,10 @@ namespace PelbeNia.Tests
             var phone = SignedIn().Do("tap 雲端策略").Do("tap 雲端策略清單", () => Screen.Current.BindingContext is Page_13_1_2_ViewModel v && v.StrategyList.Count == 2);
             // Other tests may have re-ordered the member's strategies on the server.
             Assert.Equal(new[] { "低檔轉強", "法人進場" }.OrderBy(n => n), phone.ViewModel<Page_13_1_2_ViewModel>().StrategyList.Select(s => s.Name).OrderBy(n => n));
-            Assert.Equal("Page_12_2_8_1", phone.Do("back").Do("tap 觸發個股清單", Shows("VOO S&P 500")).Do("tap VOO S&P 500").Stack.Last());
+            phone.Do("back").Do("tap 觸發個股清單", Shows("VOO S&P 500"));
+            Assert.Contains("  台灣通勤第一品牌\n", phone.Screen.Show()); // a group's title
+            Assert.Contains("  百齡果\n", phone.Do("tap VOO S&P 500").Screen.Show()); // the strategies' names
+            Assert.Equal("Page_12_2_8_1", phone.Stack.Last());
         }
 
         [Fact]

@@ -88,15 +88,13 @@ namespace PelbeNia.Tests
         [Fact]
         public async Task Job17_ResearchReportsOpenByTheirStyle()
         {
-            var phone = await Home();
-            // Nothing in the app's menus opens the report list; the home page's route command does.
-            phone.Run(() => phone.ViewModel<Page_1_1_1_ViewModel>().NavigateCommand.Execute("Page_8_1_1"));
-            phone.Do("show");
+            var phone = (await Home()).Open("tap 研究報告", "Page_8_1_1");
             PhoneServices.Shown.Clear();
             phone.Do("tap 航運市場週報").Do("tap 金融股殖利率一覽");
             Assert.Equal(new[] { "[open] https://example.com/reports/shipping-weekly", "[open] https://example.com/reports/yield-table.png" }, PhoneServices.Shown);
-            phone.Open("tap 半導體產業六月展望", "Page_8_1_2");
-            Assert.StartsWith("先進製程需求維持強勁", phone.ViewModel<Page_8_1_2_ViewModel>().Content);
+            // Style 0 shows its content and no web view.
+            Assert.Contains("  先進製程需求維持強勁", phone.Open("tap 半導體產業六月展望", "Page_8_1_2").Screen.Show());
+            Assert.DoesNotContain("about:blank", phone.Screen.Show());
         }
 
         [Fact]
@@ -119,10 +117,7 @@ namespace PelbeNia.Tests
         [Fact]
         public async Task Job19_TheFruitMachineShowsItsPrizeAndTheRewardsPage()
         {
-            var phone = await Home();
-            // Nothing in the app's menus opens the fruit machine; the home page's route command does.
-            phone.Run(() => phone.ViewModel<Page_1_1_1_ViewModel>().NavigateCommand.Execute("Page_10_1_1"));
-            phone.Do("show", () => phone.Page is Views.Page_10_1_1 page && page.BindingContext is Page_10_1_1_ViewModel { RewardList.Count: > 0 });
+            var phone = (await Home()).Do("tap 幸運的今日", () => Screen.Current is Views.Page_10_1_1 page && page.BindingContext is Page_10_1_1_ViewModel { RewardList.Count: > 0 });
             Assert.Equal(new[] { "2", "0", "1" }, phone.ViewModel<Page_10_1_1_ViewModel>().RewardList.Select(r => r.RewardCount));
             // The game's 開始 link: the draw answers with the icslot:// address the page reads.
             phone.Run(() => ((Xamarin.Forms.WebView)phone.Page.FindByName("webView")).Source = Settings.SourceAPIDomain + "FruitMachine/Draw", () => Screen.Current is Views.Popup_MessageDialog);

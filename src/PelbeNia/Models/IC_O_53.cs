@@ -24,11 +24,15 @@ namespace PelbeNia.Models
     }
 
     /// <summary>
-    /// A stock the message is about.
+    /// A stock the message is about, with its tag (G02) or its subscription price and period (G03).
     /// </summary>
     public class IC_O_53R_Data
     {
         public string id { get; set; } = "";
         public string name { get; set; } = "";
+        public string TagText { get; set; } = "";
+        public string color { get; set; } = "#B50033";
+        public string 申購價 { get; set; } = "";
+        public string 申購期間 { get; set; } = "";
     }
 }

@@ -24,7 +24,7 @@ namespace PelbeNia.ViewModels
 
         protected override Task<List<IC_O_54R_StockData>> CreateItems(List<IC_O_53R_Data> stocks)
         {
-            return Task.FromResult(stocks.Select(s => new IC_O_54R_StockData() { id = s.id, name = s.name }).ToList());
+            return Task.FromResult(stocks.Select(s => new IC_O_54R_StockData() { id = s.id, name = s.name, TagText = s.TagText, color = s.color }).ToList());
         }
     }
 }

@@ -379,6 +379,12 @@ namespace PelbeNia.ViewModels
                         },
                         new MainFunctionObject
                         {
+                            title = "研究報告",
+                            icon = "menu_6",
+                            page = "Page_8_1_1"
+                        },
+                        new MainFunctionObject
+                        {
                             title = "交易下單",
                             icon = "menu_10",
                             page = $"{PRISALIN.Support.ApiCentre.GetInstance().H5Url}/Login.aspx?source=z2"
@@ -388,6 +394,12 @@ namespace PelbeNia.ViewModels
                             title = "影音專區",
                             icon = "menu_7",
                             page = "Page_9_1_1"
+                        },
+                        new MainFunctionObject
+                        {
+                            title = "幸運的今日",
+                            icon = "menu_8",
+                            page = "Page_10_1_1"
                         },
                         new MainFunctionObject
                         {

@@ -8,14 +8,14 @@ namespace Utility.Support.Converters
     public class ConvertStringToInvisible : IValueConverter
     {
         /// <summary>
-        /// Opposite of ConvertStringToVisible: false only for exactly "#", and true for any other
-        /// string, including null.
+        /// Opposite of ConvertStringToVisible: with a parameter, false only for the string equal to
+        /// it; without one, false for a string that has a value, true for null or "".
         /// </summary>
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
             try
             {
-                if ((string)value != "#")
+                if (parameter != null ? (string)value != (string)parameter : string.IsNullOrEmpty((string)value))
                     return true;
                 else
                     return false;

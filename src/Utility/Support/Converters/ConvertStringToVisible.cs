@@ -8,14 +8,14 @@ namespace Utility.Support.Converters
     public class ConvertStringToVisible : IValueConverter
     {
         /// <summary>
-        /// True only for the exact string given as the parameter, or "#" without one. Any other
-        /// string, including null, gives false; a value that is not a string goes to the catch.
+        /// With a parameter, true only for the string equal to it; without one, true for a string
+        /// that has a value, false for null or "". A value that is not a string goes to the catch.
         /// </summary>
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
             try
             {
-                if ((string)value != ((string)parameter ?? "#"))
+                if (parameter != null ? (string)value != (string)parameter : string.IsNullOrEmpty((string)value))
                     return false;
                 else
                     return true;
