@@ -1,6 +1,7 @@
 // Stand-in for the app's backend (not reachable here): answers each IC_O_NN request that ApiCentre
 // sends, computed from the made-up data in data/ and from the request; member changes (favourites,
-// profile, strategy sort and delete, notification flags) are kept in memory for the run.
+// profile, strategy sort and delete, notification flags, bindings) are kept in memory for
+// the run.
 using System.Globalization;
 using System.Text.Json;
 using System.Text.Json.Nodes;
@@ -15,18 +16,21 @@ sealed class Backend
     static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
     const string NoSession = "會員憑證已失效，請重新登入";
     // Requests answered without a signed-in member: those the app also sends before sign-in (its
-    // IC_O_00_LOGIN ones: login, marquee, research reports, stock view, version), the stock list and
-    // the H5 token exchange.
-    static readonly HashSet<string> Open = ["IC_O_02", "IC_O_26", "IC_O_39", "IC_O_40", "IC_O_41", "IC_O_49", "IC_O_60", "IC_O_69"];
+    // IC_O_00_LOGIN ones: login, LINE sign-in, marquee, research reports, stock view, version), the
+    // stock list and the H5 token exchange.
+    static readonly HashSet<string> Open = ["IC_O_02", "IC_O_26", "IC_O_39", "IC_O_40", "IC_O_41", "IC_O_49", "IC_O_60", "IC_O_66", "IC_O_69"];
 
-    readonly JsonArray members, days;
+    readonly JsonArray members, days, lineUsers;
     readonly JsonObject details, picking, news, videos, msgs, app;
     readonly Dictionary<string, JsonObject> stocks = [], sessions = [], h5Tokens = [];
+    // Tokens of the sessions signed in with LINE.
+    readonly HashSet<string> lineSessions = [];
 
     public Backend(string dir)
     {
         JsonNode Load(string name) => JsonNode.Parse(File.ReadAllText(Path.Combine(dir, name + ".json")), null, new() { CommentHandling = JsonCommentHandling.Skip });
         members = Load("members").AsArray();
+        lineUsers = Load("line").AsArray();
         var quotes = Load("stocks");
         days = quotes["days"].AsArray();
         foreach (var s in quotes["stocks"].AsArray()) stocks[S(s, "code")] = s.AsObject();
@@ -92,7 +96,9 @@ sealed class Backend
                     "IC_O_60" => new { iosVersion = S(app, "iosVersion"), androidVersion = S(app, "androidVersion") },
                     "IC_O_62" => new { dataList = A(app, "prizes").Where(p => S(p, "image") != "").Select(p => new { image = S(p, "image"), name = S(p, "name"), RewardIcon = S(p, "icon"), RewardCount = me["rewards"][S(p, "id")]?.ToString() ?? "0" }) },
                     "IC_O_63" => new { dataList = A(me, "rewardHistory").Select(h => (p: Find(app, "prizes", "id", h[0].ToString()), date: h[1].ToString())).Select(x => new { image = S(x.p, "image"), name = S(x.p, "name"), x.date }) },
-                    "IC_O_64" => new { loginType = S(me, "loginType"), bindAccount = S(me, "bindAccount"), bindFb = S(me, "bindFb"), bindLine = S(me, "bindLine") },
+                    "IC_O_64" => new { loginType = lineSessions.Contains(P("memberToken")) ? "4" : S(me, "loginType"), bindAccount = S(me, "bindAccount"), bindFb = S(me, "bindFb"), bindLine = S(me, "bindLine") != "" ? "1" : "0" },
+                    "IC_O_65" => Bind(me, P("bindType"), P("bindId")),
+                    "IC_O_66" => LineLogin(P("lineId")),
                     "IC_O_69" => ExchangeH5(P("h5Token")),
                     _ => null,
                 };
@@ -244,13 +250,38 @@ sealed class Backend
     {
         var m = members.FirstOrDefault(x => string.Equals(S(x, "idno"), idno, StringComparison.OrdinalIgnoreCase) && S(x, "pwd") == pwd)?.AsObject()
             ?? throw new ApiError("1", "[E001]身分證字號或密碼錯誤，請重新輸入<br/>");
+        return NewSession(m);
+    }
+
+    /// <summary>Sign-in with LINE: the member whose bindLine is the LINE user.</summary>
+    object LineLogin(string lineId)
+    {
+        var m = members.FirstOrDefault(x => lineId != "" && S(x, "bindLine") == lineId)?.AsObject()
+            ?? throw new ApiError("911", "此LINE帳號尚未綁定會員，請先以會員帳號登入，再於帳號綁定綁定LINE");
+        return NewSession(m, line: true);
+    }
+
+    object NewSession(JsonObject m, bool line = false)
+    {
         var token = Guid.NewGuid().ToString("N");
         sessions[token] = m;
+        if (line) lineSessions.Add(token);
         return new { memberToken = token, h5Token = NewH5Token(m) };
     }
 
-    /// <summary>The LINE account signed in on the phone: the first member's "line" entry.</summary>
-    public JsonObject LineUser => members.Select(m => m["line"]).First(l => l != null).AsObject();
+    /// <summary>Binds a sign-in method to the member: type "1" a member account (bindId the token of
+    /// its sign-in), "4" a LINE user of LINE's data (bindId its id).</summary>
+    object Bind(JsonObject me, string type, string bindId)
+    {
+        if (type == "1" && sessions.ContainsKey(bindId)) me["bindAccount"] = "1";
+        else if (type == "4" && LineUser(bindId) != null) me["bindLine"] = bindId;
+        else throw Bad();
+        return new { };
+    }
+
+    /// <summary>The LINE user signed in on the phone: the one of LINE's data (line.json) with this id,
+    /// the first when none is given, null for an unknown id.</summary>
+    public JsonObject LineUser(string sub) => lineUsers.FirstOrDefault(u => sub == null || S(u, "sub") == sub)?.AsObject();
 
     string NewH5Token(JsonObject member)
     {

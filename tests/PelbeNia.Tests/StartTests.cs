@@ -59,18 +59,25 @@ namespace PelbeNia.Tests
         }
 
         [Fact]
-        public void LineSignInGoesThroughLinesAddressesAndComesBackWithTheUser()
+        public void LineSignInOpensHomeForTheBoundMemberAndGivesAnUnboundLineUserTheServersMessage()
         {
             var (authorize, token) = (Settings.LineAuthorizeUri, Settings.LineTokenUri);
-            Settings.LineAuthorizeUri = _server.Server.Url + "/oauth2/v2.1/authorize";
             Settings.LineTokenUri = _server.Server.Url + "/oauth2/v2.1/token";
             Settings.ShowDisclaimerState = true;
+            var info = DataCentre.GetInstance().LoginInfo;
+            (info.ShowInfoEntry, info.Name) = (false, "");
+            bool Back() => !(Xamarin.Forms.Application.Current.MainPage.Navigation.NavigationStack.Last() is Views.Page_OAuth);
             try
             {
-                var phone = Phone.Start("").Do("tap LINE登入", () => !(Xamarin.Forms.Application.Current.MainPage.Navigation.NavigationStack.Last() is Views.Page_OAuth));
-                Assert.Equal(new[] { "Page_0_1_1", "Page_0_1_5" }, phone.Stack);
-                Assert.Equal(LoginTypeEnum.Line, DataCentre.GetInstance().LoginInfo.LoginType);
-                Assert.Equal("陳大文", DataCentre.GetInstance().LoginInfo.Name);
+                // LINE's user 小明 is bound to no member, 大文 to member A (stubs/ApiServer/data).
+                Settings.LineAuthorizeUri = _server.Server.Url + "/oauth2/v2.1/authorize/U1a5f9c3e7b2d8064";
+                var phone = Phone.Start("").Do("tap LINE登入", Back);
+                Assert.Contains("此LINE帳號尚未綁定會員", phone.Screen.Show());
+                Assert.Equal(new[] { "Page_0_1_1" }, phone.Stack);
+                Settings.LineAuthorizeUri = _server.Server.Url + "/oauth2/v2.1/authorize/U7f3c2a9d41e85b06";
+                phone.Do("tap 確認").Do("tap LINE登入", Back).Do("tap 同意", () => info.Name != "");
+                Assert.Equal(new[] { "Page_1_1_1" }, phone.Stack);
+                Assert.Equal((LoginTypeEnum.Line, "陳大文"), (info.LoginType, info.Name));
             }
             finally
             {

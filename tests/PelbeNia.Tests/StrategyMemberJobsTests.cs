@@ -173,14 +173,21 @@ namespace PelbeNia.Tests
         }
 
         [Fact]
-        public async Task Job23_LineSignInBindsLineAndShowsTheBoundAccounts()
+        public async Task Job23_LineSignInBindsLineOnTheServerAndTheBindingPagesShowIt()
         {
             var phone = (await Home(memberB: true)).Open("tap icon_user", "Page_11_1_1").Open("tap 我的設定", "Page_11_1_2");
             phone.Do("tap 前往綁定", () => (Screen.Current?.BindingContext as Page_11_2_1_ViewModel)?.OtherBind.Count > 0);
             // LINE's sign-in addresses point at the server, as PhoneHost points them.
             (Settings.LineAuthorizeUri, Settings.LineTokenUri) = (Settings.SourceAPIDomain + "oauth2/v2.1/authorize", Settings.SourceAPIDomain + "oauth2/v2.1/token");
             phone.Open("tap 綁定", "Page_11_2_3");
-            Assert.Equal(new[] { "會員帳號", "Facebook", "LINE" }, phone.ViewModel<Page_11_2_3_ViewModel>().AccountBinded.Select(t => t.Title));
+            var bound = new[] { "會員帳號", "Facebook", "LINE" };
+            Assert.Equal(bound, phone.ViewModel<Page_11_2_3_ViewModel>().AccountBinded.Select(t => t.Title));
+            // The server keeps it: 我的設定 and 帳號綁定 opened again show LINE bound.
+            phone.Do("back").Open("back", "Page_11_1_2").Do("show", () => phone.ViewModel<Page_11_1_2_ViewModel>().AccountBinds?.Count == 3);
+            Assert.Contains("icon_s_line", phone.ViewModel<Page_11_1_2_ViewModel>().AccountBinds);
+            phone.Do("tap 前往綁定", () => (Screen.Current?.BindingContext as Page_11_2_1_ViewModel)?.AccountBinded.Count > 0);
+            Assert.Equal(bound, phone.ViewModel<Page_11_2_1_ViewModel>().AccountBinded.Select(t => t.Title));
+            Assert.Empty(phone.ViewModel<Page_11_2_1_ViewModel>().OtherBind);
         }
     }
 

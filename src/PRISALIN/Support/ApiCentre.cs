@@ -7,6 +7,7 @@ using System.Threading.Tasks;
 using Newtonsoft.Json;
 using PelbeNia.Models;
 using PRISALIN.Models;
+using Utility.Toolbox.Extensions;
 
 namespace PRISALIN.Support
 {
@@ -82,6 +83,12 @@ namespace PRISALIN.Support
 
         //登入方式與綁定；memberToken為""時為登入的會員
         public Task<IC_O_64R> Request64(string memberToken) => Post<IC_O_64R>(new IC_O_64 { memberToken = memberToken });
+
+        //綁定登入方式；bindId為會員帳號登入的會員TOKEN或LINE的使用者ID
+        public Task<IC_O_65R> Request65(LoginTypeEnum bindType, string bindId) => Post<IC_O_65R>(new IC_O_65 { bindType = bindType.GetCode(), bindId = bindId });
+
+        //LINE登入：LINE已綁定的會員
+        public Task<IC_O_66R> Request66(string lineId) => Post<IC_O_66R>(new IC_O_66 { lineId = lineId });
 
         //換H5 TOKEN
         public Task<IC_O_69R> Request69(string h5Token) => Post<IC_O_69R>(new IC_O_69 { h5Token = h5Token });

@@ -4,6 +4,7 @@ using PRISALIN.Support;
 using Prism.Commands;
 using Prism.Navigation;
 using Prism.Services;
+using System;
 using System.Windows.Input;
 
 namespace PelbeNia.ViewModels
@@ -44,15 +45,22 @@ namespace PelbeNia.ViewModels
         /// <summary> [ 外.每次到當前頁面都會呼叫 ] </summary>
         public async void OnNavigatedTo(NavigationParameters parameters)
         {
-            // The LINE user becomes the signed-in profile, and the app goes on as after an account
-            // login: the disclaimer until it is accepted, then the home page.
+            // The server signs in the member whose LINE is bound to this LINE user, and the app goes
+            // on as after an account login: the disclaimer until it is accepted, then the home page.
+            // A LINE user bound to no member gets the server's message and stays here.
             if (parameters.ContainsKey("Line") && parameters["Line"] is User user)
             {
-                var loginInfo = DataCentre.GetInstance().LoginInfo;
-                loginInfo.LoginType = LoginTypeEnum.Line;
-                loginInfo.Name = user.Name ?? "";
-                loginInfo.Image = user.PictureUrl ?? "";
-                loginInfo.ImageDataType = "0";
+                var response = await ApiCentre.GetInstance().Request66(user.Id);
+                if (!await VerifyResponse(response))
+                    return;
+
+                //會員TOKEN、H5綁定TOKEN
+                Settings.MemberToken = response.memberToken;
+                Settings.H5Token = response.h5Token;
+                Settings.OpenIDExpiryDate = DateTime.MinValue;
+                DataCentre.GetInstance().MemberToken = response.memberToken;
+                DataCentre.GetInstance().OpenIDExpiryDate = null;
+                DataCentre.GetInstance().LoginInfo.LoginType = LoginTypeEnum.Line;
 
                 await NavigationService.NavigateAsync(Settings.ShowDisclaimerState ? "Page_0_1_5" : "/NavigationPage/Page_1_1_1");
             }

@@ -1,8 +1,10 @@
 using System;
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Threading.Tasks;
 using System.Windows.Input;
 using PelbeNia.Models;
+using PelbeNia.Views;
 using PRISALIN.Support;
 using Prism.Commands;
 using Prism.Navigation;
@@ -60,18 +62,7 @@ namespace PelbeNia.ViewModels
 
                 await ShowLoading();
                 LoginInfo = CreateTab(DataCentre.GetInstance().LoginInfo.LoginType);
-                var result = await ApiCentre.GetInstance().Request64("");
-                if (result != null && result.result == "0")
-                {
-                    var binds = new[] { (LoginTypeEnum.Account, result.bindAccount), (LoginTypeEnum.FB, result.bindFb), (LoginTypeEnum.Line, result.bindLine) };
-                    AccountBinded = binds.Where(b => b.Item2 == "1").Select(b => CreateTab(b.Item1)).ToObservableCollection();
-                    OtherBind = binds.Where(b => b.Item1 != LoginTypeEnum.FB && b.Item2 != "1").Select(b => CreateTab(b.Item1)).ToObservableCollection();
-                    Loaded = true;
-                }
-                else
-                {
-                    DependencyService.Get<IDevice>().ToastMessage(result?.message);
-                }
+                Loaded = await Request64();
                 await HideLoading();
             });
 
@@ -93,6 +84,23 @@ namespace PelbeNia.ViewModels
             });
         }
 
+        /// <summary>
+        /// 依伺服器的綁定 (Request64) 列出已綁定與可綁定的帳號。
+        /// </summary>
+        private async Task<bool> Request64()
+        {
+            var result = await ApiCentre.GetInstance().Request64("");
+            if (result != null && result.result == "0")
+            {
+                var binds = new[] { (LoginTypeEnum.Account, result.bindAccount), (LoginTypeEnum.FB, result.bindFb), (LoginTypeEnum.Line, result.bindLine) };
+                AccountBinded = binds.Where(b => b.Item2 == "1").Select(b => CreateTab(b.Item1)).ToObservableCollection();
+                OtherBind = binds.Where(b => b.Item1 != LoginTypeEnum.FB && b.Item2 != "1").Select(b => CreateTab(b.Item1)).ToObservableCollection();
+                return true;
+            }
+            DependencyService.Get<IDevice>().ToastMessage(result?.message);
+            return false;
+        }
+
         private static TabObject CreateTab(LoginTypeEnum type)
         {
             return new TabObject() { Title = type.GetName(), ImageBase64 = type.GetDescription(), Tag = type };
@@ -103,17 +111,17 @@ namespace PelbeNia.ViewModels
         }
 
         /// <summary>
-        /// 綁定頁返回時（{Token} 或 {Line}）將該帳號移到已綁定，並開啟綁定完成頁。
+        /// 綁定頁返回時（{Token} 或 {Line}）將該帳號綁定到伺服器，再依伺服器的綁定開啟綁定完成頁。
         /// </summary>
         public async void OnNavigatedTo(NavigationParameters parameters)
         {
             var type = parameters.ContainsKey("Token") ? LoginTypeEnum.Account : parameters.ContainsKey("Line") ? LoginTypeEnum.Line : LoginTypeEnum.None;
-            var tab = OtherBind.FirstOrDefault(f => (LoginTypeEnum)f.Tag == type);
-            if (tab == null)
+            if (type == LoginTypeEnum.None)
                 return;
 
-            OtherBind.Remove(tab);
-            AccountBinded.Add(tab);
+            var response = await ApiCentre.GetInstance().Request65(type, type == LoginTypeEnum.Account ? parameters["Token"] as string : (parameters["Line"] as User)?.Id);
+            if (!await VerifyResponse(response) || !await Request64())
+                return;
 
             NavigationParameters param = new NavigationParameters();
             param.Add("AccountBinded", AccountBinded);
