@@ -1,7 +1,7 @@
 // Stand-in for the app's backend (not reachable here): answers each IC_O_NN request that ApiCentre
 // sends, computed from the made-up data in data/ and from the request; member changes (favourites,
-// profile, strategy sort and delete, notification flags, bindings) are kept in memory for
-// the run.
+// profile, strategy sort and delete, notification flags, bindings, fruit-machine draws) are kept in
+// memory for the run.
 using System.Globalization;
 using System.Text.Json;
 using System.Text.Json.Nodes;
@@ -283,6 +283,8 @@ sealed class Backend
     /// the first when none is given, null for an unknown id.</summary>
     public JsonObject LineUser(string sub) => lineUsers.FirstOrDefault(u => sub == null || S(u, "sub") == sub)?.AsObject();
 
+    public JsonObject Member(string token) => sessions.GetValueOrDefault(token ?? "");
+
     string NewH5Token(JsonObject member)
     {
         var token = Guid.NewGuid().ToString("N");
@@ -492,12 +494,16 @@ sealed class Backend
     #endregion
 
     #region fruit machine
-    /// <summary>A prize drawn by weight, "銘謝惠顧" (no image) among them.</summary>
-    public JsonNode Draw()
+    /// <summary>A prize drawn by weight, "銘謝惠顧" (no image) among them, recorded for the member: its
+    /// count and, newest first, the history.</summary>
+    public JsonNode Draw(JsonObject me)
     {
         var prizes = A(app, "prizes").ToList();
         var roll = Random.Shared.Next(prizes.Sum(p => (int)p["weight"]));
-        return prizes.First(p => (roll -= (int)p["weight"]) < 0);
+        var prize = prizes.First(p => (roll -= (int)p["weight"]) < 0);
+        me["rewards"][S(prize, "id")] = ((int?)me["rewards"][S(prize, "id")] ?? 0) + 1;
+        me["rewardHistory"].AsArray().Insert(0, new JsonArray(S(prize, "id"), DateTime.Now.ToString("yyyy/MM/dd HH:mm", Inv)));
+        return prize;
     }
 
     public IEnumerable<(string name, string image)> Prizes => A(app, "prizes").Select(p => (S(p, "name"), S(p, "image")));

@@ -1,9 +1,11 @@
 // Stand-in for the app's backend (not reachable here): the plain web pages the app's web views open,
 // from the same data: the H5 order page (ApiCentre.H5Url = {server}/H5), a news
 // article by keyid (NewsUrl = {server}/News) and the fruit machine (GetFruitMachineDomain() =
-// {server}/FruitMachine), whose draw answers with the icslot:// address the app's web view reads.
+// {server}/FruitMachine?memberToken=…), whose draw is recorded for the member and answers with the
+// icslot:// address the app's web view reads.
 using System.Net;
 using System.Text.Json;
+using System.Text.Json.Nodes;
 
 static class Pages
 {
@@ -41,11 +43,19 @@ static class Pages
                     (stocks.Count > 0 ? $"<p>相關個股：{E(string.Join("、", stocks))}</p>" : ""));
             }
         });
-        app.MapGet("/FruitMachine", () => Html("幸運水果機",
-            "<ul>" + string.Concat(backend.Prizes.Where(p => p.image != "").Select(p => $"<li>{E(p.name)}</li>")) + "</ul><p><a href=\"/FruitMachine/Draw\">開始</a></p>"));
-        app.MapGet("/FruitMachine/Draw", () =>
+        app.MapGet("/FruitMachine", (HttpRequest r) => Html("幸運水果機",
+            "<ul>" + string.Concat(backend.Prizes.Where(p => p.image != "").Select(p => $"<li>{E(p.name)}</li>")) +
+            $"</ul><p><a href=\"/FruitMachine/Draw?memberToken={Uri.EscapeDataString(r.Query["memberToken"].ToString())}\">開始</a></p>"));
+        app.MapGet("/FruitMachine/Draw", (HttpRequest r) =>
         {
-            var prize = backend.Draw();
+            JsonNode prize;
+            lock (backend)
+            {
+                var me = backend.Member(r.Query["memberToken"]);
+                if (me == null)
+                    return Html("幸運水果機", "<p>會員憑證已失效，請重新登入</p>");
+                prize = backend.Draw(me);
+            }
             var won = prize["image"].ToString() != "";
             var reward = JsonSerializer.Serialize(new
             {

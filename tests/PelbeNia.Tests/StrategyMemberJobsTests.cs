@@ -124,13 +124,22 @@ namespace PelbeNia.Tests
             phone.Run(() => phone.ViewModel<Page_1_1_1_ViewModel>().NavigateCommand.Execute("Page_10_1_1"));
             phone.Do("show", () => phone.Page is Views.Page_10_1_1 page && page.BindingContext is Page_10_1_1_ViewModel { RewardList.Count: > 0 });
             Assert.Equal(new[] { "2", "0", "1" }, phone.ViewModel<Page_10_1_1_ViewModel>().RewardList.Select(r => r.RewardCount));
-            // The game's 開始 link: the draw answers with the icslot:// address the page reads.
-            phone.Run(() => ((Xamarin.Forms.WebView)phone.Page.FindByName("webView")).Source = Settings.SourceAPIDomain + "FruitMachine/Draw", () => Screen.Current is Views.Popup_MessageDialog);
-            Assert.Contains(((Views.Popup_MessageDialog)phone.Page).HeadTitle, new[] { "恭喜中獎", "銘謝惠顧" });
-            phone.Do("back").Open("tap 詳細", "Page_10_1_2");
+            // The game's 開始 link (its address carries the member's token) until a prize is won: the
+            // draw answers with the icslot:// address the page reads, the prize on the popup's last line.
+            var web = (Xamarin.Forms.WebView)phone.Page.FindByName("webView");
+            var draw = phone.ViewModel<Page_10_1_1_ViewModel>().FruitMachine.Replace("FruitMachine?", "FruitMachine/Draw?");
+            var won = "";
+            for (var i = 0; i < 20 && won == ""; i++)
+            {
+                var popup = (Views.Popup_MessageDialog)phone.Run(() => web.Source = draw, () => Screen.Current is Views.Popup_MessageDialog).Page;
+                won = popup.HeadTitle == "恭喜中獎" ? popup.Message.Split('\n').Last() : "";
+                phone.Do("back");
+            }
+            phone.Open("tap 詳細", "Page_10_1_2");
             var rewards = phone.ViewModel<Page_10_1_2_ViewModel>();
-            phone.Do("show", () => rewards.ViewModel_10_1_2_2.RewardList.Count > 0);
+            phone.Do("show", () => rewards.ViewModel_10_1_2_2.RewardList.Count > 0 && rewards.ViewModel_10_1_2_1.Rewards != null);
             Assert.Equal(3, rewards.ViewModel_10_1_2_2.RewardList.Count);
+            Assert.Equal(won, rewards.ViewModel_10_1_2_1.Rewards[0].name);
         }
 
         [Fact]

@@ -42,10 +42,10 @@ namespace PRISALIN.Support
         //新聞內文
         public string NewsUrl => Settings.SourceAPIDomain + "News";
 
-        //水果機
+        //水果機，帶會員TOKEN，抽獎記在該會員
         public static string GetFruitMachineDomain()
         {
-            return Settings.SourceAPIDomain + "FruitMachine";
+            return Settings.SourceAPIDomain + "FruitMachine?memberToken=" + Uri.EscapeDataString(DataCentre.GetInstance().MemberToken ?? "");
         }
 
         /// <summary>
