@@ -119,13 +119,22 @@ namespace PelbeNia.Tests
         {
             var phone = (await Home()).Do("tap 幸運的今日", () => Screen.Current is Views.Page_10_1_1 page && page.BindingContext is Page_10_1_1_ViewModel { RewardList.Count: > 0 });
             Assert.Equal(new[] { "2", "0", "1" }, phone.ViewModel<Page_10_1_1_ViewModel>().RewardList.Select(r => r.RewardCount));
-            // The game's 開始 link: the draw answers with the icslot:// address the page reads.
-            phone.Run(() => ((Xamarin.Forms.WebView)phone.Page.FindByName("webView")).Source = Settings.SourceAPIDomain + "FruitMachine/Draw", () => Screen.Current is Views.Popup_MessageDialog);
-            Assert.Contains(((Views.Popup_MessageDialog)phone.Page).HeadTitle, new[] { "恭喜中獎", "銘謝惠顧" });
-            phone.Do("back").Open("tap 詳細", "Page_10_1_2");
+            // The game's 開始 link (its address carries the member's token) until a prize is won: the
+            // draw answers with the icslot:// address the page reads, the prize on the popup's last line.
+            var web = (Xamarin.Forms.WebView)phone.Page.FindByName("webView");
+            var draw = phone.ViewModel<Page_10_1_1_ViewModel>().FruitMachine.Replace("FruitMachine?", "FruitMachine/Draw?");
+            var won = "";
+            for (var i = 0; i < 20 && won == ""; i++)
+            {
+                var popup = (Views.Popup_MessageDialog)phone.Run(() => web.Source = draw, () => Screen.Current is Views.Popup_MessageDialog).Page;
+                won = popup.HeadTitle == "恭喜中獎" ? popup.Message.Split('\n').Last() : "";
+                phone.Do("back");
+            }
+            phone.Open("tap 詳細", "Page_10_1_2");
             var rewards = phone.ViewModel<Page_10_1_2_ViewModel>();
-            phone.Do("show", () => rewards.ViewModel_10_1_2_2.RewardList.Count > 0);
+            phone.Do("show", () => rewards.ViewModel_10_1_2_2.RewardList.Count > 0 && rewards.ViewModel_10_1_2_1.Rewards != null);
             Assert.Equal(3, rewards.ViewModel_10_1_2_2.RewardList.Count);
+            Assert.Equal(won, rewards.ViewModel_10_1_2_1.Rewards[0].name);
         }
 
         [Fact]
@@ -168,14 +177,21 @@ namespace PelbeNia.Tests
         }
 
         [Fact]
-        public async Task Job23_LineSignInBindsLineAndShowsTheBoundAccounts()
+        public async Task Job23_LineSignInBindsLineOnTheServerAndTheBindingPagesShowIt()
         {
             var phone = (await Home(memberB: true)).Open("tap icon_user", "Page_11_1_1").Open("tap 我的設定", "Page_11_1_2");
             phone.Do("tap 前往綁定", () => (Screen.Current?.BindingContext as Page_11_2_1_ViewModel)?.OtherBind.Count > 0);
             // LINE's sign-in addresses point at the server, as PhoneHost points them.
             (Settings.LineAuthorizeUri, Settings.LineTokenUri) = (Settings.SourceAPIDomain + "oauth2/v2.1/authorize", Settings.SourceAPIDomain + "oauth2/v2.1/token");
             phone.Open("tap 綁定", "Page_11_2_3");
-            Assert.Equal(new[] { "會員帳號", "Facebook", "LINE" }, phone.ViewModel<Page_11_2_3_ViewModel>().AccountBinded.Select(t => t.Title));
+            var bound = new[] { "會員帳號", "Facebook", "LINE" };
+            Assert.Equal(bound, phone.ViewModel<Page_11_2_3_ViewModel>().AccountBinded.Select(t => t.Title));
+            // The server keeps it: 我的設定 and 帳號綁定 opened again show LINE bound.
+            phone.Do("back").Open("back", "Page_11_1_2").Do("show", () => phone.ViewModel<Page_11_1_2_ViewModel>().AccountBinds?.Count == 3);
+            Assert.Contains("icon_s_line", phone.ViewModel<Page_11_1_2_ViewModel>().AccountBinds);
+            phone.Do("tap 前往綁定", () => (Screen.Current?.BindingContext as Page_11_2_1_ViewModel)?.AccountBinded.Count > 0);
+            Assert.Equal(bound, phone.ViewModel<Page_11_2_1_ViewModel>().AccountBinded.Select(t => t.Title));
+            Assert.Empty(phone.ViewModel<Page_11_2_1_ViewModel>().OtherBind);
         }
     }
 
