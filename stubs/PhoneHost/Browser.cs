@@ -1,12 +1,15 @@
 // Stands in for the phone's web view engine: a WebView with an address loads it. The phone reaches
 // only the API server here: an address there is fetched and its redirects followed, each new address
 // first offered to the page (Navigating, which may cancel it); the last one is reported (Navigated).
-// An address elsewhere cannot be reached and fails.
+// An address elsewhere cannot be reached and fails. A link of the loaded page (<a href>) is followed
+// by its text, as a tap on it would.
 using System;
 using System.Linq;
 using System.Collections.Generic;
+using System.Net;
 using System.Net.Http;
 using System.Runtime.CompilerServices;
+using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 
@@ -15,23 +18,37 @@ namespace PhoneHost
     public static class Browser
     {
         private static readonly HttpClient Http = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false });
-        private static readonly ConditionalWeakTable<WebView, object> Attached = new ConditionalWeakTable<WebView, object>();
+        /// <summary>The web views attached, each with the links of the page it shows (text to address).</summary>
+        private static readonly ConditionalWeakTable<WebView, Dictionary<string, string>> Attached = new ConditionalWeakTable<WebView, Dictionary<string, string>>();
 
         /// <summary>Loads the web view's address now and whenever it changes.</summary>
         public static void Attach(WebView web)
         {
             if (Attached.TryGetValue(web, out _))
                 return;
-            Attached.Add(web, null);
+            Attached.Add(web, new Dictionary<string, string>());
             web.PropertyChanged += (s, e) => { if (e.PropertyName == WebView.SourceProperty.PropertyName) Load(web); };
             Load(web);
         }
 
-        private static async void Load(WebView web)
+        /// <summary>The texts of the links on the page the web view shows.</summary>
+        public static IEnumerable<string> Links(WebView web) => Attached.TryGetValue(web, out var links) ? links.Keys : Enumerable.Empty<string>();
+
+        /// <summary>Follows the link with this text on the page the web view shows; false when there is none.</summary>
+        public static bool Follow(WebView web, string text)
         {
-            var url = (web.Source as UrlWebViewSource)?.Url;
+            if (!Attached.TryGetValue(web, out var links) || !links.TryGetValue(text, out var url))
+                return false;
+            Load(web, url);
+            return true;
+        }
+
+        /// <summary>Loads the web view's address, or a link's, which is first offered to the page.</summary>
+        private static async void Load(WebView web, string link = null)
+        {
+            var url = link ?? (web.Source as UrlWebViewSource)?.Url;
             var result = WebNavigationResult.Success;
-            for (var first = true; url != null; first = false)
+            for (var first = link == null; url != null; first = false)
             {
                 if (!first)
                 {
@@ -55,6 +72,10 @@ namespace PhoneHost
                         if (next == null)
                         {
                             result = reply.IsSuccessStatusCode ? WebNavigationResult.Success : WebNavigationResult.Failure;
+                            var links = Attached.GetOrCreateValue(web);
+                            links.Clear();
+                            foreach (Match a in Regex.Matches(await reply.Content.ReadAsStringAsync(), "<a [^>]*href=\"([^\"]*)\"[^>]*>(.*?)</a>"))
+                                links[WebUtility.HtmlDecode(a.Groups[2].Value)] = new Uri(address, WebUtility.HtmlDecode(a.Groups[1].Value)).ToString();
                             break;
                         }
                         url = Uri.TryCreate(next, UriKind.Absolute, out var absolute) && absolute.Scheme.StartsWith("http") ? absolute.ToString() : next.Contains("://") ? next : new Uri(address, next).ToString();

@@ -72,6 +72,9 @@ namespace PhoneHost
             }
 
             public void ToastMessage(string message) => Show($"[toast] {message}");
+
+            /// <summary>A push message arriving, as the phone's notification service hands it on.</summary>
+            public void Notify(FCMCloudMessage message) => Notification?.Invoke(this, message);
         }
 
         private class AppLinker : IAppLinker

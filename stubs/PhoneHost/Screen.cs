@@ -1,5 +1,6 @@
 // Stands in for the phone's screen and touch: shows the current page (or the top popup) as text and
-// carries out the user's commands on it: tap TEXT, type FIELD TEXT, back, show.
+// carries out the user's commands on it: tap TEXT [N], type FIELD TEXT, pick FIELD ITEM, drag ROW TO,
+// swipe left|right TEXT, notify MESSAGE_ID, resume MESSAGE_ID, back, show.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -15,6 +16,7 @@ namespace PhoneHost
     {
         private AlertArguments _alert;
         private ActionSheetArguments _sheet;
+        private readonly HashSet<Cell> _appeared = new HashSet<Cell>();
 
         public Screen()
         {
@@ -88,6 +90,10 @@ namespace PhoneHost
             text.AppendLine($"== {page?.GetType().Name} {page?.Title}".TrimEnd());
             foreach (var view in Visible(page))
             {
+                // A list's rows appear (ItemAppearing) when first drawn, as a phone's list raises it.
+                foreach (var cell in (view as ITemplatedItemsView<Cell>)?.TemplatedItems.OfType<Cell>() ?? Enumerable.Empty<Cell>())
+                    if (_appeared.Add(cell))
+                        ((ListView)view).SendCellAppearing(cell);
                 var line = Describe(view);
                 if (!string.IsNullOrWhiteSpace(line))
                     text.AppendLine("  " + line);
@@ -104,12 +110,22 @@ namespace PhoneHost
         {
             var parts = line.Trim().Split(new[] { ' ' }, 2);
             var arg = parts.Length > 1 ? parts[1].Trim() : "";
+            var field = arg.Split(new[] { ' ' }, 2);
+            var rest = field.Length > 1 ? field[1] : "";
             switch (parts[0])
             {
                 case "tap": return Tap(arg);
-                case "type":
-                    var field = arg.Split(new[] { ' ' }, 2);
-                    return Type(field[0], field.Length > 1 ? field[1] : "");
+                case "type": return Type(field[0], rest);
+                case "pick": return Pick(field[0], rest);
+                case "drag": return Drag(arg);
+                case "swipe": return Swipe(field[0], rest);
+                // A push message arrives while the app runs (its type is the message id).
+                case "notify": PhoneServices.Phone.Notify(new PelbeNia.Models.FCMCloudMessage { type = arg }); return true;
+                // The phone's notification brings the app back to the front with the message id.
+                case "resume":
+                    PelbeNia.App.itemID = arg;
+                    Application.Current?.SendResume();
+                    return true;
                 case "back": return Back();
                 case "show": return true;
                 default: return false;
@@ -136,35 +152,95 @@ namespace PhoneHost
                 sheet.SetResult(text);
                 return true;
             }
-            foreach (var view in Visible(Current))
+            // "TEXT N" takes the Nth match of TEXT, unless TEXT N itself is shown.
+            var at = text.LastIndexOf(' ');
+            var target = Targets(text).FirstOrDefault()
+                ?? (at > 0 && int.TryParse(text.Substring(at + 1), out var n) && n > 0 ? Targets(text.Substring(0, at)).ElementAtOrDefault(n - 1) : null);
+            switch (target)
             {
-                if (view is Button button && (Shown(button) == text || button.StyleId == text) && button.IsEnabled)
-                {
-                    (Cover(button) ?? button).SendClicked();
+                case IButtonController button:
+                    button.SendClicked();
                     return true;
-                }
-                if (view is Switch toggle && (toggle.StyleId == text || Label(toggle) == text))
-                {
+                case Switch toggle:
                     toggle.IsToggled = !toggle.IsToggled;
                     return true;
-                }
+                case View view:
+                    foreach (var tap in view.GestureRecognizers.OfType<TapGestureRecognizer>().ToList())
+                        tap.SendTapped(view);
+                    return true;
             }
-            // A text-less button laid over the label or image in its grid cell takes the tap, as on a phone.
-            var cover = Visible(Current).Where(v => v is Label l && Text(l) == text || v is Image i && SourceName(i) == text)
-                .Select(Cover).FirstOrDefault(b => b != null);
-            if (cover != null)
-            {
-                cover.SendClicked();
-                return true;
-            }
-            // The innermost tappable view that shows the text (or is named by it).
-            var target = Visible(Current).Where(v => v is Label label && Text(label) == text || v is Image image && SourceName(image) == text || v.StyleId == text)
-                .Select(Tappable).FirstOrDefault(v => v != null);
-            if (target == null)
+            // A link of a loaded web page.
+            return Visible(Current).OfType<WebView>().Any(web => Browser.Follow(web, text));
+        }
+
+        /// <summary>What a tap on the text reaches, in screen order.</summary>
+        private static IEnumerable<View> Targets(string text)
+        {
+            var views = Visible(Current).ToList();
+            // A button by its text, image or name (or the text-less button over it), a switch by its name or label.
+            return views.Where(v => v is Button b && b.IsEnabled && ((Shown(b) ?? Beneath(b)) == text || b.StyleId == text)
+                    || v is ImageButton i && i.IsEnabled && SourceName(i.Source) == text || v is Switch t && (t.StyleId == text || Label(t) == text))
+                .Select(v => v is Button ? Cover(v) ?? v : v)
+                // A text-less button laid over the label or image in its grid cell takes the tap, as on a phone,
+                // and so does the text-less button just before a label (a radio button and its label).
+                .Concat(views.Where(v => v is Label l && Text(l) == text || v is Image i && SourceName(i.Source) == text).Select(v => Cover(v) ?? Before(v)))
+                // The innermost tappable view that shows the text (or is named by it).
+                .Concat(views.Where(v => Shows(v, text)).Select(Tappable))
+                .Where(v => v != null).Distinct();
+        }
+
+        /// <summary>Chooses an item of a picker found by its title or name, or by the entry it lies over;
+        /// a date picker takes a date (yyyy/MM/dd).</summary>
+        private bool Pick(string field, string item)
+        {
+            var picker = Visible(Current).FirstOrDefault(v => (v is Picker || v is DatePicker) && v.IsEnabled && !v.InputTransparent && Field(v) == field);
+            if (picker is Picker list && list.Items.Contains(item))
+                list.SelectedIndex = list.Items.IndexOf(item);
+            else if (picker is DatePicker date && DateTime.TryParse(item, out var day))
+                date.Date = day;
+            else
                 return false;
-            foreach (var tap in target.GestureRecognizers.OfType<TapGestureRecognizer>().ToList())
-                tap.SendTapped(target);
             return true;
+        }
+
+        /// <summary>Drags a list row (found by its text) onto the row shown at position TO (from 1), as a
+        /// finger drags it: the row's drag gesture starts and the other row's drop gesture takes it.</summary>
+        private bool Drag(string arg)
+        {
+            var at = arg.LastIndexOf(' ');
+            if (at < 0 || !int.TryParse(arg.Substring(at + 1), out var to))
+                return false;
+            var row = Visible(Current).Where(v => Shows(v, arg.Substring(0, at)))
+                .Select(v => Ancestor(v, e => e is View r && r.GestureRecognizers.OfType<DragGestureRecognizer>().Any())).FirstOrDefault(r => r != null) as View;
+            var drop = (row?.Parent as Layout<View>)?.Children.ElementAtOrDefault(to - 1)?.GestureRecognizers.OfType<DropGestureRecognizer>().FirstOrDefault();
+            if (drop == null)
+                return false;
+            var start = row.GestureRecognizers.OfType<DragGestureRecognizer>().First().SendDragStarting(row);
+            drop.SendDrop(new DropEventArgs(start.Data.View));
+            return true;
+        }
+
+        /// <summary>Swipes the carousel that shows the text: left to its next item, right to the one before.</summary>
+        private bool Swipe(string direction, string text)
+        {
+            var carousel = Visible(Current).Where(v => Shows(v, text))
+                .Select(v => Ancestor(v, e => e is CarouselView.FormsPlugin.Abstractions.CarouselViewControl) as CarouselView.FormsPlugin.Abstractions.CarouselViewControl).FirstOrDefault(c => c != null);
+            var position = (carousel?.Position ?? 0) + (direction == "left" ? 1 : direction == "right" ? -1 : 0);
+            if (carousel == null || !carousel.IsSwipeEnabled || position == carousel.Position || position < 0 || position >= carousel.ItemsSource.Cast<object>().Count())
+                return false;
+            carousel.Position = position;
+            return true;
+        }
+
+        /// <summary>Whether the view shows the text (a label's text, an image's name) or is named by it.</summary>
+        private static bool Shows(View view, string text) =>
+            view is Label label && Text(label) == text || view is Image image && SourceName(image.Source) == text || view.StyleId == text;
+
+        private static Element Ancestor(Element element, Func<Element, bool> match)
+        {
+            while (element != null && !match(element))
+                element = element.Parent;
+            return element;
         }
 
         private bool Type(string field, string text)
@@ -220,7 +296,7 @@ namespace PhoneHost
             for (View element = view; element.Parent is Grid grid; element = grid)
             {
                 var button = grid.Children.OfType<Button>().FirstOrDefault(b => string.IsNullOrEmpty(b.Text) && b.IsVisible && b.IsEnabled
-                    && (element.InputTransparent || grid.Children.IndexOf(b) > grid.Children.IndexOf(element))
+                    && (element.InputTransparent || grid.Children.IndexOf(b) > grid.Children.IndexOf(element)) && Covers(b, element)
                     && Spans(Grid.GetRow(b), Grid.GetRowSpan(b), Grid.GetRow(element)) && Spans(Grid.GetColumn(b), Grid.GetColumnSpan(b), Grid.GetColumn(element)));
                 if (button != null)
                     return button;
@@ -230,13 +306,25 @@ namespace PhoneHost
 
         private static bool Spans(int start, int span, int at) => start <= at && at < start + span;
 
+        /// <summary>A button covers the view when it fills its cell, or has the view's own place and size.</summary>
+        private static bool Covers(View button, View view) =>
+            button.HorizontalOptions.Alignment == LayoutAlignment.Fill && button.VerticalOptions.Alignment == LayoutAlignment.Fill
+            || button.HorizontalOptions.Alignment == view.HorizontalOptions.Alignment && button.VerticalOptions.Alignment == view.VerticalOptions.Alignment
+                && button.WidthRequest == view.WidthRequest && button.HeightRequest == view.HeightRequest;
+
+        /// <summary>The text-less button in the layout just before a label in a row (a radio button's label).</summary>
+        private static Button Before(View label) =>
+            label is Label && label.Parent is StackLayout row && row.Children.IndexOf(label) is int at && at > 0
+                ? (row.Children[at - 1] as Layout<View>)?.Children.OfType<Button>().FirstOrDefault(b => string.IsNullOrEmpty(b.Text) && b.IsVisible && b.IsEnabled)
+                : null;
+
         /// <summary>A button's text, or the name of the image it shows instead.</summary>
         private static string Shown(Button button) =>
-            string.IsNullOrEmpty(button.Text) ? (button.ImageSource as FileImageSource)?.File : button.Text;
+            string.IsNullOrEmpty(button.Text) ? SourceName(button.ImageSource) : button.Text;
 
         /// <summary>The name of the image that a text-less button lies over in a layout with no text.</summary>
         private static string Beneath(Button button) => Label(button) != null ? null :
-            (button.Parent as Layout<View>)?.Children.OfType<Image>().Select(SourceName).FirstOrDefault(name => name != null);
+            (button.Parent as Layout<View>)?.Children.OfType<Image>().Select(i => SourceName(i.Source)).FirstOrDefault(name => name != null);
 
         private static View Tappable(View view)
         {
@@ -259,7 +347,12 @@ namespace PhoneHost
                 case Entry entry: return $"<{entry.Placeholder ?? entry.StyleId}: {(entry.IsPassword ? new string('*', entry.Text?.Length ?? 0) : entry.Text)}>";
                 case Editor editor: return $"<{editor.Placeholder ?? editor.StyleId}: {editor.Text}>";
                 case Switch toggle: return $"({(toggle.IsToggled ? "on" : "off")})";
-                case WebView web: return $"(web {Address(web.Source)})";
+                case ImageButton image: return $"[{SourceName(image.Source)}]";
+                case Image image when SourceName(image.Source) is string name && image.GestureRecognizers.Any(): return $"[{name}]";
+                case Image image when image.Source is UriImageSource address: return $"(image {address.Uri})";
+                case Picker picker: return $"<{Field(picker)} ▾ {picker.SelectedItem}>";
+                case DatePicker date: return $"<{Field(date)} ▾ {date.Date:yyyy/MM/dd}>";
+                case WebView web: return $"(web {Address(web.Source)})" + string.Concat(Browser.Links(web).Select(link => $" [{link}]"));
                 default: return null;
             }
         }
@@ -267,11 +360,16 @@ namespace PhoneHost
         private static string Text(Label label) =>
             label.FormattedText != null ? string.Concat(label.FormattedText.Spans.Select(s => s.Text)) : label.Text;
 
-        private static string Label(View view) => (view.Parent as Layout<View>)?.Children.OfType<Label>().Select(Text).FirstOrDefault();
+        private static string Label(View view) => (view.Parent as Layout<View>)?.Children.OfType<Label>().Select(Text).FirstOrDefault(text => !string.IsNullOrEmpty(text));
 
         private static string Placeholder(InputView view) => (view as Entry)?.Placeholder ?? (view as Editor)?.Placeholder;
 
-        private static string SourceName(Image image) => (image.Source as FileImageSource)?.File;
+        /// <summary>An image's file name, or the address it is loaded from.</summary>
+        private static string SourceName(ImageSource source) => (source as FileImageSource)?.File ?? (source as UriImageSource)?.Uri?.ToString();
+
+        /// <summary>A picker's title or name, or the placeholder of the entry it lies over.</summary>
+        private static string Field(View picker) => (picker as Picker)?.Title ?? picker.StyleId
+            ?? (picker.Parent as Layout<View>)?.Children.OfType<Entry>().Select(e => e.Placeholder).FirstOrDefault();
 
         private static string Address(WebViewSource source) =>
             source is UrlWebViewSource url ? url.Url : source is HtmlWebViewSource html ? "html " + html.BaseUrl : "";

@@ -1,6 +1,7 @@
 // Stand-in for Syncfusion's list view (Syncfusion.SfListView.XForms is not served here), written from
 // the app's calls and XAML: a plain Xamarin.Forms view that lays out one row per item of ItemsSource
-// from ItemTemplate and raises ItemTapped when a row is tapped. It draws nothing more than its rows.
+// from ItemTemplate and raises ItemTapped when a row is tapped, and ItemDragging (its start, then the
+// drop with the old and new index) when a row is dragged onto another. It draws nothing more than its rows.
 using System;
 using System.Collections;
 using System.Collections.Specialized;
@@ -15,7 +16,7 @@ namespace Syncfusion.ListView.XForms
     [Flags]
     public enum DragStartMode { OnHold = 1, OnDragIndicator = 2 }
 
-    public enum DragAction { Drop }
+    public enum DragAction { Start, Drop }
 
     public enum ItemType { Record }
 
@@ -57,6 +58,7 @@ namespace Syncfusion.ListView.XForms
         private readonly StackLayout rows = new StackLayout { Spacing = 0 };
         private INotifyCollectionChanged observed;
         private ItemGenerator itemGenerator;
+        private int dragged;
 
         public SfListView()
         {
@@ -127,6 +129,20 @@ namespace Syncfusion.ListView.XForms
                 var tap = new TapGestureRecognizer();
                 tap.Tapped += (s, e) => ItemTapped?.Invoke(this, new ItemTappedEventArgs(item));
                 row.GestureRecognizers.Add(tap);
+                if (DragStartMode != 0)
+                {
+                    int index = i;
+                    var drag = new DragGestureRecognizer();
+                    drag.DragStarting += (s, e) => ItemDragging?.Invoke(this, new ItemDraggingEventArgs { Action = DragAction.Start, OldIndex = dragged = index, NewIndex = index });
+                    var drop = new DropGestureRecognizer();
+                    drop.Drop += (s, e) =>
+                    {
+                        e.Handled = true;
+                        ItemDragging?.Invoke(this, new ItemDraggingEventArgs { Action = DragAction.Drop, OldIndex = dragged, NewIndex = index });
+                    };
+                    row.GestureRecognizers.Add(drag);
+                    row.GestureRecognizers.Add(drop);
+                }
                 rows.Children.Add(row);
             }
         }
