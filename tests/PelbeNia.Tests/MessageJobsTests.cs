@@ -50,11 +50,10 @@ namespace PelbeNia.Tests
             Assert.Equal(new[] { "市場訊息", "口袋通知" }, centre.CategoryLeft.Select(c => c.name));
             Assert.Equal("1", centre.CategoryLeft[0].itemList.Single(i => i.id == "M01").count);
 
-            var toggle = Screen.Visible(phone.Page).OfType<FFImageLoading.Forms.CachedImage>()
-                .Single(i => (i.BindingContext as IC_O_50R_Item)?.id == "M04" && i.GestureRecognizers.Any());
-            foreach (var expected in new[] { "1", "0" })
+            // M04 (跌停通知) is the only switch off, then the fourth on.
+            foreach (var (tap, expected) in new[] { ("toggle_off", "1"), ("toggle_on 4", "0") })
             {
-                phone.Run(() => toggle.GestureRecognizers.OfType<TapGestureRecognizer>().Single().SendTapped(toggle));
+                phone.Do("tap " + tap);
                 Assert.Equal(expected, Flag("M04"));
             }
             Assert.Equal("Page_12_1_1", phone.Do("tap 相關新聞").Page.GetType().Name);

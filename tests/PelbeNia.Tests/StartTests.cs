@@ -86,10 +86,9 @@ namespace PelbeNia.Tests
         public async Task OnResumeOpensTheMessageListByTheItemIdsFirstLetter(string itemId, string page)
         {
             var phone = Phone.Start(await _server.MemberToken());
-            App.itemID = itemId;
             try
             {
-                phone.Run(phone.App.SendResume);
+                phone.Do("resume " + itemId);
             }
             finally
             {

@@ -71,12 +71,7 @@ namespace PelbeNia.Tests
         [Fact]
         public async Task Job16_MyStrategiesSendTheDraggedOrderAndOpenTheirResult()
         {
-            var phone = (await Home()).Open("tap 策略選股", "Page_7_2_1");
-            var drop = new Syncfusion.ListView.XForms.ItemDraggingEventArgs();
-            foreach (var (name, value) in new (string, object)[] { ("Action", Syncfusion.ListView.XForms.DragAction.Drop), ("OldIndex", 0), ("NewIndex", 1) })
-                drop.GetType().GetProperty(name).SetValue(drop, value);
-            phone.Run(() => phone.ViewModel<Page_7_2_1_ViewModel>().ItemDraggingCommand.Execute(drop));
-            phone.Do("back");
+            var phone = (await Home()).Open("tap 策略選股", "Page_7_2_1").Do("drag 低檔轉強 2").Do("back");
             Assert.Equal(new[] { "法人進場", "低檔轉強" }, (await ApiCentre.GetInstance().Request22()).dataList.OrderBy(x => x.sort).Select(x => x.name));
             phone.Open("tap 策略選股", "Page_7_2_1").Do("tap 低檔轉強", () => (Screen.Current?.BindingContext as Page_7_2_3_ViewModel)?.Techs?.Count > 0 && Screen.Current.BindingContext is Page_7_2_3_ViewModel { Match: not "" });
             var result = phone.ViewModel<Page_7_2_3_ViewModel>();
@@ -112,7 +107,7 @@ namespace PelbeNia.Tests
             PhoneServices.Shown.Clear();
             phone.Do("tap icon_tit_search").Do("type 請輸入搜尋關鍵字 回測");
             Assert.Equal(new[] { "週線觀察：指數回測月線" }, Titles());
-            phone.Run(() => Shown().VideoCommand.Execute(Shown().VideoList[0].link));
+            phone.Do("tap https://img.youtube.com/vi/jK9lM1nO3pQ/hqdefault.jpg");
             Assert.Equal(new[] { "[toast] 顯示1筆符合的搜尋結果", "[open] https://www.youtube.com/embed/jK9lM1nO3pQ" }, PhoneServices.Shown);
         }
 
@@ -164,11 +159,11 @@ namespace PelbeNia.Tests
         public async Task Job22_TheContactPageShowsThePushTokenAfterItsCornerTaps()
         {
             var phone = (await Home()).Open("tap icon_user", "Page_11_1_1").Open("tap 聯絡我們", "Page_11_1_4");
-            var corners = Screen.Visible(phone.Page).OfType<Xamarin.Forms.Button>().Where(b => b.BindingContext is string).ToDictionary(b => (string)b.BindingContext);
+            // The corner buttons lie over the background, the left one first.
             foreach (var corner in "1221")
-                phone.Run(corners[corner.ToString()].SendClicked);
+                phone.Do("tap bg_main_1 " + corner);
             Assert.DoesNotContain(Screen.Visible(phone.Page), v => v.StyleId == "txtToken");
-            phone.Run(corners["2"].SendClicked);
+            phone.Do("tap bg_main_1 2");
             Assert.Contains("<txtToken: push-PHONEHOST-0001>", phone.Screen.Show());
         }
 
