@@ -178,7 +178,7 @@ namespace PhoneHost
         {
             var views = Visible(Current).ToList();
             // A button by its text, image or name (or the text-less button over it), a switch by its name or label.
-            return views.Where(v => v is Button b && b.IsEnabled && ((Shown(b) ?? Beneath(b)) == text || b.StyleId == text)
+            return views.Where(v => v is Button b && b.IsEnabled && (Shown(b) == text || b.StyleId == text)
                     || v is ImageButton i && i.IsEnabled && SourceName(i.Source) == text || v is Switch t && (t.StyleId == text || Label(t) == text))
                 .Select(v => v is Button ? Cover(v) ?? v : v)
                 // A text-less button laid over the label or image in its grid cell takes the tap, as on a phone,
@@ -186,6 +186,8 @@ namespace PhoneHost
                 .Concat(views.Where(v => v is Label l && Text(l) == text || v is Image i && SourceName(i.Source) == text).Select(v => Cover(v) ?? Before(v)))
                 // The innermost tappable view that shows the text (or is named by it).
                 .Concat(views.Where(v => Shows(v, text)).Select(Tappable))
+                // Last, a text-less button by the image the screen names it after.
+                .Concat(views.Where(v => v is Button b && b.IsEnabled && Beneath(b) == text))
                 .Where(v => v != null).Distinct();
         }
 
