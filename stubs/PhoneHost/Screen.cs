@@ -3,6 +3,7 @@
 // swipe left|right TEXT, notify MESSAGE_ID, resume MESSAGE_ID, back, show.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using Rg.Plugins.Popup.Extensions;
@@ -198,7 +199,7 @@ namespace PhoneHost
             var picker = Visible(Current).FirstOrDefault(v => (v is Picker || v is DatePicker) && v.IsEnabled && !v.InputTransparent && Field(v) == field);
             if (picker is Picker list && list.Items.Contains(item))
                 list.SelectedIndex = list.Items.IndexOf(item);
-            else if (picker is DatePicker date && DateTime.TryParse(item, out var day))
+            else if (picker is DatePicker date && DateTime.TryParseExact(item, "yyyy/MM/dd", CultureInfo.InvariantCulture, DateTimeStyles.None, out var day))
                 date.Date = day;
             else
                 return false;
