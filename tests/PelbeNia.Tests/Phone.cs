@@ -45,14 +45,6 @@ namespace PelbeNia.Tests
             return this;
         }
 
-        /// <summary>Runs app code on the main loop (a call the screen cannot make) and lets the app settle.</summary>
-        public Phone Run(Action work, Func<bool> until = null)
-        {
-            PhonePlatform.OnMain(() => { work(); return true; });
-            Settle(until);
-            return this;
-        }
-
         /// <summary>Runs the app until it is quiet and the server has answered all it was asked.</summary>
         private static void Settle(Func<bool> until) => PhonePlatform.Settle(() => ApiServerHost.Idle && (until?.Invoke() ?? true));
 

@@ -52,8 +52,7 @@ namespace PelbeNia.Tests
         public async Task ConditionsLeftCountEveryTypeUpToFive()
         {
             var phone = (await Home()).Open("tap 策略選股", "Page_7_2_1");
-            phone.Run(() => phone.ViewModel<Page_7_2_1_ViewModel>().AddStrategyCommand.Execute(null));
-            phone.Do("show", Picking);
+            phone.Do("tap btn_additem", Picking);
             var vm = phone.ViewModel<Page_7_1_4_ViewModel>();
             string Left() => string.Concat(vm.Condition.Spans.Select(s => s.Text));
             phone.Do("tap 現金殖利率高於").Do("tap 多").Do("tap 本益比低於").Do("tap 空").Do("tap 股價淨值比高於");
@@ -116,12 +115,10 @@ namespace PelbeNia.Tests
             Assert.Equal(new[] { "2", "0", "1" }, phone.ViewModel<Page_10_1_1_ViewModel>().RewardList.Select(r => r.RewardCount));
             // The game's 開始 link (its address carries the member's token) until a prize is won: the
             // draw answers with the icslot:// address the page reads, the prize on the popup's last line.
-            var web = (Xamarin.Forms.WebView)phone.Page.FindByName("webView");
-            var draw = phone.ViewModel<Page_10_1_1_ViewModel>().FruitMachine.Replace("FruitMachine?", "FruitMachine/Draw?");
             var won = "";
             for (var i = 0; i < 20 && won == ""; i++)
             {
-                var popup = (Views.Popup_MessageDialog)phone.Run(() => web.Source = draw, () => Screen.Current is Views.Popup_MessageDialog).Page;
+                var popup = (Views.Popup_MessageDialog)phone.Do("tap 開始", () => Screen.Current is Views.Popup_MessageDialog).Page;
                 won = popup.HeadTitle == "恭喜中獎" ? popup.Message.Split('\n').Last() : "";
                 phone.Do("back");
             }
