@@ -1,6 +1,7 @@
 // Stand-in for the app's backend (not reachable here): answers each IC_O_NN request that ApiCentre
 // sends, computed from the made-up data in data/ and from the request; member changes (favourites,
-// profile, strategy sort and delete, notification flags) are kept in memory for the run.
+// profile, watch list, strategy sort and delete, notification flags) are kept in
+// memory for the run.
 using System.Globalization;
 using System.Text.Json;
 using System.Text.Json.Nodes;
@@ -52,6 +53,8 @@ sealed class Backend
                 {
                     "IC_O_02" => Login(P("idno"), P("pwd")),
                     "IC_O_04" => new { IC_O_04R_SetupDatum = Watch(me) },
+                    "IC_O_05" => ChangeWatch(me["watch"].AsObject(), P("action"), P("group"), P("stock"), P("newGroup")),
+                    "IC_O_06" => OrderWatch(me["watch"].AsObject(), A(q, "groupList").Select(g => S(g, "name"))),
                     "IC_O_07" => new { IC_O_07R_Datums = Basic(Code(P("stockId"))) },
                     "IC_O_08" => new { dataList = Legal(Code(P("stockId"))) },
                     "IC_O_09" => new { dataList = Margin(Code(P("stockId")), P("period")) },
@@ -361,6 +364,46 @@ sealed class Backend
                 股名 = Name(x.c), stockId = x.c, 成交 = F2(x.bars[^1].c), 漲跌 = (x.bars[^1].c > x.bars[^2].c ? "+" : "") + F2(x.bars[^1].c - x.bars[^2].c), 總量 = N(x.bars[^1].v),
             }),
         };
+    }
+    #endregion
+
+    #region watch list changes
+    /// <summary>Refills the watch list with these groups, in this order.</summary>
+    static void Refill(JsonObject watch, List<(string name, JsonNode stocks)> groups)
+    {
+        watch.Clear();
+        foreach (var (name, stocks) in groups) watch[name] = stocks;
+    }
+
+    /// <summary>ADD puts a listed stock at the end of the group (once), DEL takes one of its stocks
+    /// out, UPD renames it in its place to newGroup (1 to 10 characters, no other group's name).</summary>
+    object ChangeWatch(JsonObject watch, string action, string group, string stock, string newGroup)
+    {
+        var stocks = watch[group]?.AsArray() ?? throw Bad("查無此群組");
+        var node = stocks.FirstOrDefault(s => s.ToString() == stock);
+        switch (action)
+        {
+            case "ADD" when IsStock(stock):
+                if (node == null) stocks.Add(stock);
+                break;
+            case "DEL" when node != null:
+                stocks.Remove(node);
+                break;
+            case "UPD" when newGroup.Length is > 0 and <= 10 && watch[newGroup] == null:
+                Refill(watch, watch.Select(g => (g.Key == group ? newGroup : g.Key, g.Value)).ToList());
+                break;
+            default:
+                throw Bad();
+        }
+        return new { };
+    }
+
+    /// <summary>Puts the groups named first, in their order (an unknown name is refused); the others follow.</summary>
+    object OrderWatch(JsonObject watch, IEnumerable<string> names)
+    {
+        var order = names.Select(n => watch[n] != null ? n : throw Bad("查無此群組")).Union(watch.Select(g => g.Key)).ToList();
+        Refill(watch, order.Select(n => (n, watch[n])).ToList());
+        return new { };
     }
     #endregion
 

@@ -77,9 +77,9 @@ namespace PelbeNia.Tests
             Assert.Equal(new[] { "Page_0_1_1", "Page_1_1_1" }, phone.Stack);
         }
 
-        /// <summary>The watch list with its quotes in.</summary>
-        private async Task<Phone> WatchList(bool account = false) =>
-            (account ? AccountHome() : await Home()).Do("tap 自選股", () => Shown<Page_3_1_1_ViewModel>()?.StockList is var rows && rows?.Any() == true && rows.All(r => r.price != "") && Showing(rows.Last().quote));
+        /// <summary>The watch list with its quotes in (member A's, or the token's member's).</summary>
+        private async Task<Phone> WatchList(bool account = false, string token = null) =>
+            (account ? AccountHome() : await Home(token)).Do("tap 自選股", () => Shown<Page_3_1_1_ViewModel>()?.StockList is var rows && rows?.Any() == true && rows.All(r => r.price != "") && Showing(rows.Last().quote));
 
         [Fact]
         public async Task WatchListShowsTheMembersStocksWithQuotesAndARowOpensItsDetail()
@@ -107,7 +107,10 @@ namespace PelbeNia.Tests
         [Fact]
         public async Task EditWatchListRefusesAnEmptyOrLongGroupNameAndRenames()
         {
-            var phone = (await WatchList()).Do("tap 編輯", () => Showing("我的自選")).Do("tap 我的自選");
+            // Member B, its profile prompt seen.
+            DataCentre.GetInstance().LoginInfo.ShowInfoEntry = false;
+            var memberB = (await ApiCentre.GetInstance().Request02("B287654321", "xyz98765")).memberToken;
+            var phone = (await WatchList(token: memberB)).Do("tap 編輯", () => Showing("觀察名單")).Do("tap 觀察名單");
             Assert.Equal("Popup_3_1_4_3", phone.Page.GetType().Name);
             phone.Do("type txtInput ").Do("tap 確認");
             Assert.Equal("[toast] 群組名稱至少要有一個字", PhoneServices.Shown.Last());
@@ -115,14 +118,20 @@ namespace PelbeNia.Tests
             Assert.Equal("[toast] 群組名稱不可以超過11個字", PhoneServices.Shown.Last());
             Assert.Equal("Popup_3_1_4_3", phone.Page.GetType().Name);
 
-            phone.Do("type txtInput 長線").Do("tap 確認", () => Shown<Page_3_1_2_ViewModel>()?.StockList.All(r => r.group != "我的自選") == true);
+            phone.Do("type txtInput 長線").Do("tap 確認", () => Shown<Page_3_1_2_ViewModel>()?.StockList.All(r => r.group != "觀察名單") == true);
             var edit = phone.ViewModel<Page_3_1_2_ViewModel>();
             Assert.Contains(edit.StockList, r => r.group == "長線");
-            Assert.DoesNotContain(edit.StockList, r => r.group == "我的自選");
+            Assert.DoesNotContain(edit.StockList, r => r.group == "觀察名單");
 
             var first = edit.StockList.First(r => r.index != "").stock;
-            phone.Do("tap 刪除");
+            phone.Do("tap 刪除", () => edit.StockList.All(r => r.stock != first));
             Assert.DoesNotContain(edit.StockList, r => r.stock == first);
+
+            // 自選股 reloads what the server kept.
+            phone.Do("tap backButton", () => Shown<Page_3_1_1_ViewModel>()?.StockList is { Count: > 0 } rows && rows.All(r => r.group == "長線"));
+            var reloaded = phone.ViewModel<Page_3_1_1_ViewModel>().StockList;
+            Assert.All(reloaded, r => Assert.Equal("長線", r.group));
+            Assert.DoesNotContain(reloaded, r => r.stock == first);
         }
 
         [Fact]
@@ -135,6 +144,12 @@ namespace PelbeNia.Tests
             Assert.Equal(new[] { "2103" }, add.Stocks.Select(s => s.code));
             phone.Do("type 請輸入股票代號或名稱 510").Do("tap 查詢");
             Assert.Equal(new[] { "5101", "5102", "5103" }, add.Stocks.Select(s => s.code));
+
+            // The tapped stock goes into the popup's first group and 自選股 lists it once reloaded.
+            phone.Do("tap 5102", () => (Screen.Current as Popup_3_1_4_2)?.FindByName<Picker>("pickerGroup").SelectedIndex == 0)
+                .Do("tap 確認", () => Screen.Current is Page_3_1_4)
+                .Do("tap backButton", () => Shown<Page_3_1_1_ViewModel>()?.StockList.Any(r => r.stock == "5102") == true);
+            Assert.Contains(phone.ViewModel<Page_3_1_1_ViewModel>().StockList, r => r.stock == "5102");
         }
 
         [Fact]

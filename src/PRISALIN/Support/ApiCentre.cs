@@ -87,6 +87,14 @@ namespace PRISALIN.Support
         public Task<IC_O_69R> Request69(string h5Token) => Post<IC_O_69R>(new IC_O_69 { h5Token = h5Token });
         #endregion
 
+        #region 自選股
+        //加入(ADD)、刪除(DEL)群組中的股票，或將群組更名(UPD)為newGroup
+        public Task<IC_O_05R> Request05(IC_O_05Action action, string group, string stock, string newGroup = "") =>
+            Post<IC_O_05R>(new IC_O_05 { action = action.ToString(), group = group, stock = stock, newGroup = newGroup });
+        //群組排序：全部群組，依新的順序
+        public Task<IC_O_06R> Request06(List<IC_O_06Group> groupList) => Post<IC_O_06R>(new IC_O_06 { groupList = groupList });
+        #endregion
+
         #region 個股
         public Task<IC_O_07R> Request07(string stockId) => Post<IC_O_07R>(new IC_O_07 { stockId = stockId });
         public Task<IC_O_08R> Request08(string stockId) => Post<IC_O_08R>(new IC_O_08 { stockId = stockId });

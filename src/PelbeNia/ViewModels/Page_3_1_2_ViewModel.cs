@@ -134,9 +134,14 @@ namespace PelbeNia.ViewModels
                                     this.DependencyService.Get<global::Toolbox.Interface.IDevice>().ToastMessage("群組名稱不可以超過11個字");
                                     return;
                                 }
-                                // An unchanged name does nothing, and the popup stays open.
+                                // An unchanged name does nothing, and the popup stays open; so
+                                // does a rename the server refuses (Request05).
                                 if (page.OldInput != page.Input)
                                 {
+                                    if (!await VerifyResponse(await PRISALIN.Support.ApiCentre.GetInstance().Request05(IC_O_05Action.UPD, page.OldInput, "", page.Input)))
+                                    {
+                                        return;
+                                    }
                                     // Entries with an empty index are the per-group placeholders
                                     // that SetListViewSource adds, so they are left out before
                                     // regrouping.
@@ -180,9 +185,13 @@ namespace PelbeNia.ViewModels
                 this.NavigationService.NavigateAsync("Page_3_1_4");
             });
 
-            this.DeleteItemCommand = new DelegateCommand<IC_O_04R_Setup>((obj) =>
+            // The row goes once the server has taken the stock out of its group.
+            this.DeleteItemCommand = new DelegateCommand<IC_O_04R_Setup>(async (obj) =>
             {
-                this.StockList.Remove(obj);
+                if (await VerifyResponse(await PRISALIN.Support.ApiCentre.GetInstance().Request05(IC_O_05Action.DEL, obj.group, obj.stock)))
+                {
+                    this.StockList.Remove(obj);
+                }
             });
 
             this.GroupSortCommand = new DelegateCommand<List<IC_O_06Group>>((obj) =>

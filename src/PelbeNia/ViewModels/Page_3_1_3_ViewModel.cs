@@ -6,6 +6,7 @@ using Prism.Services;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Linq;
 using Utility.Toolbox.Extensions;
 
 namespace PelbeNia.ViewModels
@@ -39,9 +40,13 @@ namespace PelbeNia.ViewModels
 
             });
 
+            // The groups' new order is stored on the server when it differs from the order received.
             this.DisappearingCommand = new DelegateCommand(async () =>
             {
-
+                if (JsonConvert.SerializeObject(this.GroupList) != this.OriginalJson)
+                {
+                    await VerifyResponse(await PRISALIN.Support.ApiCentre.GetInstance().Request06(this.GroupList.ToList()));
+                }
             });
         }
 

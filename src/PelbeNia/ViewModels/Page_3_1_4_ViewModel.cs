@@ -1,13 +1,18 @@
 using PelbeNia.Models;
 using PelbeNia.Support;
 using PelbeNia.Toolbox.Interface;
+using PelbeNia.Views;
 using Prism.Commands;
 using Prism.Navigation;
 using Prism.Services;
+using Rg.Plugins.Popup.Extensions;
+using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Input;
 using Utility.Toolbox.Extensions;
+using Xamarin.Forms;
 
 namespace PelbeNia.ViewModels
 {
@@ -49,9 +54,15 @@ namespace PelbeNia.ViewModels
                 this.Stocks = PRISALIN.Support.DataCentre.GetInstance().Stocks.ToObservableCollection();
             });
 
-            this.SelectedCommand = new DelegateCommand(() =>
+            // The tapped stock goes to Popup_3_1_4_2, as from the message pages; confirming or
+            // cancelling closes every popup.
+            this.SelectedCommand = new DelegateCommand<IC_O_26_Stock>(async (stock) =>
             {
-
+                var popup = new Popup_3_1_4_2 { SelectList = new List<IC_O_26_Stock> { stock } };
+                EventHandler close = async (s, e) => await popup.Navigation.PopAllPopupAsync();
+                popup.Confirmed += close;
+                popup.Cancled += close;
+                await Application.Current.MainPage.Navigation.PushPopupAsync(popup);
             });
 
             // Keeps the stocks whose code or name holds the typed text; an empty text lists them

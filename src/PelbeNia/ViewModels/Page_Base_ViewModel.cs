@@ -450,7 +450,7 @@ namespace PelbeNia.ViewModels
         /// <param name="response">回應</param>
         /// <param name="toast">是否顯示訊息</param>
         /// <returns></returns>
-        protected async Task<bool> VerifyResponse<T>(T response, bool toast = true) where T : ResponseBase
+        public async Task<bool> VerifyResponse<T>(T response, bool toast = true) where T : ResponseBase
         {
             if ("0" == response.result)
                 return true;

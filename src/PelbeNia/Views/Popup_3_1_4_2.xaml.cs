@@ -1,6 +1,7 @@
 using PelbeNia.Models;
 using PelbeNia.Support;
 using PelbeNia.Toolbox.Interface;
+using PelbeNia.ViewModels;
 using PRISALIN.Support;
 using Rg.Plugins.Popup.Pages;
 using System;
@@ -60,9 +61,11 @@ namespace PelbeNia.Views
         }
 
         /// <summary>
-        /// Adds the stocks that the chosen group lacks to it. With no group chosen a toast asks for
-        /// one and the popup stays open. Neither click handler closes the popup: subscribers to
-        /// Confirmed or Cancled dismiss it.
+        /// Adds the stocks that the chosen group lacks to it, on the server (Request05) and in
+        /// DataCentre. With no group chosen a toast asks for one and the popup stays open; so it
+        /// does when the server refuses a stock, whose reply shows through the view model of the
+        /// page beneath. Neither click handler closes the popup: subscribers to Confirmed or
+        /// Cancled dismiss it.
         /// </summary>
         async void Confirm_Click(object sender, EventArgs e)
         {
@@ -75,6 +78,11 @@ namespace PelbeNia.Views
 
             foreach (var stock in SelectList.Where(s => !group.stockList.Any(a => a.stock == s.code)))
             {
+                var response = await ApiCentre.GetInstance().Request05(IC_O_05Action.ADD, group.name, stock.code);
+                if (!await ((Page_Base_ViewModel)((NavigationPage)Application.Current.MainPage).CurrentPage.BindingContext).VerifyResponse(response))
+                {
+                    return;
+                }
                 group.stockList.Add(new IC_O_06Group.IC_O_06Stock { stock = stock.code });
             }
             DependencyService.Get<IDataFridgeCentre>()?.HttpDataFridge(DataFridgeEnum.createSelfStockList, string.Empty);
