@@ -1,6 +1,6 @@
 // Stand-in for the app's backend (not reachable here): answers each IC_O_NN request that ApiCentre
 // sends, computed from the made-up data in data/ and from the request; member changes (favourites,
-// profile, watch list, strategy sort and delete, notification flags) are kept in
+// profile, watch list, saved strategies, strategy sort and delete, notification flags) are kept in
 // memory for the run.
 using System.Globalization;
 using System.Text.Json;
@@ -67,8 +67,9 @@ sealed class Backend
                     "IC_O_18" => Favourite(me, "filters", "filterId", P("action"), P("filterId")),
                     "IC_O_19" => new { strategyList = Conditions(P("strategyType")) },
                     "IC_O_20" => new { strategyList = StrategyList(Strategy(me, P("memberStrategyId"))) },
-                    "IC_O_21" => RunStrategy(Strategy(me, P("memberStrategyId"))),
+                    "IC_O_21" => RunStrategy(P("memberStrategyId") == "" ? new JsonObject { ["conditions"] = Chosen(q["conditions"]) } : Strategy(me, P("memberStrategyId"))),
                     "IC_O_22" => new { dataList = A(me, "strategies").Select(s => new { memberStrategyId = S(s, "memberStrategyId"), name = S(s, "name"), sort = S(s, "sort") }) },
+                    "IC_O_23" => SaveStrategy(me, P("memberStrategyId"), P("name"), Chosen(q["conditions"])),
                     "IC_O_24" => Done(me["strategies"].AsArray().Remove(Strategy(me, P("memberStrategyId")))),
                     "IC_O_26" => new { dataList = stocks.Values.Where(s => s["etf"] != null).Select(s => new { code = S(s, "code"), name = S(s, "name"), market = S(s, "market"), etf = (bool)s["etf"] }) },
                     "IC_O_27" => new { dataList = News(P("keyword"), P("category")) },
@@ -367,7 +368,7 @@ sealed class Backend
     }
     #endregion
 
-    #region watch list changes
+    #region watch list and strategy changes
     /// <summary>Refills the watch list with these groups, in this order.</summary>
     static void Refill(JsonObject watch, List<(string name, JsonNode stocks)> groups)
     {
@@ -403,6 +404,26 @@ sealed class Backend
     {
         var order = names.Select(n => watch[n] != null ? n : throw Bad("查無此群組")).Union(watch.Select(g => g.Key)).ToList();
         Refill(watch, order.Select(n => (n, watch[n])).ToList());
+        return new { };
+    }
+
+    /// <summary>The conditions as sent, {filterId: [a value for each of its ranges]}: one at least, each known.</summary>
+    JsonObject Chosen(JsonNode conditions)
+    {
+        var chosen = conditions is JsonObject { Count: > 0 } c ? c.DeepClone().AsObject() : throw Bad("請選擇一個條件");
+        foreach (var (id, values) in chosen)
+            if ((values as JsonArray)?.Count != A(Find(picking, "conditions", "filterId", id), "Range").Count()) throw Bad();
+        return chosen;
+    }
+
+    /// <summary>A new strategy (no id) is added with no sort yet, which the list puts first; a saved one
+    /// takes the name and conditions. The name must not be blank.</summary>
+    object SaveStrategy(JsonObject me, string id, string name, JsonObject conditions)
+    {
+        if (name.Trim() == "") throw Bad("請輸入策略名稱");
+        var strategy = id == "" ? new JsonObject { ["memberStrategyId"] = Guid.NewGuid().ToString("N")[..8], ["sort"] = "" } : Strategy(me, id);
+        if (id == "") me["strategies"].AsArray().Add(strategy);
+        (strategy["name"], strategy["conditions"]) = (name, conditions);
         return new { };
     }
     #endregion

@@ -43,9 +43,16 @@ namespace PelbeNia.Tests
             phone.Do("tap 空").Do("tap 股價淨值比高於").Do("tap 3").Do("tap 5").Open("tap 儲存策略", "Page_7_1_2");
             Assert.Equal("Page_7_1_2", phone.Page.GetType().Name);
             Assert.Equal("5", phone.ViewModel<Page_7_1_2_ViewModel>().Basics.Single().defaultValues[0]);
-            phone.Open("tap 跑結果", "Page_7_1_3");
+            phone.Do("tap 跑結果", () => Screen.Current?.BindingContext is Page_7_1_3_ViewModel { Match: not "" });
             Assert.Equal(new[] { "Page_1_1_1", "Page_7_1_1", "Page_7_1_4", "Page_7_1_2", "Page_7_1_3" }, phone.Stack.Skip(1));
-            Assert.Equal("B02", phone.ViewModel<Page_7_1_3_ViewModel>().Basics.Single().conditionId);
+            var preview = phone.ViewModel<Page_7_1_3_ViewModel>();
+            Assert.Equal("B02", preview.Basics.Single().conditionId);
+            Assert.Equal("2則符合", preview.Match);
+            Assert.Equal(new[] { "5103", "2103" }, preview.StockList.Select(s => s.stockId));
+
+            phone.Do("back").Do("type 請輸入策略名稱 高淨值").Open("tap 儲存策略", "Page_7_2_1")
+                .Do("show", () => (Screen.Current?.BindingContext as Page_7_2_1_ViewModel)?.StrategyList?.Any(s => s.name == "高淨值") == true);
+            Assert.Contains("高淨值", phone.ViewModel<Page_7_2_1_ViewModel>().StrategyList.Select(s => s.name));
         }
 
         [Fact]

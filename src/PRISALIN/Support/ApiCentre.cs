@@ -122,10 +122,24 @@ namespace PRISALIN.Support
             Post<IC_O_18R>(new IC_O_18 { action = ((int)action).ToString(), filterId = filterId });
         public Task<IC_O_19R> Request19(string strategyType) => Post<IC_O_19R>(new IC_O_19 { strategyType = strategyType });
         public Task<IC_O_20R> Request20(string memberStrategyId) => Post<IC_O_20R>(new IC_O_20 { memberStrategyId = memberStrategyId });
-        public Task<IC_O_21R> Request21(string memberStrategyId) => Post<IC_O_21R>(new IC_O_21 { memberStrategyId = memberStrategyId });
+        //策略選出的股票；memberStrategyId為""時依DataCentre.StrategyStockConditions所選的條件
+        public Task<IC_O_21R> Request21(string memberStrategyId) =>
+            Post<IC_O_21R>(new IC_O_21 { memberStrategyId = memberStrategyId, conditions = memberStrategyId == "" ? ChosenConditions() : null });
         public Task<IC_O_22R> Request22() => Post<IC_O_22R>(new IC_O_22());
+        //儲存策略：名稱與DataCentre.StrategyStockConditions所選的條件及其值；memberStrategyId為""時為新策略
+        public Task<IC_O_23R> Request23(string memberStrategyId, string name) =>
+            Post<IC_O_23R>(new IC_O_23 { memberStrategyId = memberStrategyId, name = name, conditions = ChosenConditions() });
         public Task<IC_O_24R> Request24(string memberStrategyId) => Post<IC_O_24R>(new IC_O_24 { memberStrategyId = memberStrategyId });
         public Task<IC_O_48R> Request48(string memberStrategyId, string sort) => Post<IC_O_48R>(new IC_O_48 { memberStrategyId = memberStrategyId, sort = sort });
+
+        /// <summary>
+        /// The conditions chosen in DataCentre.StrategyStockConditions: each one's id with its chosen values.
+        /// </summary>
+        private static Dictionary<string, List<string>> ChosenConditions()
+        {
+            var conditions = DataCentre.GetInstance().StrategyStockConditions;
+            return conditions.Keys.SelectMany(k => conditions[k]).ToDictionary(c => c.conditionId, c => c.defaultValues);
+        }
         #endregion
 
         #region 新聞、研究報告、影音

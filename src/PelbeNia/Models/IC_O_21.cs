@@ -5,11 +5,13 @@ using Xamarin.Forms;
 namespace PelbeNia.Models
 {
     /// <summary>
-    /// A saved strategy of the member: its conditions and the stocks they pick.
+    /// A saved strategy of the member: its conditions and the stocks they pick. With no
+    /// memberStrategyId, the stocks that conditions (as in IC_O_23) pick.
     /// </summary>
     public class IC_O_21 : IC_O_00
     {
         public string memberStrategyId { get; set; } = "";
+        public Dictionary<string, List<string>> conditions { get; set; }
     }
 
     public class IC_O_21R : IC_O_00R

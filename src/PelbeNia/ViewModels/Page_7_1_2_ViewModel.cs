@@ -99,7 +99,9 @@ namespace PelbeNia.ViewModels
                 await NavigationService.NavigateAsync("Page_7_1_4", parameters);
             });
 
-            // The strategy list opens over the home page and reloads its strategies (has_new).
+            // The strategy is saved (Request23; a new one when MemberStrategyId is empty), then the
+            // strategy list opens over the home page and reloads its strategies (has_new). A
+            // refused save stays here.
             SaveStrategyCommand = new DelegateCommand(async () =>
             {
                 if (string.IsNullOrWhiteSpace(StrategyName))
@@ -110,7 +112,7 @@ namespace PelbeNia.ViewModels
                 {
                     DataCentre.GetInstance().Device.ToastMessage("請選擇一個條件");
                 }
-                else
+                else if (await VerifyResponse(await ApiCentre.GetInstance().Request23(MemberStrategyId, StrategyName)))
                 {
                     DependencyService.Get<IDataFridgeCentre>().HttpDataFridge(DataFridgeEnum.createStrategyStockPicking, StrategyName);
                     var parameters = new NavigationParameters();

@@ -11,8 +11,9 @@ using System.Windows.Input;
 namespace PelbeNia.ViewModels
 {
     /// <summary>
-    /// 策略結果預覽: the chosen conditions and, for a saved strategy, the stocks it picks
-    /// (Request21). With show_entry the strategy can be named and saved here.
+    /// 策略結果預覽: the chosen conditions and the stocks the strategy picks (Request21: a saved
+    /// strategy's by its id, a new one's by its conditions). With show_entry the strategy can be
+    /// named and saved here.
     /// </summary>
     public class Page_7_1_3_ViewModel : Page_7_1_2_ViewModel
     {
@@ -39,8 +40,7 @@ namespace PelbeNia.ViewModels
         }
 
         /// <summary>
-        /// Shows the conditions in DataCentre as they are now; only a strategy with an id has
-        /// picked stocks to show.
+        /// Shows the conditions in DataCentre as they are now and the stocks picked.
         /// </summary>
         public override async void OnNavigatedTo(NavigationParameters parameters)
         {
@@ -59,18 +59,15 @@ namespace PelbeNia.ViewModels
             {
                 MemberStrategyId = parameters["member_strategy_id"].ToString();
             }
-            if (parameters.ContainsKey("member_strategy_id") && MemberStrategyId != "")
+            await ShowLoading();
+            var response = await ApiCentre.GetInstance().Request21(MemberStrategyId);
+            if (response != null && await VerifyResponse(response, true))
             {
-                await ShowLoading();
-                var response = await ApiCentre.GetInstance().Request21(MemberStrategyId);
-                if (response != null && await VerifyResponse(response, true))
-                {
-                    // A count of 12 shows "12則符合", as on Page_7_2_3.
-                    Match = response.count + "則符合";
-                    StockList = new ObservableCollection<IC_O_21R_ValueData>(response.IC_O_21R_ValueDatas);
-                }
-                await HideLoading();
+                // A count of 12 shows "12則符合", as on Page_7_2_3.
+                Match = response.count + "則符合";
+                StockList = new ObservableCollection<IC_O_21R_ValueData>(response.IC_O_21R_ValueDatas);
             }
+            await HideLoading();
         }
     }
 }
