@@ -1,7 +1,7 @@
 // Stand-in for the app's backend (not reachable here): answers each IC_O_NN request that ApiCentre
 // sends, computed from the made-up data in data/ and from the request; member changes (favourites,
-// profile, strategy sort and delete, notification flags, bindings, fruit-machine draws) are kept in
-// memory for the run.
+// profile, watch list, saved strategies, strategy sort and delete, notification flags, bindings,
+// fruit-machine draws) are kept in memory for the run.
 using System.Globalization;
 using System.Text.Json;
 using System.Text.Json.Nodes;
@@ -56,6 +56,8 @@ sealed class Backend
                 {
                     "IC_O_02" => Login(P("idno"), P("pwd")),
                     "IC_O_04" => new { IC_O_04R_SetupDatum = Watch(me) },
+                    "IC_O_05" => ChangeWatch(me["watch"].AsObject(), P("action"), P("group"), P("stock"), P("newGroup")),
+                    "IC_O_06" => OrderWatch(me["watch"].AsObject(), A(q, "groupList").Select(g => S(g, "name"))),
                     "IC_O_07" => new { IC_O_07R_Datums = Basic(Code(P("stockId"))) },
                     "IC_O_08" => new { dataList = Legal(Code(P("stockId"))) },
                     "IC_O_09" => new { dataList = Margin(Code(P("stockId")), P("period")) },
@@ -68,8 +70,9 @@ sealed class Backend
                     "IC_O_18" => Favourite(me, "filters", "filterId", P("action"), P("filterId")),
                     "IC_O_19" => new { strategyList = Conditions(P("strategyType")) },
                     "IC_O_20" => new { strategyList = StrategyList(Strategy(me, P("memberStrategyId"))) },
-                    "IC_O_21" => RunStrategy(Strategy(me, P("memberStrategyId"))),
+                    "IC_O_21" => RunStrategy(P("memberStrategyId") == "" ? new JsonObject { ["conditions"] = Chosen(q["conditions"]) } : Strategy(me, P("memberStrategyId"))),
                     "IC_O_22" => new { dataList = A(me, "strategies").Select(s => new { memberStrategyId = S(s, "memberStrategyId"), name = S(s, "name"), sort = S(s, "sort") }) },
+                    "IC_O_23" => SaveStrategy(me, P("memberStrategyId"), P("name"), Chosen(q["conditions"])),
                     "IC_O_24" => Done(me["strategies"].AsArray().Remove(Strategy(me, P("memberStrategyId")))),
                     "IC_O_26" => new { dataList = stocks.Values.Where(s => s["etf"] != null).Select(s => new { code = S(s, "code"), name = S(s, "name"), market = S(s, "market"), etf = (bool)s["etf"] }) },
                     "IC_O_27" => new { dataList = News(P("keyword"), P("category")) },
@@ -394,6 +397,66 @@ sealed class Backend
                 股名 = Name(x.c), stockId = x.c, 成交 = F2(x.bars[^1].c), 漲跌 = (x.bars[^1].c > x.bars[^2].c ? "+" : "") + F2(x.bars[^1].c - x.bars[^2].c), 總量 = N(x.bars[^1].v),
             }),
         };
+    }
+    #endregion
+
+    #region watch list and strategy changes
+    /// <summary>Refills the watch list with these groups, in this order.</summary>
+    static void Refill(JsonObject watch, List<(string name, JsonNode stocks)> groups)
+    {
+        watch.Clear();
+        foreach (var (name, stocks) in groups) watch[name] = stocks;
+    }
+
+    /// <summary>ADD puts a listed stock at the end of the group (once), DEL takes one of its stocks
+    /// out, UPD renames it in its place to newGroup (1 to 10 characters, no other group's name).</summary>
+    object ChangeWatch(JsonObject watch, string action, string group, string stock, string newGroup)
+    {
+        var stocks = watch[group]?.AsArray() ?? throw Bad("查無此群組");
+        var node = stocks.FirstOrDefault(s => s.ToString() == stock);
+        switch (action)
+        {
+            case "ADD" when IsStock(stock):
+                if (node == null) stocks.Add(stock);
+                break;
+            case "DEL" when node != null:
+                stocks.Remove(node);
+                break;
+            case "UPD" when newGroup.Length is > 0 and <= 10 && watch[newGroup] == null:
+                Refill(watch, watch.Select(g => (g.Key == group ? newGroup : g.Key, g.Value)).ToList());
+                break;
+            default:
+                throw Bad();
+        }
+        return new { };
+    }
+
+    /// <summary>Puts the groups named first, in their order (an unknown name is refused); the others follow.</summary>
+    object OrderWatch(JsonObject watch, IEnumerable<string> names)
+    {
+        var order = names.Select(n => watch[n] != null ? n : throw Bad("查無此群組")).Union(watch.Select(g => g.Key)).ToList();
+        Refill(watch, order.Select(n => (n, watch[n])).ToList());
+        return new { };
+    }
+
+    /// <summary>The conditions as sent, {filterId: [a value for each of its ranges]}: one at least, each known.</summary>
+    JsonObject Chosen(JsonNode conditions)
+    {
+        var chosen = conditions is JsonObject { Count: > 0 } c ? c.DeepClone().AsObject() : throw Bad("請選擇一個條件");
+        foreach (var (id, values) in chosen)
+            if ((values as JsonArray)?.Count != A(Find(picking, "conditions", "filterId", id), "Range").Count()) throw Bad();
+        return chosen;
+    }
+
+    /// <summary>A new strategy (no id) is added with no sort yet, which the list puts first; a saved one
+    /// takes the name and conditions. The name must not be blank.</summary>
+    object SaveStrategy(JsonObject me, string id, string name, JsonObject conditions)
+    {
+        if (name.Trim() == "") throw Bad("請輸入策略名稱");
+        var strategy = id == "" ? new JsonObject { ["memberStrategyId"] = Guid.NewGuid().ToString("N")[..8], ["sort"] = "" } : Strategy(me, id);
+        if (id == "") me["strategies"].AsArray().Add(strategy);
+        (strategy["name"], strategy["conditions"]) = (name, conditions);
+        return new { };
     }
     #endregion
 

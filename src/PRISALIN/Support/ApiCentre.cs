@@ -94,6 +94,14 @@ namespace PRISALIN.Support
         public Task<IC_O_69R> Request69(string h5Token) => Post<IC_O_69R>(new IC_O_69 { h5Token = h5Token });
         #endregion
 
+        #region 自選股
+        //加入(ADD)、刪除(DEL)群組中的股票，或將群組更名(UPD)為newGroup
+        public Task<IC_O_05R> Request05(IC_O_05Action action, string group, string stock, string newGroup = "") =>
+            Post<IC_O_05R>(new IC_O_05 { action = action.ToString(), group = group, stock = stock, newGroup = newGroup });
+        //群組排序：全部群組，依新的順序
+        public Task<IC_O_06R> Request06(List<IC_O_06Group> groupList) => Post<IC_O_06R>(new IC_O_06 { groupList = groupList });
+        #endregion
+
         #region 個股
         public Task<IC_O_07R> Request07(string stockId) => Post<IC_O_07R>(new IC_O_07 { stockId = stockId });
         public Task<IC_O_08R> Request08(string stockId) => Post<IC_O_08R>(new IC_O_08 { stockId = stockId });
@@ -121,10 +129,24 @@ namespace PRISALIN.Support
             Post<IC_O_18R>(new IC_O_18 { action = ((int)action).ToString(), filterId = filterId });
         public Task<IC_O_19R> Request19(string strategyType) => Post<IC_O_19R>(new IC_O_19 { strategyType = strategyType });
         public Task<IC_O_20R> Request20(string memberStrategyId) => Post<IC_O_20R>(new IC_O_20 { memberStrategyId = memberStrategyId });
-        public Task<IC_O_21R> Request21(string memberStrategyId) => Post<IC_O_21R>(new IC_O_21 { memberStrategyId = memberStrategyId });
+        //策略選出的股票；memberStrategyId為""時依DataCentre.StrategyStockConditions所選的條件
+        public Task<IC_O_21R> Request21(string memberStrategyId) =>
+            Post<IC_O_21R>(new IC_O_21 { memberStrategyId = memberStrategyId, conditions = memberStrategyId == "" ? ChosenConditions() : null });
         public Task<IC_O_22R> Request22() => Post<IC_O_22R>(new IC_O_22());
+        //儲存策略：名稱與DataCentre.StrategyStockConditions所選的條件及其值；memberStrategyId為""時為新策略
+        public Task<IC_O_23R> Request23(string memberStrategyId, string name) =>
+            Post<IC_O_23R>(new IC_O_23 { memberStrategyId = memberStrategyId, name = name, conditions = ChosenConditions() });
         public Task<IC_O_24R> Request24(string memberStrategyId) => Post<IC_O_24R>(new IC_O_24 { memberStrategyId = memberStrategyId });
         public Task<IC_O_48R> Request48(string memberStrategyId, string sort) => Post<IC_O_48R>(new IC_O_48 { memberStrategyId = memberStrategyId, sort = sort });
+
+        /// <summary>
+        /// The conditions chosen in DataCentre.StrategyStockConditions: each one's id with its chosen values.
+        /// </summary>
+        private static Dictionary<string, List<string>> ChosenConditions()
+        {
+            var conditions = DataCentre.GetInstance().StrategyStockConditions;
+            return conditions.Keys.SelectMany(k => conditions[k]).ToDictionary(c => c.conditionId, c => c.defaultValues);
+        }
         #endregion
 
         #region 新聞、研究報告、影音
