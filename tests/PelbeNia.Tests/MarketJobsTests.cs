@@ -89,6 +89,11 @@ namespace PelbeNia.Tests
             var saved = (await ApiCentre.GetInstance().Request04()).IC_O_04R_SetupDatum.Select(s => s.stock).ToList();
             Assert.Equal(saved, rows.Select(r => r.stock));
 
+            // List mode's 刪除 takes the last row off the server's watch list too.
+            var last = rows.Last().stock;
+            phone.Do("tap icon_tit_list").Do($"tap 刪除 {rows.Count}", () => rows.All(r => r.stock != last));
+            Assert.DoesNotContain(last, (await ApiCentre.GetInstance().Request04()).IC_O_04R_SetupDatum.Select(s => s.stock));
+
 
             phone.Do("tap " + rows[0].stockName, () => Shown<Page_3_3_1_ViewModel>() != null);
             Assert.Equal("Page_3_3_1", phone.Page.GetType().Name);

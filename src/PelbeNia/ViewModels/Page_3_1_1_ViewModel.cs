@@ -151,9 +151,13 @@ namespace PelbeNia.ViewModels
                 NavigationService.NavigateAsync("Page_3_1_4");
             });
 
-            DeleteItemCommand = new DelegateCommand<IC_O_04R_Setup>(obj =>
+            // The row goes once the server has taken the stock out of its group, as on Page_3_1_2.
+            DeleteItemCommand = new DelegateCommand<IC_O_04R_Setup>(async obj =>
             {
-                StockList.Remove(obj);
+                if (await VerifyResponse(await ApiCentre.GetInstance().Request05(IC_O_05Action.DEL, obj.group, obj.stock)))
+                {
+                    StockList.Remove(obj);
+                }
             });
         }
 
