@@ -9,25 +9,22 @@ namespace PelbeNia.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Page_3_1_2 : BasePage
     {
-        private bool _loaded;
-
         public Page_3_1_2()
         {
             InitializeComponent();
         }
 
         /// <summary>
-        /// Loads the watch list on the first appearance only, so the renames and deletions made
-        /// here survive a visit to the sort or add page.
+        /// Loads the watch list as the server keeps it whenever the page appears, so the order set
+        /// on the sort page and the stocks added on the add page show on coming back.
         /// </summary>
         protected override async void OnAppearing()
         {
             base.OnAppearing();
             try
             {
-                if (!_loaded && BindingContext is Page_3_1_2_ViewModel viewModel)
+                if (BindingContext is Page_3_1_2_ViewModel viewModel)
                 {
-                    _loaded = true;
                     viewModel.SetListViewSource((await viewModel.Request04()).ToObservableCollection());
                 }
             }
