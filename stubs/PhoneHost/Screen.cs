@@ -92,9 +92,9 @@ namespace PhoneHost
             foreach (var view in Visible(page))
             {
                 // A list's rows appear (ItemAppearing) when first drawn, as a phone's list raises it.
-                foreach (var cell in (view as ITemplatedItemsView<Cell>)?.TemplatedItems.OfType<Cell>() ?? Enumerable.Empty<Cell>())
-                    if (_appeared.Add(cell))
-                        ((ListView)view).SendCellAppearing(cell);
+                if (view is ListView list)
+                    foreach (var cell in list.TemplatedItems.Where(_appeared.Add).ToList())
+                        list.SendCellAppearing(cell);
                 var line = Describe(view);
                 if (!string.IsNullOrWhiteSpace(line))
                     text.AppendLine("  " + line);
