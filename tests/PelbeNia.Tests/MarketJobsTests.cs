@@ -140,6 +140,17 @@ namespace PelbeNia.Tests
         }
 
         [Fact]
+        public async Task GroupSortMovesAGroupUpAndTheEditPageShowsTheNewOrder()
+        {
+            var phone = (await WatchList()).Do("tap 編輯", () => Shown<Page_3_1_2_ViewModel>()?.StockList.Any() == true);
+            string[] Groups() => phone.ViewModel<Page_3_1_2_ViewModel>().StockList.Where(r => r.index != "").Select(r => r.group).Distinct().ToArray();
+            var groups = Groups();
+            // Back on the edit page, its reload waits for the new order to be stored.
+            phone.Do("tap 群組排序").Do("tap ▲ 2").Do("back", () => Shown<Page_3_1_2_ViewModel>() != null && Groups().FirstOrDefault() == groups[1]);
+            Assert.Equal(new[] { groups[1], groups[0] }, Groups());
+        }
+
+        [Fact]
         public async Task AddStockSearchesTheStockListByCodeOrName()
         {
             var phone = (await WatchList()).Do("tap 新增");

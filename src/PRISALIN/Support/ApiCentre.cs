@@ -68,6 +68,7 @@ namespace PRISALIN.Support
         /// </summary>
         public async Task<IC_O_04R> Request04()
         {
+            await Task.WhenAny(_groupOrder);
             var response = await Post<IC_O_04R>(new IC_O_04());
             if (response.ApiSuccess)
                 DataCentre.GetInstance().UserCustomStock.groupList = IC_O_06Group.FromSetups(response.IC_O_04R_SetupDatum);
@@ -98,8 +99,14 @@ namespace PRISALIN.Support
         //加入(ADD)、刪除(DEL)群組中的股票，或將群組更名(UPD)為newGroup
         public Task<IC_O_05R> Request05(IC_O_05Action action, string group, string stock, string newGroup = "") =>
             Post<IC_O_05R>(new IC_O_05 { action = action.ToString(), group = group, stock = stock, newGroup = newGroup });
-        //群組排序：全部群組，依新的順序
-        public Task<IC_O_06R> Request06(List<IC_O_06Group> groupList) => Post<IC_O_06R>(new IC_O_06 { groupList = groupList });
+        //群組排序：全部群組，依新的順序；其後的自選股查詢(Request04)等它存好
+        private Task _groupOrder = Task.CompletedTask;
+        public Task<IC_O_06R> Request06(List<IC_O_06Group> groupList)
+        {
+            var request = Post<IC_O_06R>(new IC_O_06 { groupList = groupList });
+            _groupOrder = request;
+            return request;
+        }
         #endregion
 
         #region 個股
