@@ -1,6 +1,6 @@
 // Stands in for the phone's screen and touch: shows the current page (or the top popup) as text and
 // carries out the user's commands on it: tap TEXT [N], type FIELD TEXT, pick FIELD ITEM, drag ROW TO,
-// swipe left|right TEXT, notify MESSAGE_ID, resume MESSAGE_ID, back, show.
+// swipe left|right TEXT, scroll TEXT, notify MESSAGE_ID, resume MESSAGE_ID, back, show.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -120,6 +120,7 @@ namespace PhoneHost
                 case "pick": return Pick(field[0], rest);
                 case "drag": return Drag(arg);
                 case "swipe": return Swipe(field[0], rest);
+                case "scroll": return Scroll(arg);
                 // A push message arrives while the app runs (its type is the message id).
                 case "notify": PhoneServices.Phone.Notify(new PelbeNia.Models.FCMCloudMessage { type = arg }); return true;
                 // The phone's notification brings the app back to the front with the message id.
@@ -232,6 +233,19 @@ namespace PhoneHost
             if (carousel == null || !carousel.IsSwipeEnabled || position == carousel.Position || position < 0 || position >= carousel.ItemsSource.Cast<object>().Count())
                 return false;
             carousel.Position = position;
+            return true;
+        }
+
+        /// <summary>Scrolls the list that shows the text to its end: its last row comes into view and
+        /// raises ItemAppearing, as a phone's list does when the user scrolls down to it.</summary>
+        private bool Scroll(string text)
+        {
+            var list = Visible(Current).Where(v => Shows(v, text)).Select(v => Ancestor(v, e => e is ListView) as ListView).FirstOrDefault(l => l != null);
+            var last = list?.TemplatedItems.LastOrDefault();
+            if (last == null)
+                return false;
+            _appeared.Add(last);
+            list.SendCellAppearing(last);
             return true;
         }
 

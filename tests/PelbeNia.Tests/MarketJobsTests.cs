@@ -202,7 +202,7 @@ namespace PelbeNia.Tests
             Assert.Equal(stocks.DataList.Select(d => d.stock), filter.DataList.Select(d => d.stock));
             Assert.All(filter.DataList, d => Assert.NotEqual("", d.prickTick));
 
-            phone.Do("tap 我的最愛").Do("tap 模組");
+            phone.Do("tap 我的最愛").Do("tap 模組", () => Shown<Page_4_2_1_ViewModel>()?.FavoriteModuleList.Any(m => m.moduleId == "M02") == true);
             Assert.Contains("M02", phone.ViewModel<Page_4_2_1_ViewModel>().FavoriteModuleList.Select(m => m.moduleId));
             await ApiCentre.GetInstance().Request17(ApiCentre.FavoriteModifyActionEnum.Remove, "M02");
         }

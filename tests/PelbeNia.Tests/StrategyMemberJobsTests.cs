@@ -31,6 +31,9 @@ namespace PelbeNia.Tests
         /// <summary>The condition picker shows the conditions of its first type.</summary>
         private static bool Picking() => (Screen.Current?.BindingContext as Page_7_1_4_ViewModel)?.BasicCheckBoxes.Count > 0;
 
+        /// <summary>My strategies (Page_7_2_1) list the strategy.</summary>
+        private static bool Listed(string strategy) => (Screen.Current?.BindingContext as Page_7_2_1_ViewModel)?.StrategyList?.Any(s => s.name == strategy) == true;
+
         private static bool Toasted(string message) => PhoneServices.Shown.Contains("[toast] " + message);
 
         [Fact]
@@ -51,7 +54,7 @@ namespace PelbeNia.Tests
             Assert.Equal(new[] { "5103", "2103" }, preview.StockList.Select(s => s.stockId));
 
             phone.Do("back").Do("type 請輸入策略名稱 高淨值").Open("tap 儲存策略", "Page_7_2_1")
-                .Do("show", () => (Screen.Current?.BindingContext as Page_7_2_1_ViewModel)?.StrategyList?.Any(s => s.name == "高淨值") == true);
+                .Do("show", () => Listed("高淨值"));
             Assert.Contains("高淨值", phone.ViewModel<Page_7_2_1_ViewModel>().StrategyList.Select(s => s.name));
         }
 
@@ -77,9 +80,9 @@ namespace PelbeNia.Tests
         [Fact]
         public async Task Job16_MyStrategiesSendTheDraggedOrderAndOpenTheirResult()
         {
-            var phone = (await Home()).Open("tap 策略選股", "Page_7_2_1").Do("drag 低檔轉強 2").Do("back");
+            var phone = (await Home()).Do("tap 策略選股", () => Listed("低檔轉強")).Do("drag 低檔轉強 2").Do("back");
             Assert.Equal(new[] { "法人進場", "低檔轉強" }, (await ApiCentre.GetInstance().Request22()).dataList.OrderBy(x => x.sort).Select(x => x.name));
-            phone.Open("tap 策略選股", "Page_7_2_1").Do("tap 低檔轉強", () => (Screen.Current?.BindingContext as Page_7_2_3_ViewModel)?.Techs?.Count > 0 && Screen.Current.BindingContext is Page_7_2_3_ViewModel { Match: not "" });
+            phone.Do("tap 策略選股", () => Listed("低檔轉強")).Do("tap 低檔轉強", () => (Screen.Current?.BindingContext as Page_7_2_3_ViewModel)?.Techs?.Count > 0 && Screen.Current.BindingContext is Page_7_2_3_ViewModel { Match: not "" });
             var result = phone.ViewModel<Page_7_2_3_ViewModel>();
             Assert.Equal(new[] { "B01", "C01", "T01" }, result.Basics.Concat(result.Chips).Concat(result.Techs).Select(c => c.conditionId));
             Assert.Equal("2則符合", result.Match);
@@ -89,12 +92,13 @@ namespace PelbeNia.Tests
         [Fact]
         public async Task Job17_ResearchReportsOpenByTheirStyle()
         {
-            var phone = (await Home()).Open("tap 研究報告", "Page_8_1_1");
+            var phone = (await Home()).Do("tap 研究報告", () => (Screen.Current?.BindingContext as Page_8_1_1_ViewModel)?.ReportList.Count > 0);
             PhoneServices.Shown.Clear();
             phone.Do("tap 航運市場週報").Do("tap 金融股殖利率一覽");
             Assert.Equal(new[] { "[open] https://example.com/reports/shipping-weekly", "[open] https://example.com/reports/yield-table.png" }, PhoneServices.Shown);
             // Style 0 shows its content and no web view.
-            Assert.Contains("  先進製程需求維持強勁", phone.Open("tap 半導體產業六月展望", "Page_8_1_2").Screen.Show());
+            const string content = "  先進製程需求維持強勁";
+            Assert.Contains(content, phone.Do("tap 半導體產業六月展望", () => phone.Screen.Show().Contains(content)).Screen.Show());
             Assert.DoesNotContain("about:blank", phone.Screen.Show());
         }
 
@@ -103,14 +107,18 @@ namespace PelbeNia.Tests
         {
             var phone = (await Home()).Open("tap 影音專區", "Page_9_1_1");
             var vm = phone.ViewModel<Page_9_1_1_ViewModel>();
-            View_9_1_1_Video_ViewModel Shown() => vm.VideoViewList[vm.Position].GetViewModel();
-            string[] Titles() => Shown().VideoList.SelectMany(v => new[] { v.title, v.secondDatum?.title }).Where(t => !string.IsNullOrEmpty(t)).ToArray();
-            Assert.Equal(new[] { "今日盤勢重點：電子股領漲", "新手必看：如何看懂K線", "航運景氣循環與運價指標" }, Titles());
-            phone.Do("tap 盤勢分析");
-            Assert.Equal(new[] { "今日盤勢重點：電子股領漲", "週線觀察：指數回測月線" }, Titles());
+            string[] Titles() => vm.VideoViewList[vm.Position].GetViewModel()?.VideoList.SelectMany(v => new[] { v.title, v.secondDatum?.title }).Where(t => !string.IsNullOrEmpty(t)).ToArray();
+            // Each list comes with its request's reply: the titles are read once they are in.
+            void Lists(string command, params string[] titles)
+            {
+                phone.Do(command, () => Titles()?.SequenceEqual(titles) == true);
+                Assert.Equal(titles, Titles());
+            }
+            Lists("show", "今日盤勢重點：電子股領漲", "新手必看：如何看懂K線", "航運景氣循環與運價指標");
+            Lists("tap 盤勢分析", "今日盤勢重點：電子股領漲", "週線觀察：指數回測月線");
             PhoneServices.Shown.Clear();
-            phone.Do("tap icon_tit_search").Do("type 請輸入搜尋關鍵字 回測");
-            Assert.Equal(new[] { "週線觀察：指數回測月線" }, Titles());
+            phone.Do("tap icon_tit_search");
+            Lists("type 請輸入搜尋關鍵字 回測", "週線觀察：指數回測月線");
             phone.Do("tap https://img.youtube.com/vi/jK9lM1nO3pQ/hqdefault.jpg");
             Assert.Equal(new[] { "[toast] 顯示1筆符合的搜尋結果", "[open] https://www.youtube.com/embed/jK9lM1nO3pQ" }, PhoneServices.Shown);
         }
