@@ -64,14 +64,20 @@ namespace PhoneHost
             }
         }
 
-        /// <summary>Runs main-loop work until none has come for quietMs (network replies included) and
-        /// the condition, if any, holds; or until limitMs has passed.</summary>
+        /// <summary>Runs main-loop work until the condition, if any, holds and for quietMs since then no
+        /// work has come (network replies included); or until limitMs has passed. The quiet time counts
+        /// from the condition's last failure too, as a reply the server has just sent reaches the loop a
+        /// moment later.</summary>
         public static void Settle(Func<bool> until = null, int quietMs = 500, int limitMs = 20000)
         {
             var start = DateTime.UtcNow;
             var lastWork = start;
-            while (((DateTime.UtcNow - lastWork).TotalMilliseconds < quietMs || until?.Invoke() == false) && (DateTime.UtcNow - start).TotalMilliseconds < limitMs)
+            while ((DateTime.UtcNow - start).TotalMilliseconds < limitMs)
             {
+                if (until?.Invoke() == false)
+                    lastWork = DateTime.UtcNow;
+                else if ((DateTime.UtcNow - lastWork).TotalMilliseconds >= quietMs)
+                    break;
                 if (Queue.IsEmpty)
                 {
                     Thread.Sleep(10);
