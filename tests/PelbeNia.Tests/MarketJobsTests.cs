@@ -228,9 +228,9 @@ namespace PelbeNia.Tests
             Assert.Equal(new[] { read.title }, phone.ViewModel<Page_5_1_1_ViewModel>().NewsList.Where(n => n.image == "icon_eye").Select(n => n.title));
 
             var found = listed.Where(n => n.title.Contains("玉山")).Select(n => n.title).ToList();
-            phone.Do("tap icon_tit_search").Do("type 請輸入搜尋關鍵字 玉山", () => PhoneServices.Shown.Last() == $"[toast] 顯示 {found.Count} 筆符合的搜尋結果");
+            phone.Do("tap icon_tit_search").Do("type 請輸入搜尋關鍵字 玉山", () => PhoneServices.Shown.LastOrDefault() == $"[toast] 顯示 {found.Count} 筆符合的搜尋結果");
             Assert.Equal(found, phone.ViewModel<Page_5_1_3_ViewModel>().NewsList.Select(n => n.title));
-            phone.Do("type 請輸入搜尋關鍵字 ", () => PhoneServices.Shown.Last() == $"[toast] 顯示 {listed.Count} 筆符合的搜尋結果");
+            phone.Do("type 請輸入搜尋關鍵字 ", () => PhoneServices.Shown.LastOrDefault() == $"[toast] 顯示 {listed.Count} 筆符合的搜尋結果");
             Assert.Equal($"[toast] 顯示 {listed.Count} 筆符合的搜尋結果", PhoneServices.Shown.Last());
         }
 

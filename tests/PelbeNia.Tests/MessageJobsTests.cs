@@ -105,7 +105,7 @@ namespace PelbeNia.Tests
             Assert.Contains("策略分類功能為恆達客戶專屬功能", restored.Screen.Show());
             Assert.Equal("Page_1_1_1", restored.Stack.Last());
 
-            var phone = SignedIn().Do("tap 雲端策略").Do("tap 雲端策略清單", () => Screen.Current.BindingContext is Page_13_1_2_ViewModel v && v.StrategyList.Count == 2);
+            var phone = SignedIn().Do("tap 雲端策略").Do("tap 雲端策略清單", () => Screen.Current?.BindingContext is Page_13_1_2_ViewModel v && v.StrategyList.Count == 2);
             // Other tests may have re-ordered the member's strategies on the server.
             Assert.Equal(new[] { "低檔轉強", "法人進場" }.OrderBy(n => n), phone.ViewModel<Page_13_1_2_ViewModel>().StrategyList.Select(s => s.Name).OrderBy(n => n));
             phone.Do("back").Do("tap 觸發個股清單", Shows("VOO S&P 500"));

@@ -92,7 +92,7 @@ namespace PelbeNia.Tests
         [Fact]
         public async Task Job17_ResearchReportsOpenByTheirStyle()
         {
-            var phone = (await Home()).Do("tap 研究報告", () => (Screen.Current?.BindingContext as Page_8_1_1_ViewModel)?.ReportList.Count > 0);
+            var phone = (await Home()).Do("tap 研究報告", () => (Screen.Current?.BindingContext as Page_8_1_1_ViewModel)?.ReportList?.Count > 0);
             PhoneServices.Shown.Clear();
             phone.Do("tap 航運市場週報").Do("tap 金融股殖利率一覽");
             Assert.Equal(new[] { "[open] https://example.com/reports/shipping-weekly", "[open] https://example.com/reports/yield-table.png" }, PhoneServices.Shown);
@@ -107,7 +107,7 @@ namespace PelbeNia.Tests
         {
             var phone = (await Home()).Open("tap 影音專區", "Page_9_1_1");
             var vm = phone.ViewModel<Page_9_1_1_ViewModel>();
-            string[] Titles() => vm.VideoViewList[vm.Position].GetViewModel()?.VideoList.SelectMany(v => new[] { v.title, v.secondDatum?.title }).Where(t => !string.IsNullOrEmpty(t)).ToArray();
+            string[] Titles() => vm.VideoViewList.ElementAtOrDefault(vm.Position)?.GetViewModel()?.VideoList.SelectMany(v => new[] { v.title, v.secondDatum?.title }).Where(t => !string.IsNullOrEmpty(t)).ToArray();
             // Each list comes with its request's reply: the titles are read once they are in.
             void Lists(string command, params string[] titles)
             {
