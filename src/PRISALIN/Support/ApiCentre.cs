@@ -21,6 +21,8 @@ namespace PRISALIN.Support
     {
         private static readonly ApiCentre _instance = new ApiCentre();
         private static readonly HttpClient _client = new HttpClient();
+        //最近一次的群組排序(Request06)
+        private Task _groupOrder = Task.CompletedTask;
 
         public static ApiCentre GetInstance()
         {
@@ -100,7 +102,6 @@ namespace PRISALIN.Support
         public Task<IC_O_05R> Request05(IC_O_05Action action, string group, string stock, string newGroup = "") =>
             Post<IC_O_05R>(new IC_O_05 { action = action.ToString(), group = group, stock = stock, newGroup = newGroup });
         //群組排序：全部群組，依新的順序；其後的自選股查詢(Request04)等它存好
-        private Task _groupOrder = Task.CompletedTask;
         public Task<IC_O_06R> Request06(List<IC_O_06Group> groupList)
         {
             var request = Post<IC_O_06R>(new IC_O_06 { groupList = groupList });
