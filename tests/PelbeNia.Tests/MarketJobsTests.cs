@@ -177,8 +177,10 @@ namespace PelbeNia.Tests
             Assert.Equal((await ApiCentre.GetInstance().Request33("2102,1")).dataList.Single().P, detail.StockData.P);
             foreach (var (tab, heading) in new[] { ("績效", "月營收"), ("資券", "融資買入"), ("法人", "外資買進"), ("季報/年報", "營業毛利率"), ("基本", "董事長") })
             {
-                Assert.Contains("  " + heading + "\n", phone.Do("tap " + tab, () => Showing(heading)).Screen.Show().Replace("\r", ""));
-                Assert.StartsWith("page|個股資訊_" + tab + "|", PhoneServices.Events.Last());
+                // Each tab's open is recorded once its table's request is answered.
+                var recorded = "page|個股資訊_" + tab + "|";
+                Assert.Contains("  " + heading + "\n", phone.Do("tap " + tab, () => Showing(heading) && PhoneServices.Events.LastOrDefault()?.StartsWith(recorded) == true).Screen.Show().Replace("\r", ""));
+                Assert.StartsWith(recorded, PhoneServices.Events.Last());
             }
 
             phone.Do("tap 下單", () => phone.Page.GetType().Name == "Page_WebView");
