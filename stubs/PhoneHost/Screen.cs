@@ -1,6 +1,6 @@
 // Stands in for the phone's screen and touch: shows the current page (or the top popup) as text and
 // carries out the user's commands on it: tap TEXT [N], type FIELD TEXT, pick FIELD ITEM, drag ROW TO,
-// swipe left|right TEXT, scroll TEXT, notify MESSAGE_ID, resume MESSAGE_ID, back, show.
+// swipe left|right TEXT, scroll TEXT, notify MESSAGE_ID, resume [MESSAGE_ID], back, show.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -123,9 +123,11 @@ namespace PhoneHost
                 case "scroll": return Scroll(arg);
                 // A push message arrives while the app runs (its type is the message id).
                 case "notify": PhoneServices.Phone.Notify(new PelbeNia.Models.FCMCloudMessage { type = arg }); return true;
-                // The phone's notification brings the app back to the front with the message id.
+                // The phone's notification brings the app back to the front with the message id;
+                // without one the user brings it back, and the platform sets no id.
                 case "resume":
-                    PelbeNia.App.itemID = arg;
+                    if (arg != "")
+                        PelbeNia.App.itemID = arg;
                     Application.Current?.SendResume();
                     return true;
                 case "back": return Back();
@@ -274,6 +276,14 @@ namespace PhoneHost
 
         private bool Back()
         {
+            // The back key closes an open action sheet without a choice.
+            if (_sheet != null)
+            {
+                var sheet = _sheet;
+                _sheet = null;
+                sheet.SetResult(null);
+                return true;
+            }
             var popup = PopupNavigation.Instance.PopupStack.LastOrDefault();
             if (popup != null)
             {
