@@ -38,8 +38,8 @@ namespace PelbeNia
         {
         }
         /// <summary>
-        /// Message-centre item id that OnResume opens whenever it is non-empty. OnResume reads it
-        /// without clearing it, and its first character chooses the target page.
+        /// Message-centre item id that OnResume opens when it is non-empty. OnResume clears it once
+        /// read, and its first character chooses the target page.
         /// </summary>
         public static string itemID { get; set; } = string.Empty;
         public static Action <string> PostSuccessFacebookAction { get; set; }
@@ -136,7 +136,7 @@ namespace PelbeNia
 
                         // L and G open Page_12_1_2, while M and C open Page_12_1_1. Both are
                         // stacked over login, home and Page_12_1_0. Any other first character
-                        // triggers no navigation from here.
+                        // opens home, as a start without an action does.
                         switch (action.GetLeft(1))
 
                         {
@@ -151,6 +151,9 @@ namespace PelbeNia
                                 break;
                             case "C":
                                 NavigationService.NavigateAsync("/NavigationPage/Page_0_1_1/Page_1_1_1/Page_12_1_0/Page_12_1_1", parameters);
+                                break;
+                            default:
+                                NavigationService.NavigateAsync("/NavigationPage/Page_0_1_1/Page_1_1_1");
                                 break;
                         }
                     }
@@ -538,7 +541,7 @@ namespace PelbeNia
         }
 
         /// <summary>
-        /// Reopens the item in itemID when the app returns to the foreground. Unlike the
+        /// Reopens the item in itemID, once, when the app returns to the foreground. Unlike the
         /// constructor, an expired OpenID date does not send the user to login here; only a missing
         /// token does. Any exception is swallowed.
         /// </summary>
@@ -573,7 +576,7 @@ namespace PelbeNia
                         else
                             DataCentre.GetInstance().OpenIDExpiryDate = PRISALIN.Support.Settings.OpenIDExpiryDate;
                         // Same mapping as the launch constructor: L and G open Page_12_1_2, M and
-                        // C open Page_12_1_1, and other first characters do nothing.
+                        // C open Page_12_1_1; other first characters leave the app where it is.
                         switch (itemID.GetLeft(1))
                         {
                             case "L":
@@ -590,6 +593,7 @@ namespace PelbeNia
                                 break;
                         }
                     }
+                    itemID = string.Empty;
                     }
 
             }

@@ -34,6 +34,25 @@ namespace PelbeNia.Tests
             Settings.SourceAPIDomain = _savedDomain;
             Server.Dispose();
         }
+
+        /// <summary>Points the app's API address at a loopback port nothing listens on, until disposed.</summary>
+        public static IDisposable Unreachable()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            var saved = Settings.SourceAPIDomain;
+            Settings.SourceAPIDomain = $"http://127.0.0.1:{port}/";
+            return new Restore(() => Settings.SourceAPIDomain = saved);
+        }
+
+        private sealed class Restore : IDisposable
+        {
+            private readonly Action _restore;
+            public Restore(Action restore) => _restore = restore;
+            public void Dispose() => _restore();
+        }
     }
 
     [CollectionDefinition("Core")]
@@ -45,21 +64,11 @@ namespace PelbeNia.Tests
         [Fact]
         public async Task NothingListeningGivesResultMinus2()
         {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            var saved = Settings.SourceAPIDomain;
-            Settings.SourceAPIDomain = $"http://127.0.0.1:{port}/";
-            try
+            using (ApiServerFixture.Unreachable())
             {
                 var response = await ApiCentre.GetInstance().Request60();
                 Assert.Equal("-2", response.result);
                 Assert.NotEmpty(response.message);
-            }
-            finally
-            {
-                Settings.SourceAPIDomain = saved;
             }
         }
     }

@@ -127,6 +127,8 @@ namespace PelbeNia.Tests
             var edit = phone.ViewModel<Page_3_1_2_ViewModel>();
             Assert.Contains(edit.StockList, r => r.group == "長線");
             Assert.DoesNotContain(edit.StockList, r => r.group == "觀察名單");
+            // The renamed group's header (a row with no index) heads its stocks.
+            Assert.Equal(("", "長線"), (edit.StockList[0].index, edit.StockList[0].group));
 
             var first = edit.StockList.First(r => r.index != "").stock;
             phone.Do("tap 刪除", () => edit.StockList.All(r => r.stock != first));
@@ -207,6 +209,15 @@ namespace PelbeNia.Tests
             phone.Do("tap 我的最愛").Do("tap 模組", () => Shown<Page_4_2_1_ViewModel>()?.FavoriteModuleList.Any(m => m.moduleId == "M02") == true);
             Assert.Contains("M02", phone.ViewModel<Page_4_2_1_ViewModel>().FavoriteModuleList.Select(m => m.moduleId));
             await ApiCentre.GetInstance().Request17(ApiCentre.FavoriteModifyActionEnum.Remove, "M02");
+        }
+
+        [Fact]
+        public async Task AModuleListThatCannotBeLoadedSaysSo()
+        {
+            var phone = await Home();
+            using (ApiServerFixture.Unreachable())
+                phone.Do("tap 模組選股", () => Screen.Current is Popup_Message);
+            Assert.Contains("網路連線異常，請稍後再試", phone.Screen.Show());
         }
 
         private async Task<Phone> News() =>

@@ -1,5 +1,7 @@
 using System;
+using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using PelbeNia.Models;
 using PelbeNia.ViewModels;
@@ -19,13 +21,19 @@ namespace PelbeNia.Tests
     {
         private readonly ApiServerFixture _server;
 
-        public MessageJobsTests(ApiServerFixture server) => _server = server;
+        public MessageJobsTests(ApiServerFixture server)
+        {
+            _server = server;
+            Settings.Guide_MainPage_1 = true;
+        }
 
         /// <summary>Signs in with the member's account from the login landing, to the home page.</summary>
-        private static Phone SignedIn()
+        private static Phone SignedIn() => SignIn(Phone.Start(""));
+
+        private static Phone SignIn(Phone phone)
         {
             Settings.ShowDisclaimerState = false;
-            return Phone.Start("").Do("tap 會員帳號登入").Do("type 請輸入身份證字號 A123456789").Do("type 請輸入密碼 abc12345").Do("tap 登入", Shows("雲端策略"));
+            return phone.Do("tap 會員帳號登入").Do("type 請輸入身份證字號 A123456789").Do("type 請輸入密碼 abc12345").Do("tap 登入", Shows("雲端策略"));
         }
 
         /// <summary>The app started with the member's saved login, settled once the screen shows the text.</summary>
@@ -57,6 +65,42 @@ namespace PelbeNia.Tests
                 Assert.Equal(expected, Flag("M04"));
             }
             Assert.Equal("Page_12_1_1", phone.Do("tap 相關新聞").Page.GetType().Name);
+        }
+
+        /// <summary>The toasts that a push message with a title and body brings (the toast prints them).</summary>
+        private static int Toasts(FCMCloudMessage push)
+        {
+            var printed = new StringWriter();
+            var console = Console.Out;
+            Console.SetOut(printed);
+            try
+            {
+                PhonePlatform.OnMain(() => { PhoneServices.Phone.Notify(push); return true; });
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+            return Regex.Matches(printed.ToString(), Regex.Escape($"[toast] [{push.title}]")).Count;
+        }
+
+        [Fact]
+        public void APushMessageIsToastedNoMoreOftenAfterLoggingOutAndIn()
+        {
+            var push = new FCMCloudMessage { type = "M03", title = "漲停通知", body = "玉山航運今日盤中觸及漲停。" };
+            var phone = SignedIn();
+            var toasts = Toasts(push);
+            SignIn(phone.Do("back").Open("tap 確認", "Page_0_1_1"));
+            Assert.Equal(toasts, Toasts(push));
+        }
+
+        [Fact]
+        public async Task AMessageListThatCannotBeLoadedSaysSo()
+        {
+            var phone = await Start("M03", "玉山航運漲停");
+            using (ApiServerFixture.Unreachable())
+                phone.Do("tap 跌停通知", () => Screen.Current is Views.Popup_Message);
+            Assert.Contains("網路連線異常，請稍後再試", phone.Screen.Show());
         }
 
         [Fact]
@@ -108,7 +152,10 @@ namespace PelbeNia.Tests
             var phone = SignedIn().Do("tap 雲端策略").Do("tap 雲端策略清單", () => Screen.Current?.BindingContext is Page_13_1_2_ViewModel v && v.StrategyList.Count == 2);
             // Other tests may have re-ordered the member's strategies on the server.
             Assert.Equal(new[] { "低檔轉強", "法人進場" }.OrderBy(n => n), phone.ViewModel<Page_13_1_2_ViewModel>().StrategyList.Select(s => s.Name).OrderBy(n => n));
+            // A tab tapped again stays chosen.
+            Assert.True(phone.Do("tap 空").Do("tap 空").ViewModel<Page_13_1_2_ViewModel>().ViewType);
             phone.Do("back").Do("tap 觸發個股清單", Shows("VOO S&P 500"));
+            Assert.True(phone.Do("tap 雲端策略清單").Do("tap 雲端策略清單").ViewModel<Page_12_2_8_ViewModel>().ViewType);
             Assert.Contains("  台灣通勤第一品牌\n", phone.Screen.Show()); // a group's title
             Assert.Contains("  百齡果\n", phone.Do("tap VOO S&P 500").Screen.Show()); // the strategies' names
             Assert.Equal("Page_12_2_8_1", phone.Stack.Last());

@@ -25,12 +25,21 @@ namespace PelbeNia.Tests
         }
 
         [Fact]
-        public async Task ASavedTokenOpensHomeOverTheLandingWithTheStockList()
+        public async Task ASavedTokenOpensHomeOverTheLandingWithTheStockListAndItsGuide()
         {
             DataCentre.GetInstance().StockData = null;
-            var phone = Phone.Start(await _server.MemberToken(), until: () => DataCentre.GetInstance().StockData != null);
+            // Member A's profile is complete, so no profile prompt comes before the first-run guide.
+            Settings.Guide_MainPage_1 = false;
+            var phone = Phone.Start(await _server.MemberToken(), until: () => DataCentre.GetInstance().StockData != null && Settings.Guide_MainPage_1);
             Assert.Equal(new[] { "Page_0_1_1", "Page_1_1_1" }, phone.Stack);
             Assert.NotEmpty(DataCentre.GetInstance().Stocks);
+            Assert.IsType<Views.Popup_Guide>(phone.Page);
+        }
+
+        [Fact]
+        public async Task ALaunchActionOfNoMessageKindOpensHome()
+        {
+            Assert.Equal(new[] { "Page_0_1_1", "Page_1_1_1" }, Phone.Start(await _server.MemberToken(), "X01").Stack);
         }
 
         [Fact]
@@ -96,6 +105,13 @@ namespace PelbeNia.Tests
                 App.itemID = "";
             }
             Assert.Equal(page, phone.Stack.Last());
+        }
+
+        [Fact]
+        public async Task OnResumeOpensAMessageOnceNotOnEveryResume()
+        {
+            var phone = Phone.Start(await _server.MemberToken()).Do("resume L01").Do("back");
+            Assert.Equal("Page_12_1_0", phone.Do("resume").Stack.Last());
         }
 
         [Fact]

@@ -1,5 +1,8 @@
 using System.Linq;
+using System.Net.Http;
+using System.Text;
 using System.Threading.Tasks;
+using Newtonsoft.Json;
 using PelbeNia.ViewModels;
 using PhoneHost;
 using PRISALIN.Support;
@@ -43,7 +46,8 @@ namespace PelbeNia.Tests
             PhoneServices.Shown.Clear();
             phone.Do("tap 儲存策略");
             Assert.True(Toasted("請選擇一個條件"));
-            phone.Do("tap 空").Do("tap 股價淨值比高於").Do("tap 3").Do("tap 5").Open("tap 儲存策略", "Page_7_1_2");
+            // The value's sheet closed with no choice keeps the value.
+            phone.Do("tap 空").Do("tap 股價淨值比高於").Do("tap 3").Do("back").Do("tap 3").Do("tap 5").Open("tap 儲存策略", "Page_7_1_2");
             Assert.Equal("Page_7_1_2", phone.Page.GetType().Name);
             Assert.Equal("5", phone.ViewModel<Page_7_1_2_ViewModel>().Basics.Single().defaultValues[0]);
             phone.Do("tap 跑結果", () => Screen.Current?.BindingContext is Page_7_1_3_ViewModel { Match: not "" });
@@ -88,6 +92,43 @@ namespace PelbeNia.Tests
             Assert.Equal("2則符合", result.Match);
             Assert.Equal(new[] { "2101", "2102" }, result.StockList.Select(x => x.stockId));
         }
+
+        [Fact]
+        public async Task MyStrategiesOrderByNumberKeepEveryPositionADragShiftsAndReportOneGoneFromTheServer()
+        {
+            // A server of its own: member A's strategies are changed here.
+            using var server = ApiServerHost.Start(0);
+            var saved = Settings.SourceAPIDomain;
+            Settings.SourceAPIDomain = server.Url + "/";
+            try
+            {
+                var phone = await Home();
+                // Eight more strategies, saved elsewhere with sorts 3 to 10 after 低檔轉強 (1) and 法人進場 (2).
+                using (var client = new HttpClient())
+                    for (var sort = 3; sort <= 10; sort++)
+                    {
+                        await client.PostAsync(server.Url + "/IC_O_23", Json(new { memberToken = DataCentre.GetInstance().MemberToken, memberStrategyId = "", name = "策略" + sort, conditions = new { B02 = new[] { "3" } } }));
+                        var id = (await ApiCentre.GetInstance().Request22()).dataList.Single(s => s.name == "策略" + sort).memberStrategyId;
+                        await ApiCentre.GetInstance().Request48(id, sort.ToString());
+                    }
+                string[] Names() => phone.ViewModel<Page_7_2_1_ViewModel>().StrategyList.Select(s => s.name).ToArray();
+                phone.Do("tap 策略選股", () => Listed("策略10"));
+                Assert.Equal(new[] { "低檔轉強", "法人進場" }.Concat(Enumerable.Range(3, 8).Select(i => "策略" + i)), Names());
+
+                phone.Do("drag 低檔轉強 3").Do("back").Do("tap 策略選股", () => Listed("策略10"));
+                Assert.Equal(new[] { "法人進場", "策略3", "低檔轉強", "策略4" }, Names().Take(4));
+
+                await ApiCentre.GetInstance().Request24("S2");
+                phone.Do("tap 法人進場", () => Screen.Current is Views.Popup_Message);
+                Assert.Contains("參數錯誤", phone.Screen.Show());
+            }
+            finally
+            {
+                Settings.SourceAPIDomain = saved;
+            }
+        }
+
+        private static StringContent Json(object request) => new StringContent(JsonConvert.SerializeObject(request), Encoding.UTF8, "application/json");
 
         [Fact]
         public async Task Job17_ResearchReportsOpenByTheirStyle()

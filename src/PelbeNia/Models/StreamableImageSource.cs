@@ -35,10 +35,10 @@ namespace PelbeNia.Models
                 // dispose of the stream with their bitmap factory.
                 if( value != null )
                 {
-                    // Buffers the whole stream by its Length. A null value leaves any earlier
-                    // bytes and source in place.
+                    // Buffers the whole stream by its Length, reading until it is full or the
+                    // stream ends. A null value leaves any earlier bytes and source in place.
                     ImageRaw = new byte[ value.Length ];
-                    value.Read( ImageRaw, 0, ImageRaw.Length );
+                    for( int read = 0, count; read < ImageRaw.Length && ( count = value.Read( ImageRaw, read, ImageRaw.Length - read ) ) > 0; read += count ) { }
 
                     // This is to trick the _view_ into having some value in
                     // it that isn't null, or default inital value, that I

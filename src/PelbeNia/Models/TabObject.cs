@@ -49,7 +49,7 @@ namespace PelbeNia.Models
 
             set
             {
-                SetProperty(ref _titleColor, value);
+                SetProperty(ref _titleColor, value, nameof(TitleColor));
                 _fixTitleColor = value;
             }
         }

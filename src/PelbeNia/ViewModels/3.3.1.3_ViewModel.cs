@@ -40,6 +40,8 @@ namespace PelbeNia.ViewModels {
 
 
         string _stockId = "";
+        // The period of the latest request; a reply to an earlier one is dropped.
+        string _period = "";
         List<IC_O_09R_Datum> _list = new List<IC_O_09R_Datum>();
 
         public View_3_3_1_3_ViewModel( 
@@ -63,7 +65,7 @@ namespace PelbeNia.ViewModels {
             PropertyChanged += async ( object s, PropertyChangedEventArgs e ) => {
                 if ( e .PropertyName == nameof( Position ) ) {
                     // Resetting the guard lets a tab switch send a request even while an earlier
-                    // one is loading or has finished.
+                    // one is loading or has finished; the earlier one's reply is then dropped.
                     RequestType = ERequestType.NONE;
                     // A Position outside 0 to 5 sends no request.
                     switch ( Position ) {
@@ -124,8 +126,11 @@ namespace PelbeNia.ViewModels {
             if ( Active )
                 await ShowLoad();
 
+            _period = period;
             var response =
                 await ApiCentre.GetInstance().Request09( stockId: stockId, period: period );
+            if ( period != _period )
+                return false;
             if ( await VerifyResponse( response: response, toast: true ) ) {
                 // _list keeps the result for Activate, and Datums gets its own copy, which
                 // Deactivate clears.

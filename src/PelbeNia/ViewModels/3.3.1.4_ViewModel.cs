@@ -39,6 +39,8 @@ namespace PelbeNia.ViewModels {
 
 
         string _stockId = "";
+        // The period of the latest request; a reply to an earlier one is dropped.
+        string _period = "";
         List<IC_O_10R_Datum> _list = new List<IC_O_10R_Datum>();
 
         public View_3_3_1_4_ViewModel( 
@@ -58,7 +60,7 @@ namespace PelbeNia.ViewModels {
             PropertyChanged += async ( object s, PropertyChangedEventArgs e ) => {
                 if ( e .PropertyName == nameof( Position ) ) {
                     // Clearing the guard lets a tab switch request new data even after an earlier
-                    // load.
+                    // load, or during one, whose reply is then dropped.
                     RequestType = ERequestType.NONE;
                     // Any other Position sends nothing.
                     switch ( Position ) {
@@ -108,8 +110,11 @@ namespace PelbeNia.ViewModels {
             if ( Active )
                 await ShowLoad();
 
+            _period = period;
             var response =
                 await ApiCentre.GetInstance().Request10( stockId: stockId, period: period );
+            if ( period != _period )
+                return false;
             if ( await VerifyResponse( response: response, toast: true ) ) {
                 // Cached for Activate. Datums is a separate copy.
                 _list = response.dataList;

@@ -40,6 +40,8 @@ namespace PelbeNia.ViewModels {
 
 
         string _stockId = "";
+        // The period of the latest request; a reply to an earlier one is dropped.
+        string _kind = "";
         List<IC_O_11R_Datum> _list = new List<IC_O_11R_Datum>();
 
         public View_3_3_1_8_ViewModel( 
@@ -57,7 +59,8 @@ namespace PelbeNia.ViewModels {
 
             PropertyChanged += async ( object s, PropertyChangedEventArgs e ) => {
                 if ( e .PropertyName == nameof( Position ) ) {
-                    // Clearing the guard lets a tab switch request even after an earlier load.
+                    // Clearing the guard lets a tab switch request even after an earlier load, or
+                    // during one, whose reply is then dropped.
                     RequestType = ERequestType.NONE;
                     // Any other Position sends no request.
                     switch ( Position ) {
@@ -108,8 +111,11 @@ namespace PelbeNia.ViewModels {
             if ( Active )
                 await ShowLoad();
 
+            _kind = kind;
             var response =
                 await ApiCentre.GetInstance().Request11( stockId: stockId, kind: kind );
+            if ( kind != _kind )
+                return false;
             if ( await VerifyResponse( response: response, toast: true ) ) {
                 // Cached for Activate. Datums gets its own copy.
                 _list = response.dataList;

@@ -98,22 +98,22 @@ namespace PelbeNia.ViewModels
                 }
                 else
                 {
+                    var idno = Account;
+                    // If the field still holds the mask, the stored ID is sent instead. The mask is
+                    // rebuilt and compared in full, so a different typed value that happens to end
+                    // in "****" is sent as typed.
+                    if (Account.EndsWith("****"))
+                    {
+                        var localAccount = Settings.Account.GetLocalDataDecode();
+                        var sAccount = localAccount.Substring(0, localAccount.Length - 4) + "****";
+                        if (idno == sAccount)
+                        {
+                            idno = localAccount;
+                        }
+                    }
+
                     if (!IsBinding)
                     {
-                        var idno = Account;
-                        // If the field still holds the mask, the stored ID is sent instead. The
-                        // mask is rebuilt and compared in full, so a different typed value that
-                        // happens to end in "****" is sent as typed.
-                        if (Account.EndsWith("****"))
-                        {
-                            var localAccount = Settings.Account.GetLocalDataDecode();
-                            var sAccount = localAccount.Substring(0, localAccount.Length - 4) + "****";
-                            if (idno == sAccount)
-                            {
-                                idno = localAccount;
-                            }
-                        }
-
                         if (await Request02(idno, Password))
                         {
                             Settings.OpenIDExpiryDate = DateTime.MinValue;
@@ -133,11 +133,10 @@ namespace PelbeNia.ViewModels
                     else
                     {
                         //Web View登入
-                        var data = await ApiCentre.GetInstance().Request02(Account, Password);
+                        var data = await ApiCentre.GetInstance().Request02(idno, Password);
 
-                        // In binding mode the ID is sent exactly as typed, without the unmasking
-                        // above, and only H5Token is stored. The member token goes back to the
-                        // calling page under the key "Token".
+                        // In binding mode only H5Token is stored. The member token goes back to the
+                        // calling page under the key "Token"; a refused login shows its message.
                         if (data.result == "0")
                         {
                             Settings.H5Token = data.h5Token;
@@ -145,6 +144,10 @@ namespace PelbeNia.ViewModels
                             NavigationParameters parameters = new NavigationParameters();
                             parameters.Add("Token", data.memberToken);
                             await NavigationService.GoBackAsync(parameters);
+                        }
+                        else
+                        {
+                            await VerifyResponse(data);
                         }
                     }
                 }

@@ -296,8 +296,9 @@ namespace PelbeNia.ViewModels
                 IC_O_52R result = await ApiCentre.GetInstance().Request52(categoryId, itemID);
 
                 // Only a result code of "0" is applied. Any other code, a null result or an
-                // exception leaves Tabs and Items as they were.
-                if (result != null && result.result == "0")
+                // exception leaves Tabs and Items as they were; a failed or refused request shows
+                // its message.
+                if (result != null && await VerifyResponse(result))
                 {
 
                     // Tabs are built only once, on the first successful load whose itemList is not

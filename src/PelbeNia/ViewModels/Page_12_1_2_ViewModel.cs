@@ -382,8 +382,8 @@ namespace PelbeNia.ViewModels
                 var result = await PRISALIN.Support.ApiCentre.GetInstance().Request52(categoryID, itemID);
 
                 // Only a result code of "0" updates tabs and items. Anything else keeps the
-                // current list.
-                if (result != null && result.result == "0")
+                // current list, and a failed or refused request shows its message.
+                if (result != null && await VerifyResponse(result))
                 {
                     // Tabs are built once, from the first successful response that has categories.
                     // An overview tab with an empty itemId is put first, so itemList[0] becomes

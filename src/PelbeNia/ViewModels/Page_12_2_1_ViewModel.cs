@@ -287,14 +287,14 @@ namespace PelbeNia.ViewModels
                         this.MsgTitle = data.title;
                         // Related stocks start with only code and name. SetListViewSource adds the
                         // quotes.
-                        await SetListViewSource(result.dataList.Select(s => new IC_O_04R_Setup()
+                        // The empty-list text appears only after loading, and stays cleared if any
+                        // step failed.
+                        if (await SetListViewSource(result.dataList.Select(s => new IC_O_04R_Setup()
                         {
                             stock = s.id,
                             name = s.name,
-                        }).ToList());
-                        // The empty-list text appears only after loading, and stays cleared if any
-                        // step failed.
-                        ListEmptyMessage = "此項目沒有任何訊息";
+                        }).ToList()))
+                            ListEmptyMessage = "此項目沒有任何訊息";
                     }
                 }
                 if (parameters.ContainsKey("Title"))

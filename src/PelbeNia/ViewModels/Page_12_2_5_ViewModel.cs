@@ -150,9 +150,8 @@ namespace PelbeNia.ViewModels
                 string Url2 = "";
                 var startIndex = Url.IndexOf("*{");
                 var endIndex = Url.IndexOf("}*");
-                // A block starting at index 0 is not extracted and stays in the displayed text.
-                // The first "*{" and the first "}*" are used.
-                if (startIndex > 0 && endIndex > 0 && endIndex > startIndex)
+                // The first "*{" and the first "}*" are used, a block at the very start included.
+                if (startIndex >= 0 && endIndex > 0 && endIndex > startIndex)
                 {
                     // Only the text between the markers is kept. For "ab*{"url":"u"}*cd",
                     // startIndex is 2 and Url2 starts at index 4, without the braces.

@@ -37,7 +37,7 @@ namespace PelbeNia.ViewModels
         }
 
         /// <summary>
-        /// Toggled by ViewTypeCommand to switch between two layouts.
+        /// Set by ViewTypeCommand to the tapped tab's value to switch between two layouts.
         /// </summary>
         bool _ViewType;
         public bool ViewType
@@ -208,11 +208,11 @@ namespace PelbeNia.ViewModels
                 StrategyList = new ObservableCollection<Page_12_2_8_Data>();
                 await GoBack();
             });
-            ViewTypeCommand = new DelegateCommand(() =>
+            ViewTypeCommand = new DelegateCommand<object>((type) =>
             {
                 try
                 {
-                    ViewType = !ViewType;
+                    ViewType = (bool)type;
                 }
                 catch (Exception)
                 {

@@ -74,8 +74,8 @@ namespace PelbeNia.ViewModels
                 ShowList();
             });
 
-            // Both tabs run this, as on Page_12_2_8.
-            ViewTypeCommand = new DelegateCommand(() => ViewType = !ViewType);
+            // Both tabs run this with the ViewType they select, as on Page_12_2_8.
+            ViewTypeCommand = new DelegateCommand<object>(type => ViewType = (bool)type);
         }
 
         /// <summary>

@@ -18,7 +18,7 @@ using Xamarin.Forms;
 
 namespace PelbeNia.ViewModels
 {
-    public class Page_1_1_1_ViewModel : Page_Base_ViewModel
+    public class Page_1_1_1_ViewModel : Page_Base_ViewModel, IDestructible
     {
         /// <summary>
         /// Guards the navigating commands against double taps. Each command sets it false,
@@ -43,6 +43,11 @@ namespace PelbeNia.ViewModels
         }
 
         private bool LogoutProcessing { get; set; }
+
+        /// <summary>
+        /// Set by Destroy once the page has left the navigation; the refresh timer then stops.
+        /// </summary>
+        private bool Destroyed { get; set; }
 
         /// <summary>
         /// Replaced in the constructor by two empty placeholders, so the view has two slots to bind
@@ -442,13 +447,12 @@ namespace PelbeNia.ViewModels
 
             DependencyService.Get<global::Toolbox.Interface.IDevice>().Notification += OnCloudMessage;
 
-            // Runs every 5 seconds. Returning true keeps the timer alive for as long as the app
-            // runs, and the IsCurrentPage and IsBusy checks stop it from refreshing off-screen or
-            // twice at once.
+            // Runs every 5 seconds until this view model is destroyed, and the IsCurrentPage and
+            // IsBusy checks stop it from refreshing off-screen or twice at once.
             Device.StartTimer(new TimeSpan(0, 0, 5), () =>
             {
                 if (IsCurrentPage && !IsBusy) UpdateData();
-                return true;
+                return !Destroyed;
             });
 
             //註冊回首頁事件
@@ -598,6 +602,11 @@ namespace PelbeNia.ViewModels
                                 await naviPage.Navigation.PushPopupAsync(popup);
                             }
                         }
+                    }
+                    else
+                    {
+                        // With nothing to ask, the guide follows at once.
+                        MainPageGuide();
                     }
                 }
                 else
@@ -763,6 +772,17 @@ namespace PelbeNia.ViewModels
             return false;
         }
         #endregion
+
+        /// <summary>
+        /// The page has left the navigation (a logout replaces it): push messages and the back key
+        /// no longer reach this view model, and its refresh timer stops.
+        /// </summary>
+        public void Destroy()
+        {
+            Destroyed = true;
+            DependencyService.Get<global::Toolbox.Interface.IDevice>().Notification -= OnCloudMessage;
+            MessagingCenter.Unsubscribe<object>(this, "BackPress");
+        }
 
         /// <summary>
         /// Push messages arrive here while this view model is subscribed, whatever page is on

@@ -211,13 +211,14 @@ namespace PelbeNia.ViewModels
             try
             {
                 await this.ShowLoading();
-                // One placeholder entry with an empty index is added per distinct group name.
+                // One placeholder entry with an empty index, the group's header, is put before the
+                // first stock of each distinct group name.
                 var groups = source.GroupBy(g => g.group).ToList();
-                foreach (var group in groups) this.StockList.Add(new IC_O_04R_Setup() { index = "", group = group.Key });
+                foreach (var group in groups) source.Insert(source.IndexOf(group.First()), new IC_O_04R_Setup() { index = "", group = group.Key });
 
                 // Codes are requested once each and joined with ';'. The same stock in two groups
                 // gives one code.
-                var response = await PRISALIN.Support.ApiCentre.GetInstance().Request33(String.Join(";", source.Select(s => s.stock.GetStockFullCodeByCode()).Distinct()));
+                var response = await PRISALIN.Support.ApiCentre.GetInstance().Request33(String.Join(";", source.Where(s => s.index != "").Select(s => s.stock.GetStockFullCodeByCode()).Distinct()));
                 foreach (var stockPrice in response.dataList)
                 {
                     Device.BeginInvokeOnMainThread(() =>

@@ -201,8 +201,8 @@ namespace PelbeNia.ViewModels
                 StockId = parameters["stockId"].ToString();
                 
                 // Not awaited. Tabs below are built at once, and the watchlist colors arrive later
-                // through property change.
-                Task.Run(async () =>
+                // through property change, on the main thread.
+                Device.BeginInvokeOnMainThread(async () =>
                 {
                     // Dark red when the stock is in the Request04 setup list, otherwise the main
                     // color with a white border.
@@ -349,9 +349,10 @@ namespace PelbeNia.ViewModels
             await ViewModel_3_3_1_3.Request09(StockId, "D");
 
             await ApiCentre.GetInstance().Request49(StockId);
-            // Set only after all four requests finish. Until then commandPosition sees a null
-            // _activePage and skips deactivation.
-            _activePage = _subPages[0];
+            // Set only after all four requests finish, and only when no tab was chosen meanwhile.
+            // Until then commandPosition sees a null _activePage and skips deactivation.
+            if (_activePage == null)
+                _activePage = _subPages[0];
         }
 
         private async void commandPosition(object obj)

@@ -138,11 +138,12 @@ namespace PelbeNia.ViewModels
             try
             {
                 await ShowLoading();
-                // Loaded stays false if the request throws, because the rest of the block is
-                // skipped.
+                // Loaded stays false if the request fails or throws, because the rest of the block
+                // is skipped; a failed request shows its message and hides the loading.
                 Loaded = false;
 
                 var response = await ApiCentre.GetInstance().Request_12();
+                if (!await VerifyResponse(response)) return;
                 StockModuleList = response.dataList.ToObservableCollection();
                 FavoriteModuleList = response.favoriteList.ToObservableCollection();
 

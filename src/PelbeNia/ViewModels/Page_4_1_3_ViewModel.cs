@@ -20,7 +20,7 @@ namespace PelbeNia.ViewModels
     /// Lists the stocks matching one strategy and refreshes their prices every 10 seconds while
     /// this page is current.
     /// </summary>
-    public class Page_4_1_3_ViewModel : Page_Base_ViewModel, INavigatedAware
+    public class Page_4_1_3_ViewModel : Page_Base_ViewModel, INavigatedAware, IDestructible
     {
         public string FilterDescription
         {
@@ -43,6 +43,11 @@ namespace PelbeNia.ViewModels
 
         public ICommand FavoriteCommand { get; set; }
 
+        /// <summary>
+        /// Set by Destroy once the page has left the navigation; the refresh timer then stops.
+        /// </summary>
+        private bool Destroyed { get; set; }
+
         public Page_4_1_3_ViewModel(INavigationService navigationService,
             IPageDialogService pageDialogService,
             IDependencyService dependencyService)
@@ -64,15 +69,15 @@ namespace PelbeNia.ViewModels
                 await NavigationService.NavigateAsync("Page_4_2_1", param);
             });
 
-            // Returning true keeps the timer running for the life of the view model; IsCurrentPage
-            // only decides whether a request is made.
+            // The timer runs until the view model is destroyed; IsCurrentPage only decides whether
+            // a request is made.
             Device.StartTimer(TimeSpan.FromSeconds(10), () =>
             {
                 if (IsCurrentPage)
                 {
                     RefreshStockTick();
                 }
-                return true;
+                return !Destroyed;
             });
         }
 
@@ -141,6 +146,11 @@ namespace PelbeNia.ViewModels
 
         public void OnNavigatedFrom(NavigationParameters parameters)
         {
+        }
+
+        public void Destroy()
+        {
+            Destroyed = true;
         }
 
         public void OnNavigatedTo(NavigationParameters parameters)

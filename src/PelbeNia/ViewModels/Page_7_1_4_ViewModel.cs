@@ -588,11 +588,11 @@ namespace PelbeNia.ViewModels
 
 		private async void UpdateCondition(OptionCheckBoxInfo info)
 		{
-			// The choices for the tapped slot are one string separated by ';'. Cancelling leaves
-			// both the label and the stored value unchanged.
+			// The choices for the tapped slot are one string separated by ';'. Cancelling, or closing
+			// the sheet without a choice (null), leaves both the label and the stored value unchanged.
 			var data = info.OptionObject.selectionValues[info.LastestTappedBoxNo].Split(';');
 			string action = await PageDialogService.DisplayActionSheetAsync("請選擇條件", "取消", null, data);
-			if (action != "取消")
+			if (action != null && action != "取消")
 			{
 				info.CurrentLabel.Text = action;
 				info.OptionObject.defaultValues[info.LastestTappedBoxNo] = action;

@@ -18,6 +18,7 @@ using PelbeNia.Toolbox.Interface;
 using PelbeNia.Support;
 using Rg.Plugins.Popup.Extensions;
 using PelbeNia.Views;
+using Utility.Toolbox.Extensions;
 
 namespace PelbeNia.ViewModels
 {
@@ -69,7 +70,7 @@ namespace PelbeNia.ViewModels
             this.AppearingCommand = new DelegateCommand(async () =>
             {
                 // Refetch when told to or when the cache is empty; otherwise rebuild from the
-                // cache ordered by its sort field.
+                // cache ordered by its sort field as a number.
                 if (this._hasNew || DataCentre.GetInstance().OptionStrategyList.Count == 0)
                 {
                     await ShowLoading();
@@ -78,7 +79,7 @@ namespace PelbeNia.ViewModels
                 else
                 {
                     await ShowLoading();
-                    this.StrategyList = new ObservableCollection<IC_O_22R_Data>(DataCentre.GetInstance().OptionStrategyList.OrderBy(x => x.sort));
+                    this.StrategyList = new ObservableCollection<IC_O_22R_Data>(DataCentre.GetInstance().OptionStrategyList.OrderBy(x => x.sort.GetInt()));
                 }
 
                 await HideLoading();
@@ -109,7 +110,7 @@ namespace PelbeNia.ViewModels
             // true below to reload the saved order on return.
             this.DisappearingCommand = new DelegateCommand(async () =>
             {
-                for (int i = 0; i < this.StrategyList.Count; i++)
+                for (int i = 0; i < this.StrategyList?.Count; i++)
                 {
                     // Items with no sort yet are also saved. Sort is the 1-based position: index 0
                     // is sent "1", index 4 is sent "5". Requests are awaited one at a time.
@@ -195,8 +196,8 @@ namespace PelbeNia.ViewModels
                     // one so the setter raises a change.
                     this.StrategyList = new ObservableCollection<IC_O_22R_Data>(_strategyList);
                     this._saveSort = true;
-                    // Both ends of the move are recorded once each. Dragging 0 to 2 records {0,
-                    // 2}.
+                    // Every position the move shifts is recorded once, both ends and those between.
+                    // Dragging 0 to 2 records {0, 2, 1}.
                     if (!_changedIndex.Contains(draggingEvent.OldIndex))
                     {
                         _changedIndex.Add(draggingEvent.OldIndex);
@@ -204,6 +205,13 @@ namespace PelbeNia.ViewModels
                     if (!_changedIndex.Contains(draggingEvent.NewIndex))
                     {
                         _changedIndex.Add(draggingEvent.NewIndex);
+                    }
+                    for (int i = Math.Min(draggingEvent.OldIndex, draggingEvent.NewIndex) + 1; i < Math.Max(draggingEvent.OldIndex, draggingEvent.NewIndex); i++)
+                    {
+                        if (!_changedIndex.Contains(i))
+                        {
+                            _changedIndex.Add(i);
+                        }
                     }
                 }
             });
@@ -249,8 +257,8 @@ namespace PelbeNia.ViewModels
             bool isSuccess = await VerifyResponse(response, true);
             if (isSuccess)
             {
-                // Replaces the list with the server order, sorted by the sort field.
-                this.StrategyList = new ObservableCollection<IC_O_22R_Data>(response.dataList.OrderBy(x => x.sort));
+                // Replaces the list with the server order, sorted by the sort field as a number.
+                this.StrategyList = new ObservableCollection<IC_O_22R_Data>(response.dataList.OrderBy(x => x.sort.GetInt()));
                 DependencyService.Get<IDataFridgeCentre>().HttpDataFridge(DataFridgeEnum.strategyStockPickingList, "");
                 return true;
             }
@@ -269,7 +277,7 @@ namespace PelbeNia.ViewModels
         private async Task<bool> Request48(string memberStrategyId, string sort)
         {
             IC_O_48R response = await ApiCentre.GetInstance().Request48(memberStrategyId, sort);
-            return true;
+            return await VerifyResponse(response, true);
         }
         #endregion
     }

@@ -290,7 +290,6 @@ namespace PelbeNia.ViewModels
             try
             {
                 IC_O_21R response = await ApiCentre.GetInstance().Request21(memberStrategyId);
-                response.result = "0";
                 // Groups parsed conditions by strategyId, so each category is set once with all of
                 // its conditions.
                 MultiMap<CheckBoxOptionObject> StrategyList = new MultiMap<CheckBoxOptionObject>();

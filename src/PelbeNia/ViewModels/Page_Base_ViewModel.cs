@@ -337,6 +337,7 @@ namespace PelbeNia.ViewModels
                     }
                     else
                     {
+                        await VerifyResponse(rsp69r);
                         await HideLoading();
                     }
                 }
@@ -374,7 +375,8 @@ namespace PelbeNia.ViewModels
             NavigationPage naviPage = Application.Current.MainPage as NavigationPage;
 
 
-            await naviPage.Navigation.PushPopupAsync(view);
+            if (naviPage != null)
+                await naviPage.Navigation.PushPopupAsync(view);
         }
 
         /// <summary>

@@ -140,8 +140,8 @@ namespace PelbeNia.ViewModels
 
                 //受權碼:code
                 //      錯誤時返回的錯誤相關資訊。
-                //state:授權要求中包含的值。用於檢查CSRF(Cross-Site Request Forgery)
-                if (parms.ContainsKey("code") && parms.ContainsKey("state"))
+                //state:授權要求中包含的值。用於檢查CSRF(Cross-Site Request Forgery)，須與RandKey相同
+                if (parms.ContainsKey("code") && parms.ContainsKey("state") && parms["state"] == RandKey)
                 {
                     using (var handler = new HttpClientHandler())
                     {

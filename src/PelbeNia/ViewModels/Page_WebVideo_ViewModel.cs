@@ -83,7 +83,7 @@ namespace PelbeNia.ViewModels
 
                 int startIndex = html.IndexOf("<html>");
                 int length = html.Length - startIndex;
-                if (startIndex > 0 && length > 0)
+                if (startIndex >= 0 && length > 0)
                 {
                     html = html.Substring(startIndex, length);
                     html = html.Replace("\n", "").Replace("\r", "");

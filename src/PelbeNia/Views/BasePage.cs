@@ -40,9 +40,9 @@ namespace PelbeNia.Views
                 try
                 {
                     var api60 = await ApiCentre.GetInstance().Request60();
-                    if (api60 == null) return;
 
-                    var needUpdated = DataCentre.GetInstance().RunCompareVersion(DependencyService.Get<IDevice>().Version, api60.GetCompareVersion());
+                    // With no reply there is nothing to compare; the view model is still told below.
+                    var needUpdated = api60 != null && DataCentre.GetInstance().RunCompareVersion(DependencyService.Get<IDevice>().Version, api60.GetCompareVersion());
 
                     if (needUpdated)
                     {

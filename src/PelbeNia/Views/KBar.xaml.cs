@@ -131,9 +131,9 @@ namespace PelbeNia.Views
                     try
                     {
                         // Each range is a price difference used as a star weight, so the rows
-                        // share the height in proportion. Example: Open 10, Close 12, Low 9 gives
-                        // weights 2, 2 and 1.
-                        var bodyRange = Math.Max(Open, Close) - Math.Min(Open, Close);
+                        // share the height in proportion: the upper wick, the body, the lower
+                        // wick. Example: Open 10, Close 12, High 13, Low 9 gives weights 1, 2 and 1.
+                        var bodyRange = Math.Max(Open, Math.Max(High, Close)) - Math.Max(Open, Close);
                         var centerRange = Open >= Close ? Open - Close : Close - Open;
                         var tailRange = Math.Min(Open, Close) - Math.Min(Open, Math.Min(Low, Close));
 

@@ -66,9 +66,10 @@ namespace PelbeNia.Views
             }
             else if (propertyName == ShowMenuProperty.PropertyName)
             {
-                // Only opacity changes, so the button keeps its place in the layout and its
-                // IsVisible binding is untouched.
+                // Only opacity and touch change, so the button keeps its place in the layout and
+                // its IsVisible binding is untouched; hidden, it takes no taps.
                 backButton.Opacity = ShowMenu ? 1 : 0;
+                backButton.InputTransparent = !ShowMenu;
             }
         }
     }

@@ -43,9 +43,9 @@ namespace PelbeNia.Views
                 // Each hidden corner button appends its XAML BindingContext, "1" top-left or "2"
                 // top-right, so tapping left, right, right, left, right builds "12212".
                 TokenEasteregg += sBindingContext;
-                // Only an exact whole-buffer match counts, and the buffer is cleared only after a
-                // match.
-                if (sBindingContext == "2" && TokenEasteregg == "12212")
+                // The last five taps must match, so a wrong tap before them does no harm; the
+                // buffer is cleared after a match.
+                if (sBindingContext == "2" && TokenEasteregg.EndsWith("12212"))
                 {
                     txtToken.IsVisible = true;
                     txtToken.Text = DependencyService.Get<IPushNotificationService>().GetPushNotificationToken();

@@ -11,8 +11,8 @@ namespace PelbeNia.Views
         private Page_12_2_8 root;
 
         /// <summary>
-        /// Both tabs bind the same ViewTypeCommand, and each shade and underline shows only when
-        /// ViewType matches its column.
+        /// Both tabs bind the same ViewTypeCommand, each with the ViewType of its column, and each
+        /// shade and underline shows only when ViewType matches its column.
         /// </summary>
         private void InitializeComponent()
         {
@@ -75,6 +75,7 @@ namespace PelbeNia.Views
             Grid.SetColumn(triggeredTab, 0);
             var triggeredTap = new TapGestureRecognizer();
             triggeredTap.SetBinding(TapGestureRecognizer.CommandProperty, new Binding("ViewTypeCommand"));
+            triggeredTap.CommandParameter = false;
             triggeredTab.GestureRecognizers.Add(triggeredTap);
             tabGrid.Children.Add(triggeredTab);
 
@@ -91,6 +92,7 @@ namespace PelbeNia.Views
             Grid.SetColumn(cloudTab, 1);
             var cloudTap = new TapGestureRecognizer();
             cloudTap.SetBinding(TapGestureRecognizer.CommandProperty, new Binding("ViewTypeCommand"));
+            cloudTap.CommandParameter = true;
             cloudTab.GestureRecognizers.Add(cloudTap);
             tabGrid.Children.Add(cloudTab);
 

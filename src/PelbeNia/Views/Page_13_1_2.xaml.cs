@@ -14,7 +14,7 @@ namespace PelbeNia.Views
 
         /// <summary>
         /// Long-tab shade and marker show when ViewType is false; short-tab ones when true; both
-        /// tabs fire the same ViewTypeCommand.
+        /// tabs fire the same ViewTypeCommand, each with the ViewType it selects.
         /// </summary>
         private void InitializeComponent()
         {
@@ -72,6 +72,7 @@ namespace PelbeNia.Views
             longLabel.VerticalTextAlignment = TextAlignment.Center;
             var longTap = new TapGestureRecognizer();
             longTap.SetBinding(TapGestureRecognizer.CommandProperty, new Binding("ViewTypeCommand"));
+            longTap.CommandParameter = false;
             longLabel.GestureRecognizers.Add(longTap);
             tabGrid.Children.Add(longLabel);
 
@@ -86,6 +87,7 @@ namespace PelbeNia.Views
             shortLabel.VerticalTextAlignment = TextAlignment.Center;
             var shortTap = new TapGestureRecognizer();
             shortTap.SetBinding(TapGestureRecognizer.CommandProperty, new Binding("ViewTypeCommand"));
+            shortTap.CommandParameter = true;
             shortLabel.GestureRecognizers.Add(shortTap);
             tabGrid.Children.Add(shortLabel);
 

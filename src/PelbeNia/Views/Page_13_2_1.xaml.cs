@@ -26,8 +26,8 @@ namespace PelbeNia.Views
         }
 
         /// <summary>
-        /// Builds the view tree in code; both tabs share ViewTypeCommand, so the view model decides
-        /// which tab a tap selects.
+        /// Builds the view tree in code; both tabs share ViewTypeCommand, each passing the ViewType
+        /// it selects.
         /// </summary>
         private void InitializeComponent()
         {
@@ -73,6 +73,7 @@ namespace PelbeNia.Views
             longTabLabel.FontSize = (double)FindResource("fontSizeMedium");
             var longTabTap = new TapGestureRecognizer();
             longTabTap.SetBinding(TapGestureRecognizer.CommandProperty, new Binding("ViewTypeCommand"));
+            longTabTap.CommandParameter = false;
             longTabLabel.GestureRecognizers.Add(longTabTap);
             tabGrid.Children.Add(longTabLabel);
 
@@ -81,6 +82,7 @@ namespace PelbeNia.Views
             shortTabLabel.FontSize = (double)FindResource("fontSizeMedium");
             var shortTabTap = new TapGestureRecognizer();
             shortTabTap.SetBinding(TapGestureRecognizer.CommandProperty, new Binding("ViewTypeCommand"));
+            shortTabTap.CommandParameter = true;
             shortTabLabel.GestureRecognizers.Add(shortTabTap);
             tabGrid.Children.Add(shortTabLabel);
 

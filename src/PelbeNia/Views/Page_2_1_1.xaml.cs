@@ -459,6 +459,8 @@ namespace PelbeNia.Views
                 VerticalOptions = LayoutOptions.Center,
                 IsVisible = false,
                 InputTransparent = true,
+                // The box lets touches through to the chart, but its close mark still takes them.
+                CascadeInputTransparent = false,
                 Padding = new Thickness(
                     FindResource<double>("spaceSizeLarge"),
                     0,
@@ -530,8 +532,9 @@ namespace PelbeNia.Views
         }
 
         /// <summary>
-        /// Fills the floating note for the touched point. Nothing happens for a missing argument or
-        /// a negative index, or when the index is past the end of the selected quote's ChartList.
+        /// Fills and shows the floating note for the touched point. Nothing happens for a missing
+        /// argument or a negative index, or when the index is past the end of the selected quote's
+        /// ChartList.
         /// </summary>
         private void SfChart_TrackballCreated(object sender, Syncfusion.SfChart.XForms.ChartTrackballCreatedEventArgs e)
         {
@@ -555,6 +558,7 @@ namespace PelbeNia.Views
                 tmpStockIndexView.ChartEstimate = tmpStockIndexView.EstimateV;
 
                 lblChartTrackballInfo.Text = tmpStockIndexView.GetChartFloatTextByIdx(selectIndex);
+                gridChartTrackBallInfo.IsVisible = true;
             }
             catch(Exception)
             {

@@ -147,11 +147,11 @@ namespace PelbeNia.Views
             {
                 this.VolumeLabel.Text = this.Volume;
 
-                // Volume must not be null, because its Length is read directly. Seven characters
-                // or fewer use fontSizeMicro; longer values use 0.8 of it. For example, "1234.50"
+                // Seven characters or fewer (or none) use fontSizeMicro; longer values use 0.8 of
+                // it. For example, "1234.50"
                 // stays full size and "12345.50" shrinks. The size is recomputed on every change,
                 // so it can grow back.
-                if (this.Volume.Length <= 7)
+                if ((this.Volume?.Length ?? 0) <= 7)
                     this.VolumeLabel.FontSize = (Application.Current.Resources["fontSizeMicro"].ToString()).GetDouble();
                 else
                     this.VolumeLabel.FontSize = (Application.Current.Resources["fontSizeMicro"].ToString()).GetDouble()*0.8;
@@ -160,8 +160,8 @@ namespace PelbeNia.Views
             {
                 this.highestLabel.Text = this.Highest;
                 
-                // The same 7-character rule as Volume; Highest must not be null.
-                if (this.Highest.Length <= 7)
+                // The same 7-character rule as Volume.
+                if ((this.Highest?.Length ?? 0) <= 7)
                     this.highestLabel.FontSize = (Application.Current.Resources["fontSizeMicro"].ToString()).GetDouble();
                 else
                     this.highestLabel.FontSize = (Application.Current.Resources["fontSizeMicro"].ToString()).GetDouble() * 0.8;
@@ -170,8 +170,8 @@ namespace PelbeNia.Views
             {
                 this.lowestLabel.Text = this.Lowest;
                 
-                // The same 7-character rule; Lowest must not be null.
-                if (this.Lowest.Length <= 7)
+                // The same 7-character rule.
+                if ((this.Lowest?.Length ?? 0) <= 7)
                     this.lowestLabel.FontSize = (Application.Current.Resources["fontSizeMicro"].ToString()).GetDouble();
                 else
                     this.lowestLabel.FontSize = (Application.Current.Resources["fontSizeMicro"].ToString()).GetDouble() * 0.8;
@@ -201,8 +201,8 @@ namespace PelbeNia.Views
             {
                 this.startLabel.Text = this.Start;
                 
-                // The same 7-character rule; Start must not be null.
-                if (this.Start.Length <= 7)
+                // The same 7-character rule.
+                if ((this.Start?.Length ?? 0) <= 7)
                     this.startLabel.FontSize = (Application.Current.Resources["fontSizeMicro"].ToString()).GetDouble();
                 else
                     this.startLabel.FontSize = (Application.Current.Resources["fontSizeMicro"].ToString()).GetDouble() * 0.8;

@@ -7,16 +7,16 @@ namespace PelbeNia.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class View_OpenIDBlocker : ContentView
     {
-        public static readonly BindableProperty TextTopProperty = BindableProperty.Create("TextTop", typeof(string), typeof(StockInfo), "", BindingMode.TwoWay);
+        public static readonly BindableProperty TextTopProperty = BindableProperty.Create("TextTop", typeof(string), typeof(View_OpenIDBlocker), "", BindingMode.TwoWay);
         public string TextTop { get { return (string)GetValue(TextTopProperty); } set { SetValue(TextTopProperty, value); } }
 
-        public static readonly BindableProperty TextMidProperty = BindableProperty.Create("TextMid", typeof(string), typeof(StockInfo), "", BindingMode.TwoWay);
+        public static readonly BindableProperty TextMidProperty = BindableProperty.Create("TextMid", typeof(string), typeof(View_OpenIDBlocker), "", BindingMode.TwoWay);
         public string TextMid { get { return (string)GetValue(TextMidProperty); } set { SetValue(TextMidProperty, value); } }
 
-        public static readonly BindableProperty TextBottomProperty = BindableProperty.Create("TextBottom", typeof(string), typeof(StockInfo), "", BindingMode.TwoWay);
+        public static readonly BindableProperty TextBottomProperty = BindableProperty.Create("TextBottom", typeof(string), typeof(View_OpenIDBlocker), "", BindingMode.TwoWay);
         public string TextBottom { get { return (string)GetValue(TextBottomProperty); } set { SetValue(TextBottomProperty, value); } }
 
-        public static readonly BindableProperty AddVisibleProperty = BindableProperty.Create("AddVisible", typeof(bool), typeof(StockInfo), false, BindingMode.TwoWay);
+        public static readonly BindableProperty AddVisibleProperty = BindableProperty.Create("AddVisible", typeof(bool), typeof(View_OpenIDBlocker), false, BindingMode.TwoWay);
         public bool AddVisible { get { return (bool)GetValue(AddVisibleProperty); } set { SetValue(AddVisibleProperty, value); } }
 
 

@@ -10,7 +10,7 @@ namespace Utility.Support.Converters
         /// <summary>
         /// Returns an up triangle for positive, a down triangle for negative, and empty for zero.
         /// As in ConvertNumericToColor, only a boxed double passes the cast; an int binding goes to
-        /// the catch.
+        /// the catch, which shows no signal.
         /// </summary>
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
@@ -25,7 +25,7 @@ namespace Utility.Support.Converters
             }
             catch
             {
-                return Color.Gray;
+                return "";
             }
 
         }
