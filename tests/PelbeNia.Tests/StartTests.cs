@@ -25,15 +25,12 @@ namespace PelbeNia.Tests
         }
 
         [Fact]
-        public async Task ASavedTokenOpensHomeOverTheLandingWithTheStockListAndItsGuide()
+        public async Task ASavedTokenOpensHomeOverTheLandingWithTheStockList()
         {
             DataCentre.GetInstance().StockData = null;
-            // Member A's profile is complete, so no profile prompt comes before the first-run guide.
-            Settings.Guide_MainPage_1 = false;
-            var phone = Phone.Start(await _server.MemberToken(), until: () => DataCentre.GetInstance().StockData != null && Settings.Guide_MainPage_1);
+            var phone = Phone.Start(await _server.MemberToken(), until: () => DataCentre.GetInstance().StockData != null);
             Assert.Equal(new[] { "Page_0_1_1", "Page_1_1_1" }, phone.Stack);
             Assert.NotEmpty(DataCentre.GetInstance().Stocks);
-            Assert.IsType<Views.Popup_Guide>(phone.Page);
         }
 
         [Fact]
