@@ -107,6 +107,7 @@ namespace PelbeNia.Tests
         [Fact]
         public async Task OnResumeOpensAMessageOnceNotOnEveryResume()
         {
+            Settings.Guide_MainPage_1 = true;
             var phone = Phone.Start(await _server.MemberToken()).Do("resume L01").Do("back");
             Assert.Equal("Page_12_1_0", phone.Do("resume").Stack.Last());
         }
