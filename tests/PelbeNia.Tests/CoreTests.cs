@@ -42,16 +42,17 @@ namespace PelbeNia.Tests
             listener.Start();
             var port = ((IPEndPoint)listener.LocalEndpoint).Port;
             listener.Stop();
-            var saved = Settings.SourceAPIDomain;
-            Settings.SourceAPIDomain = $"http://127.0.0.1:{port}/";
-            return new Restore(() => Settings.SourceAPIDomain = saved);
+            return PointAt($"http://127.0.0.1:{port}/");
         }
 
-        private sealed class Restore : IDisposable
+        /// <summary>Points the app's API address at the address, until disposed.</summary>
+        public static IDisposable PointAt(string domain) => new Pointed(domain);
+
+        private sealed class Pointed : IDisposable
         {
-            private readonly Action _restore;
-            public Restore(Action restore) => _restore = restore;
-            public void Dispose() => _restore();
+            private readonly string _saved = Settings.SourceAPIDomain;
+            public Pointed(string domain) => Settings.SourceAPIDomain = domain;
+            public void Dispose() => Settings.SourceAPIDomain = _saved;
         }
     }
 

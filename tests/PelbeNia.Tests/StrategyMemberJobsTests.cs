@@ -98,9 +98,7 @@ namespace PelbeNia.Tests
         {
             // A server of its own: member A's strategies are changed here.
             using var server = ApiServerHost.Start(0);
-            var saved = Settings.SourceAPIDomain;
-            Settings.SourceAPIDomain = server.Url + "/";
-            try
+            using (ApiServerFixture.PointAt(server.Url + "/"))
             {
                 var phone = await Home();
                 // Eight more strategies, saved elsewhere with sorts 3 to 10 after 低檔轉強 (1) and 法人進場 (2).
@@ -121,10 +119,6 @@ namespace PelbeNia.Tests
                 await ApiCentre.GetInstance().Request24("S2");
                 phone.Do("tap 法人進場", () => Screen.Current is Views.Popup_Message);
                 Assert.Contains("參數錯誤", phone.Screen.Show());
-            }
-            finally
-            {
-                Settings.SourceAPIDomain = saved;
             }
         }
 

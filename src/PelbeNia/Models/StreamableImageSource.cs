@@ -38,7 +38,11 @@ namespace PelbeNia.Models
                     // Buffers the whole stream by its Length, reading until it is full or the
                     // stream ends. A null value leaves any earlier bytes and source in place.
                     ImageRaw = new byte[ value.Length ];
-                    for( int read = 0, count; read < ImageRaw.Length && ( count = value.Read( ImageRaw, read, ImageRaw.Length - read ) ) > 0; read += count ) { }
+                    int read = 0, count;
+                    while( read < ImageRaw.Length && ( count = value.Read( ImageRaw, read, ImageRaw.Length - read ) ) > 0 )
+                    {
+                        read += count;
+                    }
 
                     // This is to trick the _view_ into having some value in
                     // it that isn't null, or default inital value, that I

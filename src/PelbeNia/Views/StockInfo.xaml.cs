@@ -148,9 +148,8 @@ namespace PelbeNia.Views
                 this.VolumeLabel.Text = this.Volume;
 
                 // Seven characters or fewer (or none) use fontSizeMicro; longer values use 0.8 of
-                // it. For example, "1234.50"
-                // stays full size and "12345.50" shrinks. The size is recomputed on every change,
-                // so it can grow back.
+                // it. For example, "1234.50" stays full size and "12345.50" shrinks. The size is
+                // recomputed on every change, so it can grow back.
                 if ((this.Volume?.Length ?? 0) <= 7)
                     this.VolumeLabel.FontSize = (Application.Current.Resources["fontSizeMicro"].ToString()).GetDouble();
                 else
