@@ -53,11 +53,11 @@ namespace PelbeNia.ViewModels
             set => SetProperty(ref _myAccountFunctions, value);
         }
         /// <summary>
-        /// _save makes the page send the profile when it disappears. _loading limits loading of
+        /// _save makes the page send the profile when it disappears. _loaded limits loading of
         /// name and avatar to the first appearance.
         /// </summary>
         bool _save = false;
-        bool _loading = false;
+        bool _loaded = false;
 
         #endregion
 
@@ -128,7 +128,7 @@ namespace PelbeNia.ViewModels
 
                 // Later appearances keep the name and avatar already shown, so a photo picked here
                 // is not replaced by the stored value.
-                if (!_loading)
+                if (!_loaded)
                 {
                     Name = DataCentre.GetInstance().LoginInfo.Name;
 
@@ -143,7 +143,7 @@ namespace PelbeNia.ViewModels
                         AvatarImage.ImageStream = CameraCentre.GetStreamFromBase64(DataCentre.GetInstance().LoginInfo.Image);
                     }
 
-                    _loading = true;
+                    _loaded = true;
                 }
             });
             // Sends the whole profile from LoginInfo, not just the photo. _save stays set
