@@ -110,12 +110,12 @@ namespace PelbeNia.ViewModels
                 IsNavigationAble = true;
                 try
                 {
-                    var m = await PRISALIN.Support.ApiCentre.GetInstance().Request50();
+                    var response = await PRISALIN.Support.ApiCentre.GetInstance().Request50();
                     // The unread count changes only when tabList has entries. If the request fails
                     // or the list is empty, the previous count stays.
-                    if (m.tabList.Any())
+                    if (response.tabList.Any())
                     {
-                        MsgCount = m.tabList.Sum(s => s.count.GetInt());
+                        MsgCount = response.tabList.Sum(s => s.count.GetInt());
                     }
                 }
                 catch (Exception) { }
@@ -168,14 +168,14 @@ namespace PelbeNia.ViewModels
 
             FunctionCommand = new DelegateCommand<object>(async (object obj) =>
             {
-                var indexObj = obj as MainFunctionObject;
-                if (indexObj != null)
+                var functionObj = obj as MainFunctionObject;
+                if (functionObj != null)
                 {
                     // The branch order matters because all tests are substring matches. The H5Url
                     // test runs before "https" so the trading entry, whose page starts with H5Url,
                     // reaches ProcessStockOrder and not the web view. "https" runs before "http"
                     // because every https address also contains "http".
-                    if (indexObj.page.Contains("Popup_Message"))
+                    if (functionObj.page.Contains("Popup_Message"))
                     {
                         //Android Special Version
                         if (Device.RuntimePlatform == Device.Android && DeviceInfo.Name.ToUpper().Contains("HTC")
@@ -184,7 +184,7 @@ namespace PelbeNia.ViewModels
                             // On Android devices whose name contains "HTC" with energy saver on,
                             // no popup is shown. The app link opens directly, without
                             // confirmation.
-                            DependencyService.Get<IAppLinker>().AppLinkByUrl(indexObj.AppLinkInfo.LinkSchema, indexObj.AppLinkInfo.PackageID);
+                            DependencyService.Get<IAppLinker>().AppLinkByUrl(functionObj.AppLinkInfo.LinkSchema, functionObj.AppLinkInfo.PackageID);
                         }
                         //Normal Version
                         else
@@ -193,19 +193,19 @@ namespace PelbeNia.ViewModels
                             // the tap has no effect.
                             if (Application.Current.MainPage is NavigationPage currentPage)
                             {
-                                var popup = new Popup_Message(indexObj.content);
-                                if (indexObj.AppLinkInfo != null)
+                                var popup = new Popup_Message(functionObj.content);
+                                if (functionObj.AppLinkInfo != null)
                                 {
                                     popup.Confirmed += (object s, EventArgs e) =>
                                         {
-                                            DependencyService.Get<IAppLinker>().AppLinkByUrl(indexObj.AppLinkInfo.LinkSchema, indexObj.AppLinkInfo.PackageID);
+                                            DependencyService.Get<IAppLinker>().AppLinkByUrl(functionObj.AppLinkInfo.LinkSchema, functionObj.AppLinkInfo.PackageID);
                                         };
                                 }
                                 await currentPage.Navigation.PushPopupAsync(popup);
                             }
                         }
                     }
-                    else if (indexObj.page.Contains("Page_7_1_1"))
+                    else if (functionObj.page.Contains("Page_7_1_1"))
                     {
                         // The && short-circuits, so the strategy count is read only after
                         // Request22 has stored a fresh list. With a non-empty list the user goes
@@ -219,16 +219,16 @@ namespace PelbeNia.ViewModels
                             await NavigationService.NavigateAsync("Page_7_1_1");
                         }
                     }
-                    else if (indexObj.page.Contains(PRISALIN.Support.ApiCentre.GetInstance().H5Url))
+                    else if (functionObj.page.Contains(PRISALIN.Support.ApiCentre.GetInstance().H5Url))
                     {
                         ProcessStockOrder("");
                         return;
                     }
-                    else if (indexObj.page.Contains("https"))
+                    else if (functionObj.page.Contains("https"))
                     {
                         // With content, a confirmation popup is shown first. Without content, the
                         // page opens straight in the in-app WebView.
-                        if (!string.IsNullOrEmpty(indexObj.content))
+                        if (!string.IsNullOrEmpty(functionObj.content))
                         {
                             //Android Special Version
                             if (Device.RuntimePlatform == Device.Android && DeviceInfo.Name.ToUpper().Contains("HTC")
@@ -236,22 +236,22 @@ namespace PelbeNia.ViewModels
                             {
                                 // Under energy saver on these devices, the address opens in the
                                 // system browser instead of the in-app WebView.
-                                Device.OpenUri(new Uri(indexObj.page));
+                                Device.OpenUri(new Uri(functionObj.page));
                             }
                             //Normal Version
                             else
                             {
                                 if (Application.Current.MainPage is NavigationPage currentPage)
                                 {
-                                    var popup = new Popup_Message(indexObj.content);
-                                    if (indexObj.AppLinkInfo != null)
+                                    var popup = new Popup_Message(functionObj.content);
+                                    if (functionObj.AppLinkInfo != null)
                                     {
                                         popup.Confirmed += async (object s, EventArgs e) =>
                                             {
                                                 var p = new NavigationParameters
                                                     {
-                                                        { "title", indexObj.title },
-                                                        { "url", indexObj.page }
+                                                        { "title", functionObj.title },
+                                                        { "url", functionObj.page }
                                                     };
                                                 await NavigationService.NavigateAsync("Page_WebView", p);
                                             };
@@ -264,19 +264,19 @@ namespace PelbeNia.ViewModels
                         {
                             var p = new NavigationParameters
                                     {
-                                        { "title", indexObj.title },
-                                        { "url", indexObj.page }
+                                        { "title", functionObj.title },
+                                        { "url", functionObj.page }
                                     };
                             await NavigationService.NavigateAsync("Page_WebView", p);
                             return;
                         }
                     }
-                    else if (indexObj.page.Contains("http"))
+                    else if (functionObj.page.Contains("http"))
                     {
-                        if (!string.IsNullOrEmpty(indexObj.content))
+                        if (!string.IsNullOrEmpty(functionObj.content))
                         {
                             if (PRISALIN.Support.DataCentre.GetInstance().LoginInfo.LoginType != LoginTypeEnum.Account
-                                && indexObj.page.Contains(PRISALIN.Support.ApiCentre.GetInstance().H5Url))
+                                && functionObj.page.Contains(PRISALIN.Support.ApiCentre.GetInstance().H5Url))
                             {
                                 await PageDialogService.DisplayAlertAsync("", "下單功能為恆達客戶專屬功能，請以恆達客戶帳號登入", "確認");
                                 return;
@@ -285,22 +285,22 @@ namespace PelbeNia.ViewModels
                             if (Device.RuntimePlatform == Device.Android && DeviceInfo.Name.ToUpper().Contains("HTC")
                                 && Battery.EnergySaverStatus == EnergySaverStatus.On)
                             {
-                                Device.OpenUri(new Uri(indexObj.page));
+                                Device.OpenUri(new Uri(functionObj.page));
                             }
                             //Normal Version
                             else
                             {
                                 if (Application.Current.MainPage is NavigationPage currentPage)
                                 {
-                                    var popup = new Popup_Message(indexObj.content);
-                                    if (indexObj.AppLinkInfo != null)
+                                    var popup = new Popup_Message(functionObj.content);
+                                    if (functionObj.AppLinkInfo != null)
                                     {
                                         popup.Confirmed += async (object s, EventArgs e) =>
                                             {
                                                 var p = new NavigationParameters
                                                     {
-                                                        { "title", indexObj.title },
-                                                        { "url", indexObj.page }
+                                                        { "title", functionObj.title },
+                                                        { "url", functionObj.page }
                                                     };
                                                 await NavigationService.NavigateAsync("Page_WebView", p);
                                             };
@@ -314,13 +314,13 @@ namespace PelbeNia.ViewModels
                     {
                         // Page names containing "Page_13_1_1" need an account login. Every other
                         // page string is passed to NavigateAsync unchanged, as a Prism route.
-                        if (indexObj.page.Contains("Page_13_1_1")
+                        if (functionObj.page.Contains("Page_13_1_1")
                             && PRISALIN.Support.DataCentre.GetInstance().LoginInfo.LoginType != LoginTypeEnum.Account)
                         {
                             await PageDialogService.DisplayAlertAsync("", "策略分類功能為恆達客戶專屬功能，請以恆達客戶帳號登入", "確認");
                             return;
                         }
-                        await NavigationService.NavigateAsync(indexObj.page);
+                        await NavigationService.NavigateAsync(functionObj.page);
                     }
                 }
             });
