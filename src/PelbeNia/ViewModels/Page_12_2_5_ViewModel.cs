@@ -145,27 +145,26 @@ namespace PelbeNia.ViewModels
             var _response =await ApiCentre.GetInstance().Request59(itemid, id);
             if (await VerifyResponse(_response, true))
             {
-                // This local Url hides the Url property; the property is reached through this.Url.
-                string Url = _response.detailContent;
-                string Url2 = "";
-                var startIndex = Url.IndexOf("*{");
-                var endIndex = Url.IndexOf("}*");
+                string text = _response.detailContent;
+                string linkJson = "";
+                var startIndex = text.IndexOf("*{");
+                var endIndex = text.IndexOf("}*");
                 // The first "*{" and the first "}*" are used, a block at the very start included.
                 if (startIndex >= 0 && endIndex > 0 && endIndex > startIndex)
                 {
                     // Only the text between the markers is kept. For "ab*{"url":"u"}*cd",
-                    // startIndex is 2 and Url2 starts at index 4, without the braces.
-                    Url2 = Url.Substring(startIndex + 2, endIndex - (startIndex + 2));
+                    // startIndex is 2 and linkJson starts at index 4, without the braces.
+                    linkJson = text.Substring(startIndex + 2, endIndex - (startIndex + 2));
 
                     // Removes the block and both two-character markers, so "ab*{...}*cd" displays
                     // as "abcd".
-                    Url = Url.Substring(0, startIndex) + Url.Substring((endIndex + 2), Url.Length - (endIndex + 2));
+                    text = text.Substring(0, startIndex) + text.Substring((endIndex + 2), text.Length - (endIndex + 2));
                     
                     try
                     {
-                        // The braces are put back here because Url2 holds only the inside of the
-                        // block.
-                        var newUrl = JsonConvert.DeserializeObject<ContentDetailUrl>("{" + Url2 + "}");
+                        // The braces are put back here because linkJson holds only the inside of
+                        // the block.
+                        var newUrl = JsonConvert.DeserializeObject<ContentDetailUrl>("{" + linkJson + "}");
                         this.Url = newUrl.url;
                         BtnTitle = newUrl.title;
                     }
@@ -175,7 +174,7 @@ namespace PelbeNia.ViewModels
                 }
                 // Adds a span rather than replacing the text, so each successful request appends
                 // another span. The "fontSizeMedium" resource must exist and must be a double.
-                this.Content.Spans.Add(new Span() { FontSize = (double)Application.Current.Resources["fontSizeMedium"], Text = Url, TextColor = Color.White });
+                this.Content.Spans.Add(new Span() { FontSize = (double)Application.Current.Resources["fontSizeMedium"], Text = text, TextColor = Color.White });
                 return true;
             }
             return false;
