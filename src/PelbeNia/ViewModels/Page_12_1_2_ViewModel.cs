@@ -420,10 +420,10 @@ namespace PelbeNia.ViewModels
                     
                     // Ids found in the saved read record get the eye icon again, since each
                     // response brings new message objects.
-                    var MessageReadRecord = PRISALIN.Support.Settings.MessageReadRecord.Split(',').ToList();
+                    var readRecord = PRISALIN.Support.Settings.MessageReadRecord.Split(',').ToList();
                     foreach(var item in Items)
                     {
-                        if (MessageReadRecord.Any(a => a == item.id))
+                        if (readRecord.Any(a => a == item.id))
                         {
                             item.ReadedImage = "icon_eye";
                         }
@@ -465,11 +465,11 @@ namespace PelbeNia.ViewModels
                 // alone just renames the page.
                 if (parameters.ContainsKey("CategoryID") && parameters.ContainsKey("ItemID"))
                 {
-                    if (parameters["CategoryID"] is string CategoryID && parameters["ItemID"] is string ItemID)
+                    if (parameters["CategoryID"] is string categoryId && parameters["ItemID"] is string itemId)
                     {
-                        this.CategoryID = CategoryID;
-                        this.ItemID = ItemID;
-                        await RefreshItemList(CategoryID, ItemID);
+                        this.CategoryID = categoryId;
+                        this.ItemID = itemId;
+                        await RefreshItemList(categoryId, itemId);
                     }
                 }
                 if (parameters.ContainsKey("Title"))

@@ -128,10 +128,10 @@ namespace PelbeNia.ViewModels
             // leaves both StockData and StrategyList unchanged.
             if (parameters.ContainsKey("StockData"))
             {
-                var _StockData = parameters["StockData"] as IC_O_04R_Setup;
-                if (_StockData != null)
+                var stockData = parameters["StockData"] as IC_O_04R_Setup;
+                if (stockData != null)
                 {
-                    this.StockData = _StockData;
+                    this.StockData = stockData;
                     // A fixed list of sample strategy names, set only when valid stock data
                     // arrives.
                     StrategyList = new ObservableCollection<string>()
