@@ -273,8 +273,7 @@ namespace PelbeNia.ViewModels
                     var obj = parameters["IsBinding"];
                     if (obj is bool)
                     {
-                        var isBinding = (bool)obj;
-                        IsBinding = isBinding;
+                        IsBinding = (bool)obj;
                     }
                 }
             }

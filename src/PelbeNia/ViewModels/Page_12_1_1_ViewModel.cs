@@ -103,7 +103,7 @@ namespace PelbeNia.ViewModels
                     // again. Only a view whose tabs were never built or were cleared reloads.
                     if (Tabs == null || !Tabs.Any())
                     {
-                        var b = await RefreshItemList(CategoryID, this.ItemID);
+                        await RefreshItemList(CategoryID, this.ItemID);
                     }
                 }
             });

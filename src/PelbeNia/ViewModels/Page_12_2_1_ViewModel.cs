@@ -236,7 +236,7 @@ namespace PelbeNia.ViewModels
                     // duplicate rows all get the same values. Rows with no matching ID get no
                     // price. All is used only to visit each row, since the lambda always returns
                     // true.
-                    var tempSource = source.Where(f => f.stock == stockPrice.ID).All(def =>
+                    source.Where(f => f.stock == stockPrice.ID).All(def =>
                     {
                         def.price = stockPrice.P;
                         def.quote = stockPrice.PriceDiffFormate;

@@ -462,8 +462,7 @@ namespace PelbeNia.ViewModels
                 {
                     if (!LogoutProcessing && PageDialogService != null && NavigationService != null)
                     {
-                        var currentPage = Application.Current.MainPage;
-                        var naviPage = currentPage as NavigationPage;
+                        var naviPage = Application.Current.MainPage as NavigationPage;
                         if (naviPage != null)
                         {
                             //Android Special Version
@@ -583,8 +582,7 @@ namespace PelbeNia.ViewModels
                         popup.Canceled += (object sender, EventArgs e) => { MainPageGuide(); };
 
                         //Get CurrentPage                            
-                        var currentPage = Application.Current.MainPage;
-                        var naviPage = currentPage as NavigationPage;
+                        var naviPage = Application.Current.MainPage as NavigationPage;
                         if (naviPage != null)
                         {
                             //Android Special Version
@@ -628,8 +626,7 @@ namespace PelbeNia.ViewModels
                 await Task.Delay(300);
                 if (!PRISALIN.Support.Settings.Guide_MainPage_1)
                 {
-                    var currentPage = Application.Current.MainPage;
-                    var naviPage = currentPage as NavigationPage;
+                    var naviPage = Application.Current.MainPage as NavigationPage;
                     if (naviPage != null)
                     {
                         //Android Special Version
@@ -666,8 +663,7 @@ namespace PelbeNia.ViewModels
             try
             {
                 if (!IsCurrentPage) return;
-                var currentPage = Application.Current.MainPage;
-                var naviPage = currentPage as NavigationPage;
+                var naviPage = Application.Current.MainPage as NavigationPage;
                 if (naviPage == null || !(naviPage.CurrentPage is Page_1_1_1)) return;
 
                 // The cached IndexData is reused. It is refetched only when it is missing or when
@@ -701,8 +697,7 @@ namespace PelbeNia.ViewModels
                                 PRISALIN.Support.Settings.MemberToken = string.Empty;
                                 PRISALIN.Support.Settings.H5Token = string.Empty;
                                 PRISALIN.Support.Settings.OpenIDExpiryDate = DateTime.MinValue;
-                                var currentPage2 = Application.Current.MainPage;
-                                var naviPage2 = currentPage2 as NavigationPage;
+                                var naviPage2 = Application.Current.MainPage as NavigationPage;
                                 if (naviPage2 != null && PopupNavigation.Instance.PopupStack.Any())
                                 {
                                     await naviPage2.Navigation.PopAllPopupAsync();
