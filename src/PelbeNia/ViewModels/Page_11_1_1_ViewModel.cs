@@ -327,8 +327,8 @@ namespace PelbeNia.ViewModels
 
         public async Task<bool> Request37(string image, string email, string mobile, string birthday, string gender)
         {
-            IC_O_37R request37 = await ApiCentre.GetInstance().Request37(image, email, mobile, birthday, gender);
-            if (await VerifyResponse<IC_O_37R>(request37, true))
+            IC_O_37R response = await ApiCentre.GetInstance().Request37(image, email, mobile, birthday, gender);
+            if (await VerifyResponse<IC_O_37R>(response, true))
             {
                 return true;
             }
