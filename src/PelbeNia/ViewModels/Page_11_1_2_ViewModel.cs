@@ -151,7 +151,7 @@ namespace PelbeNia.ViewModels
             ConfirmCommand = new DelegateCommand(async () =>
            {
                 // Accepts a 0, one or more 9s, then eight digits, e.g. 0912345678.
-                var mobileAndHomeRegex = new Regex(@"^09+[0-9]{8}$");
+                var mobileRegex = new Regex(@"^09+[0-9]{8}$");
 
                 // Trimmed before the check, so surrounding spaces neither fail the format test nor
                 // get saved.
@@ -159,7 +159,7 @@ namespace PelbeNia.ViewModels
                 bool verify = true;
                 // An empty mobile or email skips its check, so either may be cleared. The checks
                 // stop at the first failure, so only one toast is shown.
-                if (verify && !string.IsNullOrEmpty(Mobile) && !mobileAndHomeRegex.IsMatch(Mobile))
+                if (verify && !string.IsNullOrEmpty(Mobile) && !mobileRegex.IsMatch(Mobile))
                 {
                     verify = false;
                     DependencyService.Get<IDevice>().ToastMessage("手機號碼不符合格式");
