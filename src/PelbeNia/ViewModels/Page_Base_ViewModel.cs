@@ -178,8 +178,8 @@ namespace PelbeNia.ViewModels
                  {
                     if (Device.RuntimePlatform.Equals("Android") && Xamarin.Essentials.DeviceInfo.Name.ToUpper().Contains("HTC") && Xamarin.Essentials.Battery.EnergySaverStatus == Xamarin.Essentials.EnergySaverStatus.On)
                     {
-                        var IAppLinker = DependencyService.Get<IAppLinker>();
-                        IAppLinker.AppLinkByUrl(Device.OnPlatform("iMobileWizard://", "imobilewizard://",""), Device.OnPlatform("1069752783", "com.capital.capitalmobiwizard", ""), "");
+                        var appLinker = DependencyService.Get<IAppLinker>();
+                        appLinker.AppLinkByUrl(Device.OnPlatform("iMobileWizard://", "imobilewizard://",""), Device.OnPlatform("1069752783", "com.capital.capitalmobiwizard", ""), "");
                         return;
                     }
 
@@ -189,8 +189,8 @@ namespace PelbeNia.ViewModels
                         var msg = new Popup_Message($"您即將前往群益ＧＯ＋?");
                         msg.Confirmed += (s, e) =>
                         {
-                            var IAppLinker = DependencyService.Get<IAppLinker>();
-                            IAppLinker.AppLinkByUrl(Device.OnPlatform("iMobileWizard://", "imobilewizard://",""), Device.OnPlatform("1069752783", "com.capital.capitalmobiwizard", ""), "");
+                            var appLinker = DependencyService.Get<IAppLinker>();
+                            appLinker.AppLinkByUrl(Device.OnPlatform("iMobileWizard://", "imobilewizard://",""), Device.OnPlatform("1069752783", "com.capital.capitalmobiwizard", ""), "");
                         };
                         await naviPage.Navigation.PushPopupAsync(msg);
                     }
@@ -211,7 +211,7 @@ namespace PelbeNia.ViewModels
                 }
                 return Color.Transparent;
             }
-            catch (Exception iorex)
+            catch (Exception ex)
             {
                 return Color.Transparent;
             }
