@@ -109,8 +109,8 @@ namespace PelbeNia.ViewModels
                     {
                         // When the main page is not a NavigationPage no guide is pushed and the
                         // flag stays false.
-                        var popup = Xamarin.Forms.Application.Current.MainPage as NavigationPage;
-                        if (popup != null)
+                        var naviPage = Xamarin.Forms.Application.Current.MainPage as NavigationPage;
+                        if (naviPage != null)
                         {
                             // 當為HTC 又開啟節電模式時不要跳，避免crash
                             if (Device.RuntimePlatform == Device.Android && DeviceInfo.Name.ToUpper().Contains("HTC") && Battery.EnergySaverStatus == EnergySaverStatus.On)
@@ -121,7 +121,7 @@ namespace PelbeNia.ViewModels
 
                             var popusPage = new Popup_Guide();
                             popusPage.GuideDetail.Add("guide_4_0_0");
-                            await popup.Navigation.PushPopupAsync(popusPage);
+                            await naviPage.Navigation.PushPopupAsync(popusPage);
 
                         }
                     }
