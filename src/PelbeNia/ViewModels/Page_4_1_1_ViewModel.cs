@@ -74,7 +74,7 @@ namespace PelbeNia.ViewModels
                 {
                     // The action is picked from the state before the call: 1 when the module is
                     // already a favourite, 0 when it is not.
-                    var response =  await ApiCentre.GetInstance().Request17((ApiCentre.FavoriteModifyActionEnum)(obj.IsFavorite ? 1 : 0), obj.moduleId);
+                    var response =  await ApiCentre.GetInstance().Request17(obj.IsFavorite ? ApiCentre.FavoriteModifyActionEnum.Remove : ApiCentre.FavoriteModifyActionEnum.Add, obj.moduleId);
                     if (response.ApiSuccess)
                     {
                         RefreshViewData();

@@ -83,7 +83,7 @@ namespace PelbeNia.ViewModels
                 {
                     // 1 when the strategy is already a favourite, 0 when it is not, taken from the
                     // state before the call.
-                    var response = await ApiCentre.GetInstance().Request18((ApiCentre.FavoriteModifyActionEnum)(obj.IsFavorite ? 1 : 0), obj.filterId);
+                    var response = await ApiCentre.GetInstance().Request18(obj.IsFavorite ? ApiCentre.FavoriteModifyActionEnum.Remove : ApiCentre.FavoriteModifyActionEnum.Add, obj.filterId);
                     if (response.ApiSuccess)
                     {
                         // Reloads with the module stored in OnNavigatedTo.

@@ -82,7 +82,7 @@ namespace PelbeNia.ViewModels
             // Action 1 removes the favourite.
             DeleteModuleCommand = new DelegateCommand<IC_O_12RData>(async obj =>
             {
-                var response = await ApiCentre.GetInstance().Request17((ApiCentre.FavoriteModifyActionEnum)1, obj.moduleId);
+                var response = await ApiCentre.GetInstance().Request17(ApiCentre.FavoriteModifyActionEnum.Remove, obj.moduleId);
                 if (response != null && response.ApiSuccess)
                 {
                     DependencyService.Get<IDataFridgeCentre>().HttpDataFridge(DataFridgeEnum.deleteFavoriteModelStockPicking, obj.moduleId);
@@ -92,7 +92,7 @@ namespace PelbeNia.ViewModels
 
             DeleteStrategyCommand = new DelegateCommand<IC_O_13RData>(async obj =>
             {
-                var response = await ApiCentre.GetInstance().Request18((ApiCentre.FavoriteModifyActionEnum)1, obj.filterId);
+                var response = await ApiCentre.GetInstance().Request18(ApiCentre.FavoriteModifyActionEnum.Remove, obj.filterId);
                 if (response != null && response.ApiSuccess)
                 {
                     DependencyService.Get<IDataFridgeCentre>().HttpDataFridge(DataFridgeEnum.deleteFavoriteStrategyStockPicking, obj.filterId);
