@@ -427,7 +427,7 @@ namespace PelbeNia.ViewModels
 				if (_isNew)
 				{
 					DataCentre.GetInstance().StrategyStockConditions.Clear();
-					RemainCondition(5);
+					RemainCondition(_strategyCount);
 				}
 				else
 				{
@@ -582,8 +582,7 @@ namespace PelbeNia.ViewModels
 
 		private async Task<bool> SetPage(int pos)
 		{
-			var result = await Request19((EStrategyType)pos);
-			return result;
+			return await Request19((EStrategyType)pos);
 		}
 
 		private async void UpdateCondition(OptionCheckBoxInfo info)
