@@ -654,7 +654,7 @@ namespace PelbeNia.ViewModels
 						await ShowLoading();
 						// Only options whose classId equals the current long/short value are
 						// listed, with chosen ones first. An empty result shows the empty view.
-						BasicCheckBoxes = new ObservableCollection<CheckBoxOptionObject>(from x in list where x.classId == _longShortPage select x into ok orderby ok.IsChooes descending select ok);
+						BasicCheckBoxes = new ObservableCollection<CheckBoxOptionObject>(from x in list where x.classId == _longShortPage orderby x.IsChooes descending select x);
 						if (BasicCheckBoxes.Count == 0)
 						{
 							EmptyVisible = true;
@@ -678,7 +678,7 @@ namespace PelbeNia.ViewModels
 					if (changLongShort)
 					{
 						await ShowLoading();
-						TechCheckBoxes = new ObservableCollection<CheckBoxOptionObject>(from x in list where x.classId == _longShortPage select x into ok orderby ok.IsChooes descending select ok);
+						TechCheckBoxes = new ObservableCollection<CheckBoxOptionObject>(from x in list where x.classId == _longShortPage orderby x.IsChooes descending select x);
 						if (TechCheckBoxes.Count == 0)
 						{
 							EmptyVisible = true;
@@ -702,7 +702,7 @@ namespace PelbeNia.ViewModels
 					if (changLongShort)
 					{
 						await ShowLoading();
-						ChipCheckBoxes = new ObservableCollection<CheckBoxOptionObject>(from x in list where x.classId == _longShortPage select x into ok orderby ok.IsChooes descending select ok);
+						ChipCheckBoxes = new ObservableCollection<CheckBoxOptionObject>(from x in list where x.classId == _longShortPage orderby x.IsChooes descending select x);
 						if (ChipCheckBoxes.Count == 0)
 						{
 							EmptyVisible = true;
@@ -726,7 +726,7 @@ namespace PelbeNia.ViewModels
 					if (changLongShort)
 					{
 						await ShowLoading();
-						MarketCheckBoxes = new ObservableCollection<CheckBoxOptionObject>(from x in list where x.classId == _longShortPage select x into ok orderby ok.IsChooes descending select ok);
+						MarketCheckBoxes = new ObservableCollection<CheckBoxOptionObject>(from x in list where x.classId == _longShortPage orderby x.IsChooes descending select x);
 						if (MarketCheckBoxes.Count == 0)
 						{
 							EmptyVisible = true;
@@ -750,7 +750,7 @@ namespace PelbeNia.ViewModels
 					if (changLongShort)
 					{
 						await ShowLoading();
-						FinanceCheckBoxes = new ObservableCollection<CheckBoxOptionObject>(from x in list where x.classId == _longShortPage select x into ok orderby ok.IsChooes descending select ok);
+						FinanceCheckBoxes = new ObservableCollection<CheckBoxOptionObject>(from x in list where x.classId == _longShortPage orderby x.IsChooes descending select x);
 						if (FinanceCheckBoxes.Count == 0)
 						{
 							EmptyVisible = true;
