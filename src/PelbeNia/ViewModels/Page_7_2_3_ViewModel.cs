@@ -158,7 +158,7 @@ namespace PelbeNia.ViewModels
             {
                 // A height within 0.0001 of zero counts as collapsed. The panel starts collapsed
                 // because the default height is 0.
-                if(Math.Abs(this.StrategyHeight - (double)0) < 0.0001)
+                if(Math.Abs(this.StrategyHeight) < 0.0001)
                 {
                     this.StrategyHeight = this._fixStrategyHeight;
                 }
