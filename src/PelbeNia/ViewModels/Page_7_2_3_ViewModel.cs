@@ -215,39 +215,39 @@ namespace PelbeNia.ViewModels
         /// </summary>
         private void RefreshStrategy()
         {
-            int BSID = (int)DataCentre.EStrategyType.基本;
-            if (DataCentre.GetInstance().StrategyStockConditions.CountValue(BSID.ToString()) > 0)
+            int typeId = (int)DataCentre.EStrategyType.基本;
+            if (DataCentre.GetInstance().StrategyStockConditions.CountValue(typeId.ToString()) > 0)
             {
-                var item = DataCentre.GetInstance().StrategyStockConditions[BSID.ToString()];
-                this.Basics = new ObservableCollection<CheckBoxOptionObject>(DataCentre.GetInstance().StrategyStockConditions[BSID.ToString()]);
+                var item = DataCentre.GetInstance().StrategyStockConditions[typeId.ToString()];
+                this.Basics = new ObservableCollection<CheckBoxOptionObject>(DataCentre.GetInstance().StrategyStockConditions[typeId.ToString()]);
                 BasicVisible = true;
             }
             
-            BSID = (int)DataCentre.EStrategyType.籌碼;
-            if (DataCentre.GetInstance().StrategyStockConditions.CountValue(BSID.ToString()) > 0)
+            typeId = (int)DataCentre.EStrategyType.籌碼;
+            if (DataCentre.GetInstance().StrategyStockConditions.CountValue(typeId.ToString()) > 0)
             {
-                this.Chips = new ObservableCollection<CheckBoxOptionObject>(DataCentre.GetInstance().StrategyStockConditions[BSID.ToString()]);
+                this.Chips = new ObservableCollection<CheckBoxOptionObject>(DataCentre.GetInstance().StrategyStockConditions[typeId.ToString()]);
                 ChipVisible = true;
             }
             
-            BSID = (int)DataCentre.EStrategyType.技術;
-            if (DataCentre.GetInstance().StrategyStockConditions.CountValue(BSID.ToString()) > 0)
+            typeId = (int)DataCentre.EStrategyType.技術;
+            if (DataCentre.GetInstance().StrategyStockConditions.CountValue(typeId.ToString()) > 0)
             {
-                this.Techs = new ObservableCollection<CheckBoxOptionObject>(DataCentre.GetInstance().StrategyStockConditions[BSID.ToString()]);
+                this.Techs = new ObservableCollection<CheckBoxOptionObject>(DataCentre.GetInstance().StrategyStockConditions[typeId.ToString()]);
                 TechVisible = true;
             }           
 
-            BSID = (int)DataCentre.EStrategyType.市場;
-            if (DataCentre.GetInstance().StrategyStockConditions.CountValue(BSID.ToString()) > 0)
+            typeId = (int)DataCentre.EStrategyType.市場;
+            if (DataCentre.GetInstance().StrategyStockConditions.CountValue(typeId.ToString()) > 0)
             {
-                this.Market = new ObservableCollection<CheckBoxOptionObject>(DataCentre.GetInstance().StrategyStockConditions[BSID.ToString()]);
+                this.Market = new ObservableCollection<CheckBoxOptionObject>(DataCentre.GetInstance().StrategyStockConditions[typeId.ToString()]);
                 this.MarketVisible = true;
             }
             
-            BSID = (int)DataCentre.EStrategyType.財務;
-            if (DataCentre.GetInstance().StrategyStockConditions.CountValue(BSID.ToString()) > 0)
+            typeId = (int)DataCentre.EStrategyType.財務;
+            if (DataCentre.GetInstance().StrategyStockConditions.CountValue(typeId.ToString()) > 0)
             {
-                this.Finance = new ObservableCollection<CheckBoxOptionObject>(DataCentre.GetInstance().StrategyStockConditions[BSID.ToString()]);
+                this.Finance = new ObservableCollection<CheckBoxOptionObject>(DataCentre.GetInstance().StrategyStockConditions[typeId.ToString()]);
                 this.FinanceVisible = true;
             }
         }
