@@ -128,11 +128,11 @@ namespace PelbeNia.ViewModels
             }
         }
 
-        public async void Parse_OAuth_Line(string response)
+        public async void Parse_OAuth_Line(string url)
         {
             try
             {
-                Dictionary<string, string> parms = response.Replace(RedirectUri + "?", "")
+                Dictionary<string, string> parms = url.Replace(RedirectUri + "?", "")
                                                          .Split('&')
                                                          .Select(part => part.Split('='))
                                                          .Where(part => part.Length == 2)
@@ -159,12 +159,12 @@ namespace PelbeNia.ViewModels
                                     new KeyValuePair<string, string>("client_secret", ClientSecret)//後台註冊取得的Channel Secret
                                 });
 
-                            var response1 = await client.PostAsync(RequestTokenUri, content);
+                            var tokenResponse = await client.PostAsync(RequestTokenUri, content);
 
 
-                            if (response1.IsSuccessStatusCode)
+                            if (tokenResponse.IsSuccessStatusCode)
                             {
-                                LineResponseObj token = JsonConvert.DeserializeObject<LineResponseObj>(await response1.Content.ReadAsStringAsync());
+                                LineResponseObj token = JsonConvert.DeserializeObject<LineResponseObj>(await tokenResponse.Content.ReadAsStringAsync());
 
                                 //解碼
                                 if (!string.IsNullOrEmpty(token.id_token) && token.id_token.Split('.').Length >= 3)
