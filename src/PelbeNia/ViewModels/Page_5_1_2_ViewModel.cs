@@ -73,11 +73,11 @@ namespace PelbeNia.ViewModels
                     var stringContent = string.Join("&", content.Select(s => s.Key + "=" + HttpUtility.UrlEncode(s.Value)));
                     Url = $"{ApiCentre.GetInstance().NewsUrl}?{stringContent}";
                 }
-                else if (parameters["data"] is IC_O_57R_News data1)
+                else if (parameters["data"] is IC_O_57R_News news)
                 {
                     var request = new IC_O_44
                     {
-                        keyid = data1.keyid
+                        keyid = news.keyid
                     };
 
                     request.GenerateChecksum();
@@ -86,10 +86,10 @@ namespace PelbeNia.ViewModels
                     var stringContent = string.Join("&", content.Select(s => s.Key + "=" + HttpUtility.UrlEncode(s.Value)));
                     Url = $"{ApiCentre.GetInstance().NewsUrl}?{stringContent}";
                 }
-                else if (parameters["data"] is string data2)
+                else if (parameters["data"] is string url)
                 {
                     // A string is used directly as the URL.
-                    Url = data2;
+                    Url = url;
                 }
             }
 
