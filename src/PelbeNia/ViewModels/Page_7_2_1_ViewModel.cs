@@ -89,7 +89,7 @@ namespace PelbeNia.ViewModels
                     // The guide popup is shown at most once, and only when the main page is a
                     // NavigationPage. Any failure here is swallowed so it cannot break page
                     // appearance.
-                    if (!Settings.Guide_Strategy_7 && Xamarin.Forms.Application.Current.MainPage is NavigationPage c) 
+                    if (!Settings.Guide_Strategy_7 && Xamarin.Forms.Application.Current.MainPage is NavigationPage navigationPage) 
                     {
                         // Skips the guide without setting the flag, so it will be offered again on
                         // a later appearance.
@@ -101,7 +101,7 @@ namespace PelbeNia.ViewModels
                         // The flag is set before the push, so a push that fails is still counted
                         // as shown.
                         Settings.Guide_Strategy_7 = true;
-                        await c.Navigation.PushPopupAsync(new Popup_Guide() { GuideDetail = { "guide_7_0_0" }});
+                        await navigationPage.Navigation.PushPopupAsync(new Popup_Guide() { GuideDetail = { "guide_7_0_0" }});
                     }
                 }
                 catch (Exception) { }
