@@ -282,7 +282,7 @@ namespace PelbeNia.ViewModels
         private async void UpdateStockInfo()
         {
             // The response is used only through Request33 setting StockData.
-            var stock33R = await Request33(StockId.GetStockFullCodeByCode(),false);
+            await Request33(StockId.GetStockFullCodeByCode(),false);
         }
 
         /// <summary>
