@@ -145,7 +145,7 @@ namespace PelbeNia.ViewModels
                                     // Entries with an empty index are the per-group placeholders
                                     // that SetListViewSource adds, so they are left out before
                                     // regrouping.
-                                    var items = this.StockList.Where(f => f.index != "").Select(s => s).ToList();
+                                    var items = this.StockList.Where(f => f.index != "").ToList();
                                     // All(...) with a predicate that always returns true visits
                                     // every matching entry and renames its group in place.
                                     items.Where(f => f.group == page.OldInput).All(def =>
