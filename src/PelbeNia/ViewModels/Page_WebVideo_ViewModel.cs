@@ -65,7 +65,7 @@ namespace PelbeNia.ViewModels
 
             if (parameters.ContainsKey("url"))
             {
-                string url = parameters.TryGetValue<string>("url", out string url1) ? url1 : "";
+                string url = parameters.TryGetValue<string>("url", out string value) ? value : "";
 
                 if (url.StartsWith("http"))
                 {
