@@ -427,7 +427,7 @@ namespace PelbeNia.ViewModels
 				if (_isNew)
 				{
 					DataCentre.GetInstance().StrategyStockConditions.Clear();
-					RemainCondition(5);
+					RemainCondition(_strategyCount);
 				}
 				else
 				{
@@ -582,8 +582,7 @@ namespace PelbeNia.ViewModels
 
 		private async Task<bool> SetPage(int pos)
 		{
-			var result = await Request19((EStrategyType)pos);
-			return result;
+			return await Request19((EStrategyType)pos);
 		}
 
 		private async void UpdateCondition(OptionCheckBoxInfo info)
@@ -655,7 +654,7 @@ namespace PelbeNia.ViewModels
 						await ShowLoading();
 						// Only options whose classId equals the current long/short value are
 						// listed, with chosen ones first. An empty result shows the empty view.
-						BasicCheckBoxes = new ObservableCollection<CheckBoxOptionObject>(from x in list where x.classId == _longShortPage select x into ok orderby ok.IsChooes descending select ok);
+						BasicCheckBoxes = new ObservableCollection<CheckBoxOptionObject>(from x in list where x.classId == _longShortPage orderby x.IsChooes descending select x);
 						if (BasicCheckBoxes.Count == 0)
 						{
 							EmptyVisible = true;
@@ -679,7 +678,7 @@ namespace PelbeNia.ViewModels
 					if (changLongShort)
 					{
 						await ShowLoading();
-						TechCheckBoxes = new ObservableCollection<CheckBoxOptionObject>(from x in list where x.classId == _longShortPage select x into ok orderby ok.IsChooes descending select ok);
+						TechCheckBoxes = new ObservableCollection<CheckBoxOptionObject>(from x in list where x.classId == _longShortPage orderby x.IsChooes descending select x);
 						if (TechCheckBoxes.Count == 0)
 						{
 							EmptyVisible = true;
@@ -703,7 +702,7 @@ namespace PelbeNia.ViewModels
 					if (changLongShort)
 					{
 						await ShowLoading();
-						ChipCheckBoxes = new ObservableCollection<CheckBoxOptionObject>(from x in list where x.classId == _longShortPage select x into ok orderby ok.IsChooes descending select ok);
+						ChipCheckBoxes = new ObservableCollection<CheckBoxOptionObject>(from x in list where x.classId == _longShortPage orderby x.IsChooes descending select x);
 						if (ChipCheckBoxes.Count == 0)
 						{
 							EmptyVisible = true;
@@ -727,7 +726,7 @@ namespace PelbeNia.ViewModels
 					if (changLongShort)
 					{
 						await ShowLoading();
-						MarketCheckBoxes = new ObservableCollection<CheckBoxOptionObject>(from x in list where x.classId == _longShortPage select x into ok orderby ok.IsChooes descending select ok);
+						MarketCheckBoxes = new ObservableCollection<CheckBoxOptionObject>(from x in list where x.classId == _longShortPage orderby x.IsChooes descending select x);
 						if (MarketCheckBoxes.Count == 0)
 						{
 							EmptyVisible = true;
@@ -751,7 +750,7 @@ namespace PelbeNia.ViewModels
 					if (changLongShort)
 					{
 						await ShowLoading();
-						FinanceCheckBoxes = new ObservableCollection<CheckBoxOptionObject>(from x in list where x.classId == _longShortPage select x into ok orderby ok.IsChooes descending select ok);
+						FinanceCheckBoxes = new ObservableCollection<CheckBoxOptionObject>(from x in list where x.classId == _longShortPage orderby x.IsChooes descending select x);
 						if (FinanceCheckBoxes.Count == 0)
 						{
 							EmptyVisible = true;
