@@ -41,7 +41,7 @@ namespace PelbeNia.Views
             });
         }
 
-        public void Showpeople2()
+        public void ShowpeopleInListViewPage()
         {
             ListViewPage.ItemTemplate = new DataTemplate(() =>
             {
@@ -57,10 +57,10 @@ namespace PelbeNia.Views
             });
         }
 
-        public void Showpeople3()
+        public void ShowpeopleInListViewPageAgain()
         {
-            // Targets the same ListViewPage as Showpeople2, so whichever of the two runs last
-            // decides the template.
+            // Targets the same ListViewPage as ShowpeopleInListViewPage, so whichever of the two
+            // runs last decides the template.
             ListViewPage.ItemTemplate = new DataTemplate(() =>
             {
                 Image image = new Image
