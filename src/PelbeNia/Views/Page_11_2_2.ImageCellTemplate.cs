@@ -23,11 +23,10 @@ namespace PelbeNia.Views
             // data context.
             image.SetBinding(Image.SourceProperty, "ImageBase64");
 
-            ViewCell ImageCell = new ViewCell
+            return new ViewCell
             {
                 View = image
             };
-            return ImageCell;
         }
 
     }
