@@ -1,6 +1,6 @@
 using PelbeNia.ViewModels;
 using Rg.Plugins.Popup.Extensions;
-using Syncfusion.SfListView.XForms;
+using Syncfusion.ListView.XForms;
 using Toolbox;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
