@@ -44,7 +44,7 @@ namespace PelbeNia.Views
 
             var triggeredShade = new Label
             {
-                BackgroundColor = new Color(1d, 1d, 1d, 0.20000000298023224),
+                BackgroundColor = new Color(1d, 1d, 1d, 0.2),
                 HorizontalOptions = LayoutOptions.Fill,
                 VerticalOptions = LayoutOptions.Fill
             };
@@ -54,7 +54,7 @@ namespace PelbeNia.Views
 
             var cloudShade = new Label
             {
-                BackgroundColor = new Color(1d, 1d, 1d, 0.20000000298023224),
+                BackgroundColor = new Color(1d, 1d, 1d, 0.2),
                 HorizontalOptions = LayoutOptions.Fill,
                 VerticalOptions = LayoutOptions.Fill
             };

@@ -47,7 +47,7 @@ namespace PelbeNia.Views
 
             var longShade = new Label();
             longShade.SetValue(Grid.ColumnProperty, 0);
-            longShade.BackgroundColor = new Color(1, 1, 1, 0.20000000298023224);
+            longShade.BackgroundColor = new Color(1, 1, 1, 0.2);
             longShade.HorizontalOptions = LayoutOptions.Fill;
             longShade.VerticalOptions = LayoutOptions.Fill;
             longShade.SetBinding(VisualElement.IsVisibleProperty, new Binding("ViewType", converter: (IValueConverter)GetStaticResource("booleanToReverse")));
@@ -55,7 +55,7 @@ namespace PelbeNia.Views
 
             var shortShade = new Label();
             shortShade.SetValue(Grid.ColumnProperty, 1);
-            shortShade.BackgroundColor = new Color(1, 1, 1, 0.20000000298023224);
+            shortShade.BackgroundColor = new Color(1, 1, 1, 0.2);
             shortShade.HorizontalOptions = LayoutOptions.Fill;
             shortShade.VerticalOptions = LayoutOptions.Fill;
             shortShade.SetBinding(VisualElement.IsVisibleProperty, new Binding("ViewType"));
@@ -155,7 +155,7 @@ namespace PelbeNia.Views
                 var separator = new BoxView();
                 separator.SetValue(Grid.ColumnProperty, 0);
                 separator.SetValue(Grid.ColumnSpanProperty, 2);
-                separator.BackgroundColor = new Color(1, 1, 1, 0.20000000298023224);
+                separator.BackgroundColor = new Color(1, 1, 1, 0.2);
                 separator.HorizontalOptions = LayoutOptions.Fill;
                 separator.VerticalOptions = LayoutOptions.End;
                 separator.HeightRequest = (double)GetStaticResource("spaceSizeMicroX0Point5");
