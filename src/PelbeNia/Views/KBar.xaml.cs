@@ -133,13 +133,13 @@ namespace PelbeNia.Views
                         // Each range is a price difference used as a star weight, so the rows
                         // share the height in proportion: the upper wick, the body, the lower
                         // wick. Example: Open 10, Close 12, High 13, Low 9 gives weights 1, 2 and 1.
-                        var bodyRange = Math.Max(Open, Math.Max(High, Close)) - Math.Max(Open, Close);
+                        var headRange = Math.Max(Open, Math.Max(High, Close)) - Math.Max(Open, Close);
                         var centerRange = Open >= Close ? Open - Close : Close - Open;
                         var tailRange = Math.Min(Open, Close) - Math.Min(Open, Math.Min(Low, Close));
 
                         // A zero range becomes 0.001 star, keeping that row nearly flat rather
                         // than giving it no weight at all.
-                        gridBase.RowDefinitions[0] = new RowDefinition() { Height = new GridLength(bodyRange == 0 ? 0.001 : bodyRange, GridUnitType.Star) };
+                        gridBase.RowDefinitions[0] = new RowDefinition() { Height = new GridLength(headRange == 0 ? 0.001 : headRange, GridUnitType.Star) };
                         gridBase.RowDefinitions[1] = new RowDefinition() { Height = new GridLength(centerRange == 0 ? 0.001 : centerRange, GridUnitType.Star) };
                         gridBase.RowDefinitions[2] = new RowDefinition() { Height = new GridLength(tailRange == 0 ? 0.001 : tailRange, GridUnitType.Star) };
                     }
