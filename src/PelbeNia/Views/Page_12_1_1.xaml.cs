@@ -29,9 +29,7 @@ namespace PelbeNia.Views
                         // scroll.
                         await Task.Delay(1000);
 
-                        var context = BindingContext;
-
-                        if (context is Page_12_1_1_ViewModel viewModel)
+                        if (BindingContext is Page_12_1_1_ViewModel viewModel)
                         {
                             if (scrTabs.Content is StackLayout stkTabs)
                             {
@@ -53,9 +51,7 @@ namespace PelbeNia.Views
 
                 BindingContextChanged += (bs, be) =>
                 {
-                    var context = BindingContext;
-
-                    if (context is Page_12_1_1_ViewModel viewModel)
+                    if (BindingContext is Page_12_1_1_ViewModel viewModel)
                     {
                         // Only changes to Position move the tab strip. Other view model properties
                         // are ignored.
