@@ -22,17 +22,17 @@ namespace PelbeNia.Views
         void OnMobileTapped(object sender, EventArgs e)
         {
             // Taps do nothing unless the page is bound to this view model.
-            if (this.BindingContext is PelbeNia.ViewModels.Page_11_1_4_ViewModel page_11_4_ViewModel)
+            if (this.BindingContext is PelbeNia.ViewModels.Page_11_1_4_ViewModel viewModel)
             {
-                page_11_4_ViewModel.OnMobileTapped(sender, e);
+                viewModel.OnMobileTapped(sender, e);
             }
         }
 
         void OnEmailTapped(object sender, EventArgs e)
         {
-            if (this.BindingContext is PelbeNia.ViewModels.Page_11_1_4_ViewModel page_11_4_ViewModel)
+            if (this.BindingContext is PelbeNia.ViewModels.Page_11_1_4_ViewModel viewModel)
             {
-                page_11_4_ViewModel.OnEmailTapped(sender, e);
+                viewModel.OnEmailTapped(sender, e);
             }
         }
 
