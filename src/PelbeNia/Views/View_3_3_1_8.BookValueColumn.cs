@@ -5,7 +5,7 @@ namespace PelbeNia.Views
 {
     public partial class View_3_3_1_8 : global::Xamarin.Forms.ContentView
     {
-        private sealed partial class ot
+        private sealed partial class BookValueHeaderLoader
         {
             internal object[] parentValues;
             internal View_3_3_1_8 root;
@@ -25,12 +25,12 @@ namespace PelbeNia.Views
             }
         }
 
-        private sealed class ou
+        private sealed class BookValueCellLoader
         {
             internal object[] parentValues;
             internal View_3_3_1_8 root;
 
-            public ou()
+            public BookValueCellLoader()
             {
             }
 

@@ -62,7 +62,7 @@ namespace PelbeNia.Views {
             AddColumn("應收帳款週轉率(次)", "V10");
             AddColumn("存貨週轉率(次)", "V11");
             AddColumn("每股稅後淨利", "V12");
-            AddColumn("每股淨值", "V13", new DataTemplate(new ot { root = this }.LoadDataTemplate), new DataTemplate(new ou { root = this }.LoadDataTemplate));
+            AddColumn("每股淨值", "V13", new DataTemplate(new BookValueHeaderLoader { root = this }.LoadDataTemplate), new DataTemplate(new BookValueCellLoader { root = this }.LoadDataTemplate));
 
             layout.Children.Add(dataGrid);
 
