@@ -82,7 +82,7 @@ namespace PelbeNia.Views {
             busyOverlay.Children.Add(activityIndicator);
 
             busyOverlay.Children.Add(new BoxView {
-                BackgroundColor = new Color(0.20000000298023224, 0.20000000298023224, 0.20000000298023224, 0.5333333611488342),
+                BackgroundColor = Color.FromHex("#88333333"),
             });
 
             layout.Children.Add(busyOverlay);
