@@ -24,21 +24,21 @@ namespace PelbeNia.Views
 
         public void OnItemTapped(object sender, EventArgs e)
         {
-            var View_5_1_1 = sender as View;
-            if (View_5_1_1 != null)
+            var view = sender as View;
+            if (view != null)
             {
                 // The sender is the transparent Button laid over each row, so its BindingContext
                 // is that row's news item.
-                var clickedItem = View_5_1_1.BindingContext as IC_O_27RData;
+                var clickedItem = view.BindingContext as IC_O_27RData;
                 if (clickedItem != null)
                 {
-                    var slideMenuViewModel = BindingContext as Page_5_1_1_ViewModel;
+                    var viewModel = BindingContext as Page_5_1_1_ViewModel;
                     // Taps are dropped unless this view's BindingContext is the page view model
                     // and its command accepts the item.
-                    if (slideMenuViewModel != null && slideMenuViewModel.ItemTappedCommand.CanExecute(clickedItem))
+                    if (viewModel != null && viewModel.ItemTappedCommand.CanExecute(clickedItem))
                     {
                         currentItem = clickedItem;
-                        slideMenuViewModel.ItemTappedCommand.Execute(clickedItem);
+                        viewModel.ItemTappedCommand.Execute(clickedItem);
                     }
                 }
             }
