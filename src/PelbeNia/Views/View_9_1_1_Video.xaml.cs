@@ -27,27 +27,26 @@ namespace PelbeNia.Views
         {
             try
             {
-                object BindingContext = this.BindingContext;
-                var View_9_1_1_Video_ViewModel = BindingContext as View_9_1_1_Video_ViewModel;
-                if (View_9_1_1_Video_ViewModel != null)
+                var viewModel = BindingContext as View_9_1_1_Video_ViewModel;
+                if (viewModel != null)
                 {
                     // Skips paging while Running is true, so the same last row appearing again
                     // does not start another load.
-                    if (View_9_1_1_Video_ViewModel.Running == false)
+                    if (viewModel.Running == false)
                     {
                         var lastItem = e.Item as IC_O_VideoViewData;
                         if (lastItem != null)
                         {
                             // Only the final row of VideoList triggers the next page.
-                            if (View_9_1_1_Video_ViewModel.VideoList.LastOrDefault() == lastItem)
+                            if (viewModel.VideoList.LastOrDefault() == lastItem)
                             {
                                 // The count is taken before UpdatePage, so currentindex - 1 still
                                 // points at the old last item; with 20 rows it scrolls back to
                                 // index 19.
-                                var currentindex = View_9_1_1_Video_ViewModel.VideoList.Count;
-                                await View_9_1_1_Video_ViewModel.UpdatePage();
+                                var currentindex = viewModel.VideoList.Count;
+                                await viewModel.UpdatePage();
                                 await Task.Delay(300);
-                                listView.ScrollTo(View_9_1_1_Video_ViewModel.VideoList[currentindex - 1], ScrollToPosition.End, true);
+                                listView.ScrollTo(viewModel.VideoList[currentindex - 1], ScrollToPosition.End, true);
                             }
                         }
                     }
@@ -63,9 +62,9 @@ namespace PelbeNia.Views
 
         public View_9_1_1_Video_ViewModel GetViewModel()
         {
-            if (BindingContext is View_9_1_1_Video_ViewModel View_9_1_1_Video_ViewModel)
+            if (BindingContext is View_9_1_1_Video_ViewModel viewModel)
             {
-                return View_9_1_1_Video_ViewModel;
+                return viewModel;
             }
             return null;
         }
