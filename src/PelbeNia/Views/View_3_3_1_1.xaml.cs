@@ -21,37 +21,36 @@ namespace PelbeNia.Views
 
                 this.BindingContextChanged += (sBindingContextChanged, eBindingContextChanged) =>
                 {
-                    var bc = this.BindingContext;
-                    var ViewModel_3_3_1_1 = bc as View_3_3_1_1_ViewModel;
+                    var viewModel = this.BindingContext as View_3_3_1_1_ViewModel;
                     // Only a View_3_3_1_1_ViewModel context gets handlers; a null or other context
                     // leaves the chart without data.
-                    if (ViewModel_3_3_1_1 != null)
+                    if (viewModel != null)
                     {
-                        ViewModel_3_3_1_1.ChartRefreshed += (s, e) =>
+                        viewModel.ChartRefreshed += (s, e) =>
                         {
                             // The view model's events may be raised off the UI thread, so each
                             // redraw is posted to the main thread.
                             Device.BeginInvokeOnMainThread(() => 
                             {
-                                glview.SetSource(ViewModel_3_3_1_1.ChartJson, true);
+                                glview.SetSource(viewModel.ChartJson, true);
                             });
                         };
-                        ViewModel_3_3_1_1.DayKRefreshed += (s, e) =>
+                        viewModel.DayKRefreshed += (s, e) =>
                         {
 
                             Device.BeginInvokeOnMainThread(() =>
                             {
-                                glview.SetSource(ViewModel_3_3_1_1.DayKJson, false);
+                                glview.SetSource(viewModel.DayKJson, false);
                             });
 
                         };
                         // Showing the screen again redraws the intraday data directly, without
                         // posting to the main thread.
-                        ViewModel_3_3_1_1.Appeared += (s, e) =>
+                        viewModel.Appeared += (s, e) =>
                         {
-                            glview.SetSource(ViewModel_3_3_1_1.ChartJson, true);
+                            glview.SetSource(viewModel.ChartJson, true);
                         };
-                        ViewModel_3_3_1_1.DisAppeared += (s, e) =>
+                        viewModel.DisAppeared += (s, e) =>
                         {
                         };
                     }
