@@ -27,8 +27,7 @@ namespace PelbeNia.Views
             var img = sender as FFImageLoading.Forms.CachedImage;
             if(img!=null)
             {
-                var obj = img.BindingContext;
-                var item =  obj as IC_O_50R_Item;
+                var item = img.BindingContext as IC_O_50R_Item;
                 if (item != null)
                 {
                     

@@ -32,8 +32,7 @@ namespace PelbeNia.Views
             if (sender is FFImageLoading.Forms.CachedImage img)
             {
                 // 獲取綁定上下文中的項目
-                object bc = img.BindingContext;
-                if (bc is IC_O_50R_Item item)
+                if (img.BindingContext is IC_O_50R_Item item)
                 {
                     // 調用 ViewModel 的方法更新通知狀態
                     if (BindingContext is Page_12_1_0_ViewModel viewModel)
