@@ -56,14 +56,14 @@ namespace PelbeNia.Views
                 values => CreateMarginSellHeaderTemplate().CreateContent(),
                 values => CreateMarginSellCellTemplate().CreateContent());
             AddColumn(dataGrid, layoutGrid, "現金償還", "V6",
-                values => Header3_stock.CreateContent(),
-                values => Cell3_stock.CreateContent());
+                values => CashRepaymentHeaderTemplate.CreateContent(),
+                values => CashRepaymentCellTemplate.CreateContent());
             AddColumn(dataGrid, layoutGrid, "融資餘額", "V7",
-                values => Header4_stock.CreateContent(),
-                values => Cell4_stock.CreateContent());
+                values => MarginBalanceHeaderTemplate.CreateContent(),
+                values => MarginBalanceCellTemplate.CreateContent());
             AddColumn(dataGrid, layoutGrid, "融資上限", "V8",
-                values => Header5_stock.CreateContent(),
-                values => Cell5_stock.CreateContent());
+                values => MarginLimitHeaderTemplate.CreateContent(),
+                values => MarginLimitCellTemplate.CreateContent());
             AddColumn(dataGrid, layoutGrid, "融券賣出", "V9",
                 values => ShortSellHeaderTemplate.CreateContent(),
                 values => ShortSellCellTemplate.CreateContent());

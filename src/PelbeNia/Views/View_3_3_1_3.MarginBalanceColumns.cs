@@ -4,7 +4,7 @@ namespace PelbeNia.Views
 {
     public partial class View_3_3_1_3 : ContentView
     {
-        public DataTemplate Header3_stock
+        public DataTemplate CashRepaymentHeaderTemplate
         {
             get
             {
@@ -29,7 +29,7 @@ namespace PelbeNia.Views
             }
         }
 
-        public DataTemplate Cell3_stock
+        public DataTemplate CashRepaymentCellTemplate
         {
             get
             {
@@ -52,7 +52,7 @@ namespace PelbeNia.Views
             }
         }
 
-        public DataTemplate Header4_stock
+        public DataTemplate MarginBalanceHeaderTemplate
         {
             get
             {
@@ -73,7 +73,7 @@ namespace PelbeNia.Views
             }
         }
 
-        public DataTemplate Cell4_stock
+        public DataTemplate MarginBalanceCellTemplate
         {
             get
             {
@@ -94,7 +94,7 @@ namespace PelbeNia.Views
             }
         }
 
-        public DataTemplate Header5_stock
+        public DataTemplate MarginLimitHeaderTemplate
         {
             get
             {
@@ -115,7 +115,7 @@ namespace PelbeNia.Views
             }
         }
 
-        public DataTemplate Cell5_stock
+        public DataTemplate MarginLimitCellTemplate
         {
             get
             {
