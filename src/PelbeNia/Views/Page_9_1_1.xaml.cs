@@ -40,7 +40,7 @@ namespace PelbeNia.Views
             }
         }
 
-        private void OnPropertyChanged(object sender, PropertyChangedEventArgs e)
+        private void OnCarouselPropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             // The carousel raises this for every property change. The name check works only
             // because the control's own property is also called Position.
