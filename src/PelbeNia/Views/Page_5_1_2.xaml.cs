@@ -30,7 +30,7 @@ namespace PelbeNia.Views
             // Start each record dim so the 400 ms ease to full opacity shows every time it scrolls
             // into view. FadeTo is not awaited, so the base call runs while the fade plays.
             base.Opacity = 0.2;
-            (this as VisualElement).FadeTo(1, 400, Easing.SinInOut);
+            this.FadeTo(1, 400, Easing.SinInOut);
             base.OnItemAppearing();
         }
     }
