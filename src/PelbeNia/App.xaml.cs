@@ -80,9 +80,9 @@ namespace PelbeNia
                     if (string.IsNullOrEmpty(PRISALIN.Support.Settings.MemberToken) || (PRISALIN.Support.Settings.OpenIDExpiryDate != DateTime.MinValue && PRISALIN.Support.Settings.OpenIDExpiryDate.IsDateExpire()))
                     {
                         PRISALIN.Support.DataCentre.GetInstance().AutoLogin = false;
-                        NavigationParameters parameters0 = new NavigationParameters();
-                        parameters0.Add("DeepLink",true);
-                        NavigationService.NavigateAsync("/NavigationPage/Page_0_1_1", parameters0);
+                        NavigationParameters parameters = new NavigationParameters();
+                        parameters.Add("DeepLink",true);
+                        NavigationService.NavigateAsync("/NavigationPage/Page_0_1_1", parameters);
                     }
                     else
 
@@ -111,9 +111,9 @@ namespace PelbeNia
                     DataCentre.GetInstance().AutoLogin = true;
                     if (string.IsNullOrEmpty(PRISALIN.Support.Settings.MemberToken) || (PRISALIN.Support.Settings.OpenIDExpiryDate != DateTime.MinValue && PRISALIN.Support.Settings.OpenIDExpiryDate.IsDateExpire()))
                     {
-                        NavigationParameters parameters0 = new NavigationParameters();
-                        parameters0.Add("DeepLink", true);
-                        NavigationService.NavigateAsync("/NavigationPage/Page_0_1_1", parameters0);
+                        NavigationParameters parameters = new NavigationParameters();
+                        parameters.Add("DeepLink", true);
+                        NavigationService.NavigateAsync("/NavigationPage/Page_0_1_1", parameters);
                     }
                     else
 
@@ -167,9 +167,9 @@ namespace PelbeNia
         /// </summary>
         public App(IPlatformInitializer initializer) : base(initializer)
         {
-            NavigationParameters parameters0 = new NavigationParameters();
-            parameters0.Add("DeepLink", true);
-            NavigationService.NavigateAsync("/NavigationPage/Page_0_1_1",parameters0);
+            NavigationParameters parameters = new NavigationParameters();
+            parameters.Add("DeepLink", true);
+            NavigationService.NavigateAsync("/NavigationPage/Page_0_1_1",parameters);
 
         }
 
