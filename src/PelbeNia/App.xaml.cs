@@ -199,9 +199,7 @@ namespace PelbeNia
         public async void GetInitializeData()
 
         {
-            var dataCentre = PRISALIN.Support.DataCentre.GetInstance();
-            IC_O_26R result = await PRISALIN.Support.ApiCentre.GetInstance().Request26();
-            dataCentre.StockData = result;
+            PRISALIN.Support.DataCentre.GetInstance().StockData = await PRISALIN.Support.ApiCentre.GetInstance().Request26();
         }
 
         /// <summary>
@@ -666,9 +664,7 @@ namespace PelbeNia
         /// </summary>
         private async System.Threading.Tasks.Task<bool> Request26()
         {
-            DateTime now = DateTime.Now;
-            IC_O_26R result = await PRISALIN.Support.ApiCentre.GetInstance().Request26();
-            PRISALIN.Support.DataCentre.GetInstance().StockData = result;
+            PRISALIN.Support.DataCentre.GetInstance().StockData = await PRISALIN.Support.ApiCentre.GetInstance().Request26();
             return true;
         }
     }
