@@ -80,9 +80,9 @@ namespace PelbeNia
                     if (string.IsNullOrEmpty(PRISALIN.Support.Settings.MemberToken) || (PRISALIN.Support.Settings.OpenIDExpiryDate != DateTime.MinValue && PRISALIN.Support.Settings.OpenIDExpiryDate.IsDateExpire()))
                     {
                         PRISALIN.Support.DataCentre.GetInstance().AutoLogin = false;
-                        NavigationParameters parameters0 = new NavigationParameters();
-                        parameters0.Add("DeepLink",true);
-                        NavigationService.NavigateAsync("/NavigationPage/Page_0_1_1", parameters0);
+                        NavigationParameters parameters = new NavigationParameters();
+                        parameters.Add("DeepLink",true);
+                        NavigationService.NavigateAsync("/NavigationPage/Page_0_1_1", parameters);
                     }
                     else
 
@@ -111,9 +111,9 @@ namespace PelbeNia
                     DataCentre.GetInstance().AutoLogin = true;
                     if (string.IsNullOrEmpty(PRISALIN.Support.Settings.MemberToken) || (PRISALIN.Support.Settings.OpenIDExpiryDate != DateTime.MinValue && PRISALIN.Support.Settings.OpenIDExpiryDate.IsDateExpire()))
                     {
-                        NavigationParameters parameters0 = new NavigationParameters();
-                        parameters0.Add("DeepLink", true);
-                        NavigationService.NavigateAsync("/NavigationPage/Page_0_1_1", parameters0);
+                        NavigationParameters parameters = new NavigationParameters();
+                        parameters.Add("DeepLink", true);
+                        NavigationService.NavigateAsync("/NavigationPage/Page_0_1_1", parameters);
                     }
                     else
 
@@ -167,9 +167,9 @@ namespace PelbeNia
         /// </summary>
         public App(IPlatformInitializer initializer) : base(initializer)
         {
-            NavigationParameters parameters0 = new NavigationParameters();
-            parameters0.Add("DeepLink", true);
-            NavigationService.NavigateAsync("/NavigationPage/Page_0_1_1",parameters0);
+            NavigationParameters parameters = new NavigationParameters();
+            parameters.Add("DeepLink", true);
+            NavigationService.NavigateAsync("/NavigationPage/Page_0_1_1",parameters);
 
         }
 
@@ -199,9 +199,7 @@ namespace PelbeNia
         public async void GetInitializeData()
 
         {
-            var dataCentre = PRISALIN.Support.DataCentre.GetInstance();
-            IC_O_26R result = await PRISALIN.Support.ApiCentre.GetInstance().Request26();
-            dataCentre.StockData = result;
+            PRISALIN.Support.DataCentre.GetInstance().StockData = await PRISALIN.Support.ApiCentre.GetInstance().Request26();
         }
 
         /// <summary>
@@ -666,9 +664,7 @@ namespace PelbeNia
         /// </summary>
         private async System.Threading.Tasks.Task<bool> Request26()
         {
-            DateTime now = DateTime.Now;
-            IC_O_26R result = await PRISALIN.Support.ApiCentre.GetInstance().Request26();
-            PRISALIN.Support.DataCentre.GetInstance().StockData = result;
+            PRISALIN.Support.DataCentre.GetInstance().StockData = await PRISALIN.Support.ApiCentre.GetInstance().Request26();
             return true;
         }
     }
