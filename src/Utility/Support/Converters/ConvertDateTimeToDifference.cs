@@ -16,10 +16,9 @@ namespace Utility.Support.Converters
         {
             try
             {
-                DateTime DateyoutBirth = (DateTime)value;
+                DateTime date = (DateTime)value;
                 DateTime currentTime = DateTime.Now;
-                int remainingTime = Math.Abs((DateyoutBirth - currentTime).Days);
-                return remainingTime;
+                return Math.Abs((date - currentTime).Days);
             }
             catch
             {
