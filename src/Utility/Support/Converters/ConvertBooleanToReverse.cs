@@ -15,8 +15,7 @@ namespace Utility.Support.Converters
         {
             try
             {
-                bool isBool = (bool)value;
-                return !isBool;
+                return !(bool)value;
             }
             catch
             {
@@ -29,8 +28,7 @@ namespace Utility.Support.Converters
         {
             try
             {
-                bool isBool = (bool)value;
-                return !isBool;
+                return !(bool)value;
             }
             catch
             {
