@@ -16,9 +16,9 @@ namespace Utility.Support.Converters
             try
             {
                 Color color = Color.White;
-                Color grey13 = (Color)Application.Current.Resources["colorGrayBlue"];
+                Color grayBlue = (Color)Application.Current.Resources["colorGrayBlue"];
                 if ((string)value != "1")
-                    color = grey13;
+                    color = grayBlue;
                 return color;
             }
             catch
