@@ -5,7 +5,7 @@ using Xamarin.Forms.Internals;
 namespace Utility.Support.Converters
 {
     [Preserve(AllMembers = true)]
-    public class ConvertIntToInvisible : IValueConverter
+    public class ConvertIntToVisible : IValueConverter
     {
         /// <summary>
         /// Registered as convertIntToVisible for unread-count badges: true only when the count (an int
