@@ -12,7 +12,7 @@ using Xunit;
 namespace PelbeNia.Tests
 {
     /// <summary>
-    /// Jobs 7-14 of the app (home, Taiwan index, watch list, stock detail, modules, news), run from a
+    /// Jobs of the app (home, Taiwan index, watch list, stock detail, modules, news), run from a
     /// saved login on stubs/PhoneHost's screen against stubs/ApiServer.
     /// </summary>
     [Collection("Core")]

@@ -11,7 +11,7 @@ using Xunit;
 namespace PelbeNia.Tests
 {
     /// <summary>
-    /// Jobs 15-23 (strategies, research, videos, rewards, member) as a user runs them on stubs/PhoneHost.
+    /// The app's jobs (strategies, research, videos, rewards, member) as a user runs them on stubs/PhoneHost.
     /// </summary>
     [Collection("Core")]
     public class StrategyMemberJobsTests
@@ -40,7 +40,7 @@ namespace PelbeNia.Tests
         private static bool Toasted(string message) => PhoneServices.Shown.Contains("[toast] " + message);
 
         [Fact]
-        public async Task Job15_ANewStrategyIsPickedByTypeConfirmedAndPreviewed()
+        public async Task ANewStrategyIsPickedByTypeConfirmedAndPreviewed()
         {
             var phone = (await Home(memberB: true)).Open("tap 策略選股", "Page_7_1_1").Do("tap 打造專屬我的選股策略", Picking);
             PhoneServices.Shown.Clear();
@@ -82,7 +82,7 @@ namespace PelbeNia.Tests
         }
 
         [Fact]
-        public async Task Job16_MyStrategiesSendTheDraggedOrderAndOpenTheirResult()
+        public async Task MyStrategiesSendTheDraggedOrderAndOpenTheirResult()
         {
             var phone = (await Home()).Do("tap 策略選股", () => Listed("低檔轉強")).Do("drag 低檔轉強 2").Do("back");
             Assert.Equal(new[] { "法人進場", "低檔轉強" }, (await ApiCentre.GetInstance().Request22()).dataList.OrderBy(x => x.sort).Select(x => x.name));
@@ -125,7 +125,7 @@ namespace PelbeNia.Tests
         private static StringContent Json(object request) => new StringContent(JsonConvert.SerializeObject(request), Encoding.UTF8, "application/json");
 
         [Fact]
-        public async Task Job17_ResearchReportsOpenByTheirStyle()
+        public async Task ResearchReportsOpenByTheirStyle()
         {
             var phone = (await Home()).Do("tap 研究報告", () => (Screen.Current?.BindingContext as Page_8_1_1_ViewModel)?.ReportList?.Count > 0);
             PhoneServices.Shown.Clear();
@@ -138,7 +138,7 @@ namespace PelbeNia.Tests
         }
 
         [Fact]
-        public async Task Job18_VideosListByCategorySearchAndPlay()
+        public async Task VideosListByCategorySearchAndPlay()
         {
             var phone = (await Home()).Open("tap 影音專區", "Page_9_1_1");
             var vm = phone.ViewModel<Page_9_1_1_ViewModel>();
@@ -159,7 +159,7 @@ namespace PelbeNia.Tests
         }
 
         [Fact]
-        public async Task Job19_TheFruitMachineShowsItsPrizeAndTheRewardsPage()
+        public async Task TheFruitMachineShowsItsPrizeAndTheRewardsPage()
         {
             var phone = (await Home()).Do("tap 幸運的今日", () => Screen.Current is Views.Page_10_1_1 page && page.BindingContext is Page_10_1_1_ViewModel { RewardList.Count: > 0 });
             Assert.Equal(new[] { "2", "0", "1" }, phone.ViewModel<Page_10_1_1_ViewModel>().RewardList.Select(r => r.RewardCount));
@@ -180,7 +180,7 @@ namespace PelbeNia.Tests
         }
 
         [Fact]
-        public async Task Job20_MemberCentreShowsTheProfileTakesAnAvatarAndLogsOut()
+        public async Task MemberCentreShowsTheProfileTakesAnAvatarAndLogsOut()
         {
             var phone = (await Home(memberB: true)).Open("tap icon_user", "Page_11_1_1");
             Assert.Equal("林美華", phone.ViewModel<Page_11_1_1_ViewModel>().Name);
@@ -192,7 +192,7 @@ namespace PelbeNia.Tests
         }
 
         [Fact]
-        public async Task Job21_ProfileChecksMobileAndEmailThenSavesOnLeavingTheAccount()
+        public async Task ProfileChecksMobileAndEmailThenSavesOnLeavingTheAccount()
         {
             var phone = (await Home(memberB: true)).Open("tap icon_user", "Page_11_1_1").Open("tap 我的設定", "Page_11_1_2");
             PhoneServices.Shown.Clear();
@@ -207,7 +207,7 @@ namespace PelbeNia.Tests
         }
 
         [Fact]
-        public async Task Job22_TheContactPageShowsThePushTokenAfterItsCornerTaps()
+        public async Task TheContactPageShowsThePushTokenAfterItsCornerTaps()
         {
             var phone = (await Home()).Open("tap icon_user", "Page_11_1_1").Open("tap 聯絡我們", "Page_11_1_4");
             // The corner buttons lie over the background, the left one first.
@@ -219,7 +219,7 @@ namespace PelbeNia.Tests
         }
 
         [Fact]
-        public async Task Job23_LineSignInBindsLineOnTheServerAndTheBindingPagesShowIt()
+        public async Task LineSignInBindsLineOnTheServerAndTheBindingPagesShowIt()
         {
             var phone = (await Home(memberB: true)).Open("tap icon_user", "Page_11_1_1").Open("tap 我的設定", "Page_11_1_2");
             phone.Do("tap 前往綁定", () => (Screen.Current?.BindingContext as Page_11_2_1_ViewModel)?.OtherBind.Count > 0);
