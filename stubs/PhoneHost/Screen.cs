@@ -304,7 +304,7 @@ namespace PhoneHost
         public static IEnumerable<View> Visible(Element root)
         {
             var children = root is ContentPage page ? new Element[] { page.Content }
-                : root is ListView list ? ((ITemplatedItemsView<Cell>)list).TemplatedItems.OfType<ViewCell>().Select(c => c.View).ToArray<Element>()
+                : root is ListView list ? list.TemplatedItems.OfType<ViewCell>().Select(c => c.View).ToArray<Element>()
                 : root is IElementController controller ? controller.LogicalChildren.ToArray() : new Element[0];
             foreach (var child in children)
             {
