@@ -4,7 +4,7 @@ using Xunit;
 
 namespace PelbeNia.Tests
 {
-    public class ToolboxExtensionsTests
+    public class ConvertersTests
     {
         /// <summary>
         /// The home screen colours the index change with numericToColor: up colorMain, down
