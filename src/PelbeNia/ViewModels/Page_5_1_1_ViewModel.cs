@@ -229,10 +229,10 @@ namespace PelbeNia.ViewModels
 
                     // The read record is a ';'-joined list of keyidTrim values, newest first and
                     // at most 1000, written by the article page.
-                    var NewsReadRecord = Settings.NewsReadRecord.Split(';').ToList();
+                    var readRecord = Settings.NewsReadRecord.Split(';').ToList();
                     foreach (var item in result.dataList)
                     {
-                        if (NewsReadRecord.Contains(item.keyidTrim))
+                        if (readRecord.Contains(item.keyidTrim))
                         {
                             item.image = "icon_eye";
                         }

@@ -46,17 +46,17 @@ namespace PelbeNia.ViewModels
                 if (parameters["data"] is IC_O_27RData data)
                 {
                     // 紀錄閱讀
-                    var NewsReadRecord = Settings.NewsReadRecord.Split(';').ToList();
+                    var readRecord = Settings.NewsReadRecord.Split(';').ToList();
                     // Each id is stored at most once.
-                    if (!NewsReadRecord.Contains(data.keyidTrim))
+                    if (!readRecord.Contains(data.keyidTrim))
                     {
                         // 最多紀錄1000筆
-                        var NewsList = new System.Collections.Generic.List<string>() { data.keyidTrim };
+                        var newRecord = new System.Collections.Generic.List<string>() { data.keyidTrim };
                         // The new id goes first, followed by the 999 newest existing ids. With
                         // 1000 stored, the oldest one is dropped and the total stays 1000.
-                        NewsList.AddRange(NewsReadRecord.Take(999));
+                        newRecord.AddRange(readRecord.Take(999));
 
-                        Settings.NewsReadRecord = string.Join(";", NewsList);
+                        Settings.NewsReadRecord = string.Join(";", newRecord);
                     }
 
                     var request = new IC_O_44

@@ -73,10 +73,10 @@ namespace PelbeNia.ViewModels
             if (result != null && result.result == "0")
             {
                 // The same ';'-joined read record that the article page writes.
-                var NewsReadRecord = Settings.NewsReadRecord.Split(';').ToList();
+                var readRecord = Settings.NewsReadRecord.Split(';').ToList();
                 foreach (var item in result.dataList)
                 {
-                    if (NewsReadRecord.Contains(item.keyidTrim))
+                    if (readRecord.Contains(item.keyidTrim))
                     {
                         item.image = "icon_eye";
                     }

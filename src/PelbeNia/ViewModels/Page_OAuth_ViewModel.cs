@@ -117,7 +117,7 @@ namespace PelbeNia.ViewModels
                 RequestTokenUri = PRISALIN.Support.Settings.LineTokenUri;//回應網址
                 RedirectUri = "https://oauth.example/api/lineOauthCallback.do";//轉導網址，需和登入的轉導網址一致
 
-                var revokeUri = new Uri("https://api.line.me/v2/profile");
+                var profileUri = new Uri("https://api.line.me/v2/profile");
 
                 WebUrl = $"{AuthorizationUri}?response_type=code&client_id={ClientId}&redirect_uri={RedirectUri}&state={RandKey}&scope=openid%20profile";
                 OAuthType = AuthorizationType.Line;

@@ -11,7 +11,7 @@ namespace PelbeNia.Views
         {
 
 
-            // Builds the controls declared in this page's XAML, compiled at build time.
+            // Builds the page's controls in code (Page_12_2_8.Layout.cs); the page has no XAML.
             InitializeComponent();
 
 
